@@ -1,0 +1,7 @@
+namespace Blocks.Functionalities{
+	public enum FunctionalityType {
+		DestroyOnHit,
+		TypeChangeOnHit,
+		SpellOnHit
+	}
+}

@@ -1,0 +1,43 @@
+using Effects;
+using UnityEngine;
+
+namespace Effects
+{
+	/// <summary>
+	/// NONE is value 0 and the default. Members are numbered by order, so inserting one shifts all
+	/// later values.
+	/// </summary>
+	public enum EffectType
+	{
+		NONE,
+		WAIT_ON_QUEUE,
+		SCROLLING_TEXT,
+		FLOAT_TO_ZERO,
+		BLOCK_DESTROY,
+		SPECIAL_SPAWN,
+		SPECIAL_EXPLOSION,
+		PARTICLE_PATH,
+		PARTICLE_MOVE,
+		APPLE_ICE_CRACK_3,
+		APPLE_ICE_CRACK_2,
+		APPLE_ICE_CRACK_1,
+		CARROT_ICE_CRACK_3,
+		CARROT_ICE_CRACK_2,
+		CARROT_ICE_CRACK_1,
+		DURABLE_CRACK_2,
+		DURABLE_CRACK_1,
+		DURABLE_BREAK,
+		COLLECT_APPLE,
+		COLLECT_CARROT,
+		BOMB_AREA_SPAWN,
+		BOMB_HORIZONTAL_SPAWN,
+		BOMB_VERTICAL_SPAWN,
+		BOMB_CROSS_SPAWN,
+		BOMB_AREA_DESTROY,
+		BOMB_HORIZONTAL_DESTROY,
+		BOMB_VERTICAL_DESTROY,
+		BOMB_CROSS_DESTROY,
+		BOMB_SPREAD_SPAWN,
+		BOMB_SPREAD_DESTROY
+	}	
+}

@@ -1,0 +1,30 @@
+using System.Text;
+using System.Security.Cryptography;
+
+public class MD5Tool
+{
+    public MD5Tool()
+    {
+
+    }
+
+    /// <summary>
+    /// Returns 32 uppercase hex characters, two per byte of the 16-byte hash. The input is encoded
+    /// as ASCII, so characters outside ASCII are replaced before hashing.
+    /// </summary>
+    public static string CalculateMD5Hash(string input)
+    {
+        // step 1, calculate MD5 hash from input
+        MD5 md5 = System.Security.Cryptography.MD5.Create();
+        byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+        byte[] hash = md5.ComputeHash(inputBytes);
+
+        // step 2, convert byte array to hex string
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < hash.Length; i++)
+        {
+            sb.Append(hash[i].ToString("X2"));
+        }
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Unity serializes enums by their numeric value, so reordering these changes saved selections.
+/// </summary>
+[Serializable]
+public enum UIParticleAnimationType {
+	Windy
+}
