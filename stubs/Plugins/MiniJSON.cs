@@ -1,0 +1,8 @@
+// Stand-in for MiniJSON: hands serialization on to Newtonsoft.Json.
+using Newtonsoft.Json;
+
+namespace MiniJSON {
+	public static class Json {
+		public static string Serialize(object obj) { return JsonConvert.SerializeObject(obj); }
+	}
+}
