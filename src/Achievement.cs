@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 internal interface Achievement : Provider
 {
-    void Trigger(Achievements.AchievementTopic topic, int value);
+    void Trigger(Achievements.AchievementTopic topic, int value = 1);
     List<string> GetCompletedPlayServicesAchievementIds();
     List<string> GetCompletedGameCenterAchievementIds();
     void AddCompletionListener(Action<string, string> listener);

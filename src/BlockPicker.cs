@@ -23,8 +23,8 @@ public class BlockPicker: MonoBehaviour {
 
 		foreach (Blocks.Data blockData in Blocks.Blocks.blockDict.Values) {
 
-			// Rainbow blocks are never offered in the picker.
-			if (blockData.type == Blocks.Type.RAINDBOW){
+			// The empty block has no renderer config and is never offered in the picker.
+			if (blockData.type == Blocks.Type.EMPTY){
 				continue;
 			}
 

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MessageBus = BlocksRemake.Util.MessageBus;
-using BlocksRemake.Util.Effects;
+using Effects;
 
 /// <summary>
 /// Runs the end-of-level sequence on construction: leftover moves become score bumps, and the final
@@ -36,7 +35,7 @@ internal class BonusController
 		// schedules onComplete directly.
 		if (didWin && (didExplode || _board.GetMoveCounter().GetMoveCount() > 0))
 		{
-			RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, BEFORE_BONUS_DELAY, null, () =>
+			RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, BEFORE_BONUS_DELAY, null, () =>
 			{
 			});
 		}
@@ -44,18 +43,18 @@ internal class BonusController
 		{
 			if (didWin)
 			{
-				RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, 4.1f, null, onComplete);
+				RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, 4.1f, null, onComplete);
 			}
 			else //if we lost continue with the game
 			{
-				RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END + 0.5f, null, onComplete);
+				RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END + 0.5f, null, onComplete);
 			}
 		}
 
 			//If no bombs to use up only count on using remaining moves to explode
 			if (didWin && _board.GetMoveCounter().GetMoveCount() > 0)
 			{
-				RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, BEFORE_BONUS_DELAY, null, () =>
+				RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, BEFORE_BONUS_DELAY, null, () =>
 				{
 				});
 
@@ -73,7 +72,7 @@ internal class BonusController
 					// bump and the last 10 place bombs.
 					if (_board.GetMoveCounter().GetMoveCount() - _counter >= START_BOMBS_AT)
 					{
-						RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_SCOREBUMP, null, () =>
+						RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_SCOREBUMP, null, () =>
 						{
 							_board.GetMoveCounter().SpendMoves(1);
 							Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_ENDGAME_BONUS);
@@ -87,7 +86,7 @@ internal class BonusController
 						// Copied to a local so each closure keeps its own index instead of the
 						// shared, still-changing counter.
 						var pPos = bombPos++;
-						RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_BOMBS, null, () =>
+						RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_BOMBS, null, () =>
 						{
 							
 							_board.GetMoveCounter().SpendMoves(1);
@@ -95,7 +94,7 @@ internal class BonusController
 							_board.UpdateUI();
 							Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_ENDGAME_LAST_BONUS);
 							
-							RequestEffect(BlocksRemake.Util.Effects.EffectType.PARTICLE_MOVE, true, 0.1f,
+							RequestEffect(Effects.EffectType.PARTICLE_MOVE, true, 0.1f,
 								new Dictionary<string, object>
 							{
 								{"position", Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth*0.9f, Camera.main.pixelHeight*0.83f, 0))},
@@ -114,7 +113,7 @@ internal class BonusController
 			// bombs made from moves.
 			if (didWin && didExplode)
 			{
-				RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
+				RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
 				{
 					_board.GetGrid().ClearDistances();
 					_board.PlaceSpell(SpellType.EXPLODE, 0, 0, true);
@@ -122,16 +121,16 @@ internal class BonusController
 					// pass runs before completing.
 					if (_board.HasBomb()) //if the last of the bombs was used up by the moves.
 					{
-						RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
+						RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
 						{
 							_board.GetGrid().ClearDistances();
 							_board.PlaceSpell(SpellType.EXPLODE, 0, 0, true);
-							RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END * 1.5f, null, onComplete);
+							RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END * 1.5f, null, onComplete);
 						});
 					}
 					else
 					{
-						RequestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END, null, onComplete);
+						RequestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_END, null, onComplete);
 					}
 				});
 			}
@@ -158,7 +157,7 @@ internal class BonusController
 	/// Effects are queued through the message bus; callbacks run when the effect system gets to
 	/// them, not immediately.
 	/// </summary>
-	private void RequestEffect (BlocksRemake.Util.Effects.EffectType effect, bool parallel, float delay, Dictionary<string, object> parameters, Action onComplete)
+	private void RequestEffect (Effects.EffectType effect, bool parallel, float delay, Dictionary<string, object> parameters, Action onComplete)
 	{
 		_board.GetMessageBus().Publish(new MessageBus.Event(
 			MessageBus.Topic.EFFECTS_REQUEST, this,

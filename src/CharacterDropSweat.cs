@@ -1,4 +1,3 @@
-using Assets.Scripts.constants;
 using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using com.brataren.audio;
 
 [AddComponentMenu("Scripts/Game/Game_Controller")]
 class Controller : MonoBehaviour

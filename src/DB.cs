@@ -14,7 +14,7 @@ internal interface DB : Provider
     void SetString(string key, string value, bool flush = false);
     string GetString(string key, string def);
     void SetBool(string key, bool value, bool flush = false);
-    bool GetBool(string key, bool def);
+    bool GetBool(string key, bool def = false);
     void Remove(string key);
     void Flush();
 }

@@ -85,7 +85,7 @@ public class FacebookConnectPopUp : PopUpBase, IPopUp
         Locator.GetFacebookManager().Login( delegate(FacebookEvent facebookEvent)
         {
             
-            if( facebookEvent == FacebookEvent.LOGIN_SUCCEED )
+            if( facebookEvent == FacebookEvent.LOGIN_SUCCESSFUL )
 			{
 				// On success the close callback becomes the connect callback, so Clear runs it
 				// after the out animation.

@@ -171,7 +171,7 @@ public class Game : MonoBehaviour, GameBase {
 	}
 	
 	private void OnFacebookEventWhileMapOpen(FacebookEvent anEvent) {
-		if(anEvent == FacebookEvent.LOGIN || anEvent == FacebookEvent.LOGOUT) {
+		if(anEvent == FacebookEvent.LOGIN_SUCCESSFUL || anEvent == FacebookEvent.LOGOUT) {
 			if(map != null) {
 				map.OnFacebookUpdate();
 			}

@@ -1,5 +1,5 @@
 using System;
-using Board;
+using static Board;
 using System.Collections.Generic;
 using UIExtensions;
 using UnityEngine;

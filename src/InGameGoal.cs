@@ -7,14 +7,14 @@ public class InGameGoal : MonoBehaviour
 	readonly List<InGameGoalItem> goalItems = new List<InGameGoalItem>();
 
 	/// <summary>
-	/// Rebuilds from scratch. Only Jelly mode creates items, one per data entry, and each value is
+	/// Rebuilds from scratch. Only CollectItems mode creates items, one per data entry, and each value is
 	/// the target as a string: "12" shows "0/12".
 	/// </summary>
 	public void Build(Goals.Mode goalMode)
 	{
 		Clear();
 
-		if (goalMode.type == Goals.Type.Jelly)
+		if (goalMode.type == Goals.GoalType.CollectItems)
 		{
 			foreach (KeyValuePair<string, object> entry in goalMode.data)
 			{

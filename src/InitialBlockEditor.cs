@@ -138,7 +138,7 @@ public class InitialBlockEditor : TabViewBase, ITabView
 						cell.textField.text = blockInfo.type.ToString();
 						cell.textField.color = Color.black;
 
-						if (blockInfo.type != Blocks.Type.RANDOM_COLOR && blockInfo.type != Blocks.Type.COLOR)
+						if (blockInfo.type != Blocks.Type.RANDOM_COLOR)
 						{
 							Sprite sprite = BlockRendererConfigurator.GetBaseSprite(blockInfo.type);
 

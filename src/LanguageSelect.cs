@@ -1,4 +1,3 @@
-using com.brataren.init;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

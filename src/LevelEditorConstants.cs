@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LevelMetaData.Pieces;
+using static LevelMetaData.Pieces;
 using UnityEngine;
 
 /// <summary>

@@ -191,7 +191,7 @@ public class LevelInfoPopUp : PopUpBase, IPopUp {
         {
             Boosters.BoosterType type = bItem.type;
             // This booster type never gets a button in the popup.
-            if(type == Boosters.BoosterType.NubmerOfMovesBooster)
+            if(type == Boosters.BoosterType.AddMoves)
                 continue;
             GameObject copy = Instantiate(Resources.Load("UI/PopUp/HD/BoosterButton"), Vector3.zero, Quaternion.identity) as GameObject;
             BoosterButton button = copy.GetComponent<BoosterButton>();

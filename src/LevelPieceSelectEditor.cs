@@ -1,4 +1,3 @@
-using GameDataEditor;
 
 using System.Collections.Generic;
 
@@ -16,7 +15,7 @@ public class LevelPieceSelectEditor : TabViewBase, ITabView
     public override void Init(RectTransform container, EditorData editorData)
     {
         base.Init(container, editorData);
-        view = Instantiate(Resources.Load("LevelEditor/PieceSelectEditor"), Vector3.zero, Quaternion.identity) as GameObject;
+        view = UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/PieceSelectEditor"), Vector3.zero, Quaternion.identity) as GameObject;
         var pieceSelectViews = view.GetComponent<LevelPieceSelectViews>();
         pieceList = new PieceList(pieceSelectViews.pieceListContent, editorData);
         levelContent = pieceSelectViews.levelPieceConent;
@@ -74,7 +73,7 @@ public class LevelPieceSelectEditor : TabViewBase, ITabView
 
     private void AddNewLevelItemToList(LevelMetaData.Pieces.PieceInfo pInfo)
     {
-        var newItem = Instantiate(Resources.Load("LevelEditor/LevelPieceListItem"), Vector3.zero, Quaternion.identity) as GameObject;
+        var newItem = UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/LevelPieceListItem"), Vector3.zero, Quaternion.identity) as GameObject;
         var levelPieceItem = newItem.GetComponent<LevelPieceListItem>();
         levelPieceItem.SetPieceInfo(pInfo);
         

@@ -20,7 +20,7 @@ interface Life : Provider {
 
 	bool HasLife();
 
-	void RewardLife(int amount);
+	void RewardLife(int amount = 1);
 
 	void AddTimeListener(Action<int> callback);
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BrataRen.ZooRescue;
 using UnityEngine.UI;
 
 

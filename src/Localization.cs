@@ -3,9 +3,9 @@ using System.Collections.Generic;
 interface Localization : Provider {
 
 	/// <summary>
-	/// replacements defaults to null when no substitutions are given.
+	/// replacements is empty when no substitutions are given.
 	/// </summary>
-	string GetString(Dict dict, string[] replacements = null);
+	string GetString(Dict dict, params string[] replacements);
 
 	List<Language> GetAvailableLanguages();
 }

@@ -62,7 +62,7 @@ public class MainScreen : MonoBehaviour, UIScreenBase {
         RemoveListeners();
         PopupController.Instance.OpenLoading();
         Locator.GetFacebookManager().Login(delegate(FacebookEvent facebookEvent) {
-            if (facebookEvent == FacebookEvent.LOGIN_SUCCESS) {
+            if (facebookEvent == FacebookEvent.LOGIN_SUCCESSFUL) {
                 PopupController.Instance.CloseLoading();
                 CheckFacebookConnect();
                 AddListeners();

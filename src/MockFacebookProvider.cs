@@ -61,6 +61,19 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
 
     public void AskForLifeFromFriendsTemp(Action<bool> callback) {
     }
+
+    public void SendGateHelpToFriends(List<string> to)
+    {
+        if (mockListener != null) { mockListener(FacebookEvent.REQUEST_SENT_SUCCESSFUL); }
+    }
+
+    public void AskForGateHelpFromFriends(Action<FacebookEvent> callback)
+    {
+    }
+
+    public void PostFeedStory(int level, int score, int stars)
+    {
+    }
     
     public IFacebookPerson GetMe()
     {

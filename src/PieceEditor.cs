@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEditor;
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +18,7 @@ public class PieceEditor : TabViewBase, ITabView
     public override void Init(RectTransform container, EditorData editorData)
 	{
 		base.Init (container, editorData);
-		view = Instantiate (Resources.Load ("LevelEditor/PieceEditor"), Vector3.zero, Quaternion.identity) as GameObject;
+		view = UnityEngine.Object.Instantiate (Resources.Load ("LevelEditor/PieceEditor"), Vector3.zero, Quaternion.identity) as GameObject;
 		var rt=view.GetComponent<RectTransform> ();
 		rt.localPosition = Vector3.zero;
 
@@ -93,7 +92,7 @@ public class PieceEditor : TabViewBase, ITabView
                                 
                                 // The prefab is created only to copy sprites out of it and is
                                 // destroyed right after.
-                                var go = Instantiate(Resources.Load(prefabName[0]), Vector3.zero, Quaternion.identity) as GameObject;
+                                var go = UnityEngine.Object.Instantiate(Resources.Load(prefabName[0]), Vector3.zero, Quaternion.identity) as GameObject;
 
                                 Transform block_go = go.GetComponent<Transform>().Find("block");
                                 if(block_go != null)
@@ -125,7 +124,7 @@ public class PieceEditor : TabViewBase, ITabView
                                 }
 
 
-                                Destroy(go);
+                                UnityEngine.Object.Destroy(go);
                             }
                             else
                             {
@@ -167,7 +166,7 @@ public class PieceEditor : TabViewBase, ITabView
             // Detached first so childCount drops right away, before Destroy takes effect at frame
             // end.
             transList[i].SetParent(null);
-            Destroy(transList[i].gameObject);
+            UnityEngine.Object.Destroy(transList[i].gameObject);
         }
     }
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LevelMetaData.Pieces;
+using static LevelMetaData.Pieces;
 
 /// <summary>
 /// Piece data file format: the piece list together with the last index used.

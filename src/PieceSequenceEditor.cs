@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using LevelMetaData;
-using LevelMetaData.Pieces;
+using static LevelMetaData.Pieces;
 
 /// <summary>
 /// Tab that lists the level's pieces on one side and the ordered piece sequence on the other; both

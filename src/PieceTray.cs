@@ -1,6 +1,6 @@
 using com.brataren.analytics;
 using com.brataren.audio;
-using MessageBus;
+using static MessageBus;
 using System.Collections.Generic;
 using UnityEngine;
 

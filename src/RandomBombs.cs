@@ -1,6 +1,6 @@
 using com.brataren.audio;
 using Effects;
-using MessageBus;
+using static MessageBus;
 using System.Collections.Generic;
 using UnityEngine;
 

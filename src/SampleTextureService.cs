@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LevelMetaData.Pieces;
+using static LevelMetaData.Pieces;
 using Newtonsoft.Json;
 using UnityEngine;
 

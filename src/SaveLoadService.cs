@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LevelMetaData;
-using LevelMetaData.Pieces;
+using static LevelMetaData.Pieces;
 using Newtonsoft.Json;
 using UnityEngine;
 using System.IO;

@@ -1,6 +1,6 @@
 using com.brataren.analytics;
 using Effects;
-using MessageBus;
+using static MessageBus;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,9 +17,9 @@ class ScoreController : Subscriber {
     private const int POINTS_PER_NUKE_BOMB = 1000;
 
     private int score = 0;
-    private readonly MessageBus.MessageBus messageBus;
+    private readonly MessageBus messageBus;
 
-    public ScoreController(MessageBus.MessageBus messageBus) {
+    public ScoreController(MessageBus messageBus) {
         this.messageBus = messageBus;
         this.messageBus.Subscribe(Topic.BLOCK_KILL, this);
         this.messageBus.Subscribe(Topic.BLOCK_HIT, this);
@@ -156,7 +156,7 @@ class ScoreController : Subscriber {
 
     private void requestScrollingText(string text, Color color, Vector3 pos) {
         messageBus.Publish(new Event(Topic.EFFECTS_REQUEST, this, new Dictionary<string, object> {
-            {"request", new EffectRequest(EffectType.SCROLL_TEXT, true, 0.25f, this, 
+            {"request", new EffectRequest(EffectType.SCROLLING_TEXT, true, 0.25f, this, 
                 new Dictionary<string, object> {
                     {"text", text},
                     {"color", color},

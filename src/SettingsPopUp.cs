@@ -336,7 +336,7 @@ public class SettingsPopUp : PopUpBase, IPopUp
         PopupController.Instance.OpenLoading();
         Locator.GetFacebookManager().Login(delegate (FacebookEvent facebookEvent)
         {
-            if (facebookEvent == FacebookEvent.LOGGED_IN)
+            if (facebookEvent == FacebookEvent.LOGIN_SUCCESSFUL)
             {
                 ClosePopUp();
                 PopupController.Instance.CloseLoading();

@@ -1,5 +1,5 @@
 using com.brataren.audio;
-using MessageBus;
+using static MessageBus;
 using System.Collections.Generic;
 using UnityEngine;
 

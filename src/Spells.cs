@@ -1,5 +1,6 @@
+using Blocks;
 using Effects;
-using MessageBus;
+using static MessageBus;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ class Area : Spell {
         // Hits land 0.7 s after Execute, while the bounds are taken now.
         LeanTween.delayedCall(0.7f, () => {
             GridBlock center = grid[y][x];
-            MessageBus.MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
+            MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
 
             for (int i = minY; i <= maxY; i++) {
                 for (int j = minX; j <= maxX; j++) {
@@ -53,7 +54,7 @@ class Area : Spell {
                     grid[yToCheck][xToCheck] != null;
     }
 
-    private void requestParticlePath(MessageBus.MessageBus bus, Vector3 startPos, Vector3 targetPos, System.Action onComplete) {
+    private void requestParticlePath(MessageBus bus, Vector3 startPos, Vector3 targetPos, System.Action onComplete) {
         bus.Publish(new Event(Topic.EFFECTS_REQUEST, this, new Dictionary<string, object> {
             {"request", new EffectRequest(EffectType.PARTICLE_PATH, true, 0, this, new Dictionary<string, object>{
                     {"position", startPos},
@@ -89,7 +90,7 @@ class Cross : Spell {
 
         // The centre cell must be non-null, or reading its grid fails.
         GridBlock center = grid[y][x];
-        MessageBus.MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
+        MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
 
         int i = 0, j = 0;
 
@@ -132,7 +133,7 @@ class Cross : Spell {
                     grid[yToCheck][xToCheck] != null;
     }
 
-    private void requestParticlePath(MessageBus.MessageBus bus, Vector3 startPos, Vector3 targetPos) {
+    private void requestParticlePath(MessageBus bus, Vector3 startPos, Vector3 targetPos) {
         bus.Publish(new Event(Topic.EFFECTS_REQUEST, this, new Dictionary<string, object> {
             {"request", new EffectRequest(EffectType.PARTICLE_PATH, true, 0, this, 
                 new Dictionary<string, object>{
@@ -230,7 +231,7 @@ class Horizontal : Spell {
         int maxY = Util.GetMaxForRange(range, y);
 
         GridBlock center = grid[y][x];
-        MessageBus.MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
+        MessageBus messageBus = center.GetGrid().GetBoard().GetMessageBus();
 
         int i = 0;
 
@@ -256,7 +257,7 @@ class Horizontal : Spell {
                     grid[yToCheck][xToCheck] != null;
     }
 
-    private void requestParticlePath(MessageBus.MessageBus bus, Vector3 startPos, Vector3 targetPos) {
+    private void requestParticlePath(MessageBus bus, Vector3 startPos, Vector3 targetPos) {
         bus.Publish(new Event(Topic.EFFECTS_REQUEST, this, new Dictionary<string, object> {
             {"request", new EffectRequest(EffectType.PARTICLE_PATH, true, 0, this, new Dictionary<string, object>{
                 {"position", startPos},
@@ -341,7 +342,7 @@ class PlaceBlock : Spell {
                     grid[yToCheck][xToCheck] != null;
     }
 
-    private void requestWait(MessageBus.MessageBus bus, System.Action onComplete) {
+    private void requestWait(MessageBus bus, System.Action onComplete) {
         bus.Publish(new Event(Topic.EFFECTS_REQUEST, this, new Dictionary<string, object> {
             {"request", new EffectRequest(EffectType.WAIT_ON_QUEUE, true, 0.2f, this,
             new Dictionary<string, object>{}, onComplete)}

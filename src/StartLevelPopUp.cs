@@ -1,6 +1,5 @@
 using System;
 using com.brataren.audio;
-using Assets.Scripts.constants;
 using UnityEngine;
 using UnityEngine.UI;
 

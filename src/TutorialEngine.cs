@@ -2,31 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.brataren.analytics;
 
-internal enum TutorialEvent
-{
-    NONE,
-    PIECE_HOLD,
-    PIECE_CANCEL,
-    PIECE_PLACE,
-    LEVEL4_LOADED,
-    LEVEL7_LOADED,
-    MESSAGE_READ
-}
-
-internal interface Tutorial : Provider
-{    
-    void Start();
-    void NotifyTutorial(TutorialEvent anEvent);
-    void AddStepListener(Action<Step> callback);
-    void RemoveStepListener(Action<Step> callback);
-}
-
-internal interface TutorialState
-{
-    void Initialize(Action<Step> stepFunction);
-    void OnEvent(TutorialEvent anEvent);
-}
-
 /// <summary>
 /// Builds a fresh state bound to stepFunction on every call. TUT7_COMPLETE and any unknown step get
 /// DisabledState, which ignores all events, so the tutorial ends there.

@@ -9,5 +9,5 @@ interface UAnalytics : Provider {
 	/// <summary>
 	/// eventData defaults to null when no extra fields are sent.
 	/// </summary>
-	void TrackEvent (string st1, string st2, string st3, string name, string value, Dictionary<string, string> eventData = null);
+	void TrackEvent (string st1, string st2, string st3, string name, string value = "", Dictionary<string, string> eventData = null);
 }

@@ -9,7 +9,7 @@ public class UIParticleAnimationFactory
 	{
 		switch(type)
 		{
-		case UIParticleAnimationType.WINDY:
+		case UIParticleAnimationType.Windy:
 			return new WindyUIParticleAnimation();
 		default:
 			throw new System.Exception("UIParticleAnimationType : "+type + " is not valid");

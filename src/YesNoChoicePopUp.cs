@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.constants;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MessageBus;
+using static MessageBus;
 
 namespace Blocks
 {

@@ -6,7 +6,7 @@ namespace Blocks {
 		/// <summary>
 		/// Only the three durable stages count; a new stage must be added here too.
 		/// </summary>
-		public static bool IsDurable (Type aType) {
+		public static bool IsDurable (this Type aType) {
 			return aType == Type.DURABLE1 || aType == Type.DURABLE2 || aType == Type.DURABLE3;
 		}
 
@@ -14,7 +14,7 @@ namespace Blocks {
 		/// RANDOM_COLOR counts as basic even though it resolves to a real colour only when a
 		/// renderer is made.
 		/// </summary>
-		public static bool IsBasic (Type aType) {
+		public static bool IsBasic (this Type aType) {
 			return aType == Type.RANDOM_COLOR ||
 				aType == Type.RED ||
 				aType == Type.ORANGE ||
@@ -27,14 +27,14 @@ namespace Blocks {
 				aType == Type.PURPLE;
 		}
 
-		public static bool IsApple (Type aType) {
+		public static bool IsApple (this Type aType) {
 			return aType == Type.APPLE ||
 				aType == Type.APPLE_ICE_1 ||
 				aType == Type.APPLE_ICE_2 ||
 				aType == Type.APPLE_ICE_3;
 		}
 
-		public static bool IsCarrot (Type aType) {
+		public static bool IsCarrot (this Type aType) {
 			return aType == Type.CARROT ||
 				aType == Type.CARROT_ICE_1 ||
 				aType == Type.CARROT_ICE_2 ||
@@ -44,7 +44,7 @@ namespace Blocks {
 		/// <summary>
 		/// Plain APPLE and CARROT are not iced; only the three ice stages of each are.
 		/// </summary>
-		public static bool IsIced (Type aType) {
+		public static bool IsIced (this Type aType) {
 			return aType == Type.APPLE_ICE_1 ||
 				aType == Type.APPLE_ICE_2 ||
 				aType == Type.APPLE_ICE_3 ||
@@ -53,7 +53,7 @@ namespace Blocks {
 				aType == Type.CARROT_ICE_3;
 		}
 
-		public static bool IsBomb (Type aType) {
+		public static bool IsBomb (this Type aType) {
 			return aType == Type.BOMB_AREA ||
 				aType == Type.BOMB_HORIZONTAL ||
 				aType == Type.BOMB_VERTICAL ||

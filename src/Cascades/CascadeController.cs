@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Blocks;
-using MessageBus = BlocksRemake.Util.MessageBus;
-using Subscriber = BlocksRemake.Util.MessageBus.Subscriber;
-using Event = BlocksRemake.Util.MessageBus.Event;
-using Topic = BlocksRemake.Util.MessageBus.Topic;
+using static MessageBus;
 
 
 namespace Cascades {

@@ -36,7 +36,7 @@ namespace Effects
 	    public override float Run()
 	    {
 		LeanTween.delayedCall (_delay, () => {
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowAreaRise"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowAreaRise"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter = effect.GetComponent<BlockSortingList>();
 		    if(sorter != null)
 		    {
@@ -46,7 +46,7 @@ namespace Effects
 		    // The one-second lifetime matches the returned total, so onComplete fires when the
 		    // caller expects.
 		    LeanTween.delayedCall (1f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 			_onComplete();
 		    });
 		});

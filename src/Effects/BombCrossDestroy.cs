@@ -35,7 +35,7 @@ namespace Effects
 	    {
 		// The placeholder is created at once, not after the delay, so the bomb stays visible while
 		// it waits.
-		GameObject baseBlock = (GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
+		GameObject baseBlock = (GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
 		BlockSortingList sorter = baseBlock.GetComponent<BlockSortingList>();
 		if(sorter != null)
 		{
@@ -43,9 +43,9 @@ namespace Effects
 		}
 		
 		LeanTween.delayedCall (_delay, () => {
-		    Destroy(baseBlock);
+		    UnityEngine.Object.Destroy(baseBlock);
 		    
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowCrossDestroy"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowCrossDestroy"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter2 = effect.GetComponent<BlockSortingList>();
 		    if(sorter2 != null)
 		    {
@@ -55,7 +55,7 @@ namespace Effects
 		    // The explosion object outlives onComplete if BOMB_DESTROY_DELAY is shorter than 1.6
 		    // seconds; cleanup and completion run on separate timers.
 		    LeanTween.delayedCall (1.6f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 		    });
 		    LeanTween.delayedCall(EffectFactory.BOMB_DESTROY_DELAY, () => {
 			_onComplete();

@@ -36,7 +36,7 @@ namespace Effects
 		LeanTween.delayedCall (_delay, () => {
 		    // The sorting order is applied before the first frame so the rise appears in front of
 		    // the board cells.
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowCrossRise"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowCrossRise"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter = effect.GetComponent<BlockSortingList>();
 		    if(sorter != null)
 		    {
@@ -46,7 +46,7 @@ namespace Effects
 		    // Destroy and onComplete share one timer, so the caller is notified only after the
 		    // object is gone.
 		    LeanTween.delayedCall (1f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 			_onComplete();
 		    });
 		});

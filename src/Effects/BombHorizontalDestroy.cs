@@ -36,7 +36,7 @@ namespace Effects
 	    public override float Run()
 	    {
 		// The first prefab listed for the block type is used; an empty list throws here.
-		GameObject baseBlock = (GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
+		GameObject baseBlock = (GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
 		BlockSortingList sorter = baseBlock.GetComponent<BlockSortingList>();
 		if(sorter != null)
 		{
@@ -46,9 +46,9 @@ namespace Effects
 		// The placeholder is destroyed inside the same callback that spawns the explosion, so both
 		// are never shown together.
 		LeanTween.delayedCall (_delay, () => {
-		    Destroy(baseBlock);
+		    UnityEngine.Object.Destroy(baseBlock);
 
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowHorizontalDestroy"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowHorizontalDestroy"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter2 = effect.GetComponent<BlockSortingList>();
 		    if(sorter2 != null)
 		    {
@@ -58,7 +58,7 @@ namespace Effects
 		    // The explosion object is removed after 1.6 seconds, independent of when completion is
 		    // reported.
 		    LeanTween.delayedCall (1.6f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 		    });
 		    LeanTween.delayedCall(EffectFactory.BOMB_DESTROY_DELAY, () => {
 			_onComplete();

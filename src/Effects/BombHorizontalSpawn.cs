@@ -35,7 +35,7 @@ namespace Effects
 	    {
 		LeanTween.delayedCall (_delay, () => {
 		    // No placeholder is created, so nothing occupies the cell during the delay.
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowHorizontalRise"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowHorizontalRise"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter = effect.GetComponent<BlockSortingList>();
 		    if(sorter != null)
 		    {
@@ -44,7 +44,7 @@ namespace Effects
 		    Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_SPECIAL_SPAWN);
 		    // The one-second lifetime must match the value returned below.
 		    LeanTween.delayedCall (1f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 			_onComplete();
 		    });
 		});

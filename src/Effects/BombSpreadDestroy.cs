@@ -34,7 +34,7 @@ namespace Effects
 	    public override float Run()
 	    {
 		// The placeholder is created immediately so the block stays on screen through the delay.
-		GameObject baseBlock = (GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
+		GameObject baseBlock = (GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
 		BlockSortingList sorter = baseBlock.GetComponent<BlockSortingList>();
 		if(sorter != null)
 		{
@@ -42,9 +42,9 @@ namespace Effects
 		}
 		
 		LeanTween.delayedCall (_delay, () => {
-		    Destroy(baseBlock);
+		    UnityEngine.Object.Destroy(baseBlock);
 		    
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/LightBoxDestroy"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/LightBoxDestroy"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter2 = effect.GetComponent<BlockSortingList>();
 		    if(sorter2 != null)
 		    {
@@ -55,7 +55,7 @@ namespace Effects
 		    // The explosion object is removed after 1.6 seconds, while onComplete follows the
 		    // shared bomb delay.
 		    LeanTween.delayedCall (1.6f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 		    });
 		    
 		    LeanTween.delayedCall(EffectFactory.BOMB_DESTROY_DELAY, () => {

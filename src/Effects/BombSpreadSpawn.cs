@@ -36,7 +36,7 @@ namespace Effects
 		LeanTween.delayedCall (_delay, () => {
 		    // The sorting order is applied before the first frame so the rise draws above the
 		    // board.
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/LightBoxRise"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/LightBoxRise"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter = effect.GetComponent<BlockSortingList>();
 		    if(sorter != null)
 		    {
@@ -45,7 +45,7 @@ namespace Effects
 		    Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_SPECIAL_SPAWN);
 		    // Shortening or lengthening this timer requires the same change to the return value.
 		    LeanTween.delayedCall (0.3f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 			_onComplete();
 		    });
 		});

@@ -36,7 +36,7 @@ namespace Effects
 		LeanTween.delayedCall (_delay, () => {
 		    // The sorting order is applied before the first frame so the rise appears in front of
 		    // the board.
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowVerticleRise"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowVerticleRise"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter = effect.GetComponent<BlockSortingList>();
 		    if(sorter != null)
 		    {
@@ -45,7 +45,7 @@ namespace Effects
 		    Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_SPECIAL_SPAWN);
 		    // Destroy runs before onComplete so callers see the cell free of the effect.
 		    LeanTween.delayedCall (1f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 			_onComplete();
 		    });
 		});

@@ -34,7 +34,7 @@ namespace Effects
 	    public override float Run()
 	    {
 		// The first prefab listed for the block type is used; an empty list throws here.
-		GameObject baseBlock= (GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
+		GameObject baseBlock= (GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>(BlockRendererConfigurator.GetPrefabs(_block)[0]), _startPos, Quaternion.identity);
 		BlockSortingList sorter = baseBlock.GetComponent<BlockSortingList>();
 		if(sorter != null)
 		{
@@ -43,9 +43,9 @@ namespace Effects
 
 		// The placeholder and explosion swap in one callback, so both are never visible at once.
 		LeanTween.delayedCall(_delay, () => {
-		    Destroy(baseBlock);
+		    UnityEngine.Object.Destroy(baseBlock);
 	
-		    GameObject effect=(GameObject)Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowVerticleDestroy"), _startPos, Quaternion.identity);
+		    GameObject effect=(GameObject)UnityEngine.Object.Instantiate(Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/RainbowVerticleDestroy"), _startPos, Quaternion.identity);
 		    BlockSortingList sorter2 = effect.GetComponent<BlockSortingList>();
 		    if(sorter2 != null)
 		    {
@@ -55,7 +55,7 @@ namespace Effects
 		    // The explosion object is removed after 1.6 seconds, on a timer separate from
 		    // completion.
 		    LeanTween.delayedCall (1.6f, () => {
-			Destroy(effect);
+			UnityEngine.Object.Destroy(effect);
 		    });
 		    LeanTween.delayedCall(EffectFactory.BOMB_DESTROY_DELAY, () => {
 			_onComplete();

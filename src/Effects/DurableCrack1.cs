@@ -49,7 +49,7 @@ namespace Effects
 		// animation.
 		targetBlock.SetActive(false);
 
-		GameObject container = (GameObject) Instantiate (Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/Ice2Destroy"), startPos, Quaternion.identity);
+		GameObject container = (GameObject) UnityEngine.Object.Instantiate (Locator.GetResourceCache().GetResource<GameObject>("Prefabs/Blocks/Ice2Destroy"), startPos, Quaternion.identity);
 		Animator animator = container.GetComponent<Animator>();
 		// The animator is disabled so the animation does not start before the delay ends.
 		animator.enabled = false;

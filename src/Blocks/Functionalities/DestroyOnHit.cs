@@ -1,4 +1,4 @@
-using MessageBus;
+using static MessageBus;
 
 namespace Blocks.Functionalities
 {

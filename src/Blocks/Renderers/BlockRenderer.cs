@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Effects;
-using MessageBus;
+using static MessageBus;
 using UnityEngine;
 
 namespace Blocks.Renderers

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MessageBus = BlocksRemake.Util.MessageBus;
-using BlocksRemake.Util.Effects;
+using Effects;
 
 using Random = UnityEngine.Random;
 
@@ -32,7 +31,7 @@ namespace Boosters.Implementation
 				// Copied into locals so each queued closure keeps this position's coordinates.
 				int tempX = pos.GetX();
 				int tempY = pos.GetY();
-				requestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_BOMBS, null, () =>
+				requestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, TIMER_BTW_BOMBS, null, () =>
 				                                                                                         {
 					Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_ENDGAME_BONUS);
 					board.PlaceSpell(getRandomPlacementSpell(), tempX, tempY, true);
@@ -41,7 +40,7 @@ namespace Boosters.Implementation
 			
 			// Queued after all placements, so it runs once every bomb is on the board, then hits
 			// each position to set them off.
-			requestEffect(BlocksRemake.Util.Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
+			requestEffect(Effects.EffectType.WAIT_ON_QUEUE, false, DELAY_BEFORE_EXPLOSION, null, () =>
 			{
 				foreach (var pos in positions)
 				{
@@ -79,7 +78,7 @@ namespace Boosters.Implementation
 			return SpellType.PLACE_CROSS_BOMB;
 		}
 		
-		private void requestEffect(BlocksRemake.Util.Effects.EffectType effect, bool parallel, float delay, Dictionary<string, object> parameters, Action onComplete)
+		private void requestEffect(Effects.EffectType effect, bool parallel, float delay, Dictionary<string, object> parameters, Action onComplete)
 		{
 			board.GetMessageBus().Publish(new MessageBus.Event(
 			                              	MessageBus.Topic.EFFECTS_REQUEST, this,

@@ -1,3 +1,4 @@
+using Blocks;
 using com.brataren.audio;
 using System;
 using System.Collections.Generic;
