@@ -1,3 +1,4 @@
+using Assets.Scripts.constants;
 using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using com.brataren.init;
 
 /// <summary>
 /// One row in the language list; SetView adds a click listener, so it must be paired with Clear

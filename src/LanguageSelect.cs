@@ -1,3 +1,4 @@
+using com.brataren.init;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using GameDataEditor;
 
 using System.Collections.Generic;
 

@@ -1,3 +1,4 @@
+using GameDataEditor;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using BrataRen.ZooRescue;
 using UnityEngine.UI;
 
 

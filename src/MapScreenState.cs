@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Boosters;
 using com.brataren.gating;
+using com.brataren.mga.common.log;
 using UnityEngine;
 
 /// <summary>

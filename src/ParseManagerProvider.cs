@@ -51,7 +51,7 @@ class ParseManagerProvider : ParseManager, Provider
             if (config.TryGetValue<int>("androidVersion", out value)) {
                 Locator.GetDB().SetInt(ANDROID_VERSION_KEY, value, true);
             }
-        });
+        }, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
     }
 
     public void Destroy() {

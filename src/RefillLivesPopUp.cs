@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using com.brataren.singleton;
 
 /// <summary>
 /// Offers three ways to refill lives: paying, watching a video ad or asking friends. All of them

@@ -1,5 +1,6 @@
 using System;
 using com.brataren.audio;
+using Assets.Scripts.constants;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.constants;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,7 @@
 using System;
+using com.brataren.tinyPuppies.Scripts.Analytics;
+using com.brataren.tinyPuppies.Scripts.Analytics.EventLogger;
+using Assets.Scripts.constants;
 using UnityEngine;
 using UnityEngine.UI;
 

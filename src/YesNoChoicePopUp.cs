@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.constants;
 using UnityEngine;
 using UnityEngine.UI;
 

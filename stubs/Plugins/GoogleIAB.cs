@@ -47,16 +47,19 @@ public static class GoogleIAB {
 		GoogleIABManager.queryInventorySucceeded(owned.Values.Where(p => skus.Contains(p.productId)).ToList(), catalog.Where(s => skus.Contains(s.productId)).ToList());
 	}
 
+	// The result comes a frame later, after the store's dialog would have closed.
 	public static void purchaseProduct(string sku) {
-		if(!pay) {
-			GoogleIABManager.purchaseFailed("not paid", 1);
-		} else if(owned.ContainsKey(sku)) {
-			GoogleIABManager.purchaseFailed("item already owned", 7);
-		} else {
-			GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = "order." + (owned.Count + 1), purchaseToken = "token." + sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
-			owned[sku] = purchase;
-			GoogleIABManager.purchaseSucceeded(purchase);
-		}
+		LeanTween.delayedCall(0f, () => {
+			if(!pay) {
+				GoogleIABManager.purchaseFailed("not paid", 1);
+			} else if(owned.ContainsKey(sku)) {
+				GoogleIABManager.purchaseFailed("item already owned", 7);
+			} else {
+				GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = "order." + (owned.Count + 1), purchaseToken = "token." + sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
+				owned[sku] = purchase;
+				GoogleIABManager.purchaseSucceeded(purchase);
+			}
+		});
 	}
 
 	public static void consumeProduct(string sku) {

@@ -10,7 +10,10 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		/// Animation events, "State:seconds:Method": playing State sends Method to this object that many seconds later.
 		public string[] events = new string[0];
+		/// The state entered each time the animator becomes active, as the controller's default state is.
+		public string defaultState;
 		string state;
+		bool active;
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
 		/// A stable hash of the name (FNV-1a over its UTF-16 code units).
@@ -30,6 +33,11 @@ namespace UnityEngine {
 		/// nameHash is the hash of the full path ("Base Layer.<state>") of the state last entered; 0 before any.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			return new AnimatorStateInfo { nameHash = state == null ? 0 : StringToHash(state.Contains(".") ? state : "Base Layer." + state) };
+		}
+
+		internal void Activate(bool on) {
+			if(on && !active && defaultState != null) Enter(defaultState);
+			active = on;
 		}
 
 		void Enter(string name) {

@@ -61,8 +61,9 @@ namespace UnityEngine {
 		public static void Run(float seconds) { for(int n = (int)Math.Round(seconds / Time.deltaTime); n > 0; n--) Step(); }
 
 		public static void Pause(bool paused) { foreach(var m in behaviours.ToArray()) if(m.awoken && !m.destroyed) Call(m, "OnApplicationPause", paused); }
+		// Newest first, so objects made at run time hear of the quit before the scene's own objects.
 		public static void Quit() {
-			foreach(var m in behaviours.ToArray()) if(m.awoken && !m.destroyed) Call(m, "OnApplicationQuit");
+			foreach(var m in behaviours.ToArray().Reverse()) if(m.awoken && !m.destroyed) Call(m, "OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
 		public static void UnloadScene() {
@@ -108,6 +109,7 @@ namespace UnityEngine {
 			foreach(var t in g.transform.children.ToArray()) Refresh(t.gameObject);
 		}
 		internal static void Refresh(Component c) {
+			if(c is Animator a) a.Activate(a.go.activeInHierarchy && a.enabled && !a.dying);
 			if(!(c is MonoBehaviour m) || m.destroyed) return;
 			if(!m.awoken && m.go.activeInHierarchy && !m.dying) { m.awoken = true; Call(m, "Awake"); }
 			bool act = m.go.activeInHierarchy && !m.dying, want = act && m.awoken && m.enabled;

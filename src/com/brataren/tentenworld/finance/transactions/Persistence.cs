@@ -9,7 +9,7 @@ namespace com.brataren.tentenworld.finance.transactions
     public static class Persistence {
 
         private const string SALT = "YOUR_SIGNING_SALT";
-        private const string ENCRYPTIONKEY = "YOUR_32_CHARACTER_ENCRYPTION_KEY";
+        private const string ENCRYPTIONKEY = "99AFABBCAE58BECCC8E3F9E624DECD75";
         
         private static readonly byte[] ENCRYPTIONIV =
          new byte[] { 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0, 0x0 };
