@@ -1,6 +1,22 @@
-// The host example: does the engine's part for the game in src/ (filled in by the start issue).
+// The host example's console: dotnet run --project host [-- --scene 1] [--data DIR]
+using System;
+
 static class Program {
 	static int Main(string[] args) {
+		int scene = 0;
+		string data = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BlockPuzzle");
+		for(int i = 0; i + 1 < args.Length; i++) {
+			if(args[i] == "--scene") scene = int.Parse(args[++i]);
+			else if(args[i] == "--data") data = args[++i];
+		}
+		var host = new GameHost(data, scene);
+		host.Wait(GameHost.CommandSeconds);
+		string line;
+		while(!host.Quit && (line = Console.ReadLine()) != null) {
+			string output = host.Execute(line);
+			if(output.Length > 0) Console.Write(output.EndsWith("\n") ? output : output + "\n");
+		}
+		if(!host.Quit) host.Exit();
 		return 0;
 	}
 }
