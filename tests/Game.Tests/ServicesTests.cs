@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Xunit;
+
+/// The rules the game's services carry, through the classes as Configurator registers them.
+public class ServicesTests : GameTest {
+
+	class Recorder : MessageBus.Subscriber {
+		public List<string> log;
+		public string name;
+		public void OnEvent(MessageBus.Event e) { log.Add(name + ":" + e.topic); }
+	}
+
+	[Fact]
+	public void MessageBusDeliversToTheTopicsSubscribersInOrder() {
+		var log = new List<string>();
+		var bus = new MessageBus();
+		bus.Subscribe(MessageBus.Topic.BLOCK_KILL, new Recorder { log = log, name = "a" });
+		bus.Subscribe(MessageBus.Topic.BLOCK_KILL, new Recorder { log = log, name = "b" });
+		bus.Subscribe(MessageBus.Topic.SCORE_UPDATE, new Recorder { log = log, name = "c" });
+		bus.Publish(new MessageBus.Event(MessageBus.Topic.BLOCK_KILL, this, null));
+		Assert.Equal(new[] { "a:BLOCK_KILL", "b:BLOCK_KILL" }, log);
+	}
+
+	[Fact]
+	public void LivesAreSpentRegenerateAcrossARestartAndCap() {
+		Boot();
+		Life life = Locator.GetLife();
+		life.SpendLife();
+		life.SpendLife();
+		Assert.Equal(3, life.GetCurrentLives());
+		Assert.InRange(life.GetTimeToNextLife(), 1790, 1800);
+		Assert.InRange(life.GetTimeToFull(), 3590, 3600);
+		// An hour and a half later, at the next start: two lives came back, no more than the maximum.
+		Locator.GetDB().SetLong("life_time", Util.GetTime() - 5400, true);
+		host.Exit();
+		Boot();
+		Assert.Equal(5, Locator.GetLife().GetCurrentLives());
+		Assert.Equal(0, Locator.GetLife().GetTimeToNextLife());
+	}
+
+	[Fact]
+	public void ProgressKeepsTheBestScoreAndStarsAndAdvances() {
+		Boot();
+		LevelProgress progress = Locator.GetLevelProgress();
+		progress.SetProgress(1, 3, 500);
+		progress.SetProgress(1, 1, 900);
+		Assert.Equal(3, progress.GetStars(1));
+		Assert.Equal(900, progress.GetScore(1));
+		Assert.Equal(2, progress.GetCurrentLevel());
+		Assert.True(progress.HasCompleted(1));
+		Assert.False(progress.HasCompleted(2));
+		progress.SetProgress(2, 2, 100);
+		Assert.Equal(5, progress.GetTotalStarCount());
+	}
+
+	[Fact]
+	public void SettingsPersistAndALanguageSwitchChangesTheTexts() {
+		Boot();
+		Assert.Equal("Play", Locator.GetLocalization().GetString(Dict.UI_PLAY));
+		Locator.GetSettings().SetCurrentLanguage(Language.TR);
+		Locator.GetSettings().SetCurrentMusicState(false);
+		host.Exit();
+		Boot();
+		Assert.Equal(Language.TR, Locator.GetSettings().GetCurrentLanguage());
+		Assert.False(Locator.GetSettings().GetCurrentMusicState());
+		Assert.True(Locator.GetSettings().GetCurrentSFXState());
+		Assert.Equal("Oyna", Locator.GetLocalization().GetString(Dict.UI_PLAY));
+		Assert.Contains("\"Oyna\"", host.Show());
+	}
+
+	[Fact]
+	public void AStorePurchaseGrantsCoinsOnlyWhenPaidAndOnce() {
+		Boot();
+		Finance finance = Locator.GetFinance();
+		int before = finance.GetBalance();
+		string result = null;
+		Locator.GetStore().PurchaseItem(StoreItemType.GOLD_140, () => result = "paid", () => result = "failed");
+		host.Wait(1);
+		Assert.Equal("failed", result);
+		Assert.Equal(before, finance.GetBalance());
+
+		GoogleIAB.PayForTests(true);
+		Locator.GetStore().PurchaseItem(StoreItemType.GOLD_140, () => result = "paid", () => result = "failed");
+		host.Wait(1);
+		Assert.Equal("paid", result);
+		Assert.Equal(before + 140, finance.GetBalance());
+		// Nothing is left owned, so a restart grants nothing more.
+		host.Exit();
+		Boot();
+		Assert.Equal(before + 140, Locator.GetFinance().GetBalance());
+	}
+}
