@@ -38,6 +38,8 @@ namespace UnityEngine {
 		}
 
 		public static void Step() {
+			// What the host's input destroyed between frames is gone before the next frame, as at the end of the input's frame.
+			Flush();
 			for(int i = 0; i < behaviours.Count; i++) {
 				var m = behaviours[i];
 				if(m.on && !m.started && !m.destroyed) { m.started = true; Call(m, "Start"); }
@@ -48,15 +50,18 @@ namespace UnityEngine {
 			Send("OnGUI");
 			GUI.EndPass();
 			Resume(true);
+			Flush();
+			behaviours.RemoveAll(m => m.destroyed);
+			routines.RemoveAll(c => c.done);
+			Input.EndFrame();
+			Time.frameCount++;
+		}
+		static void Flush() {
 			while(doomed.Count > 0) {
 				var d = doomed.ToArray();
 				doomed.Clear();
 				foreach(var o in d) DestroyNow(o);
 			}
-			behaviours.RemoveAll(m => m.destroyed);
-			routines.RemoveAll(c => c.done);
-			Input.EndFrame();
-			Time.frameCount++;
 		}
 		public static void Run(float seconds) { for(int n = (int)Math.Round(seconds / Time.deltaTime); n > 0; n--) Step(); }
 

@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.EventSystems: the event system that finds UI under a point and delivers the host's clicks.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems {
@@ -16,6 +17,24 @@ namespace UnityEngine.EventSystems {
 	public class PointerEventData : BaseEventData {
 		public Vector2 position;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
+	}
+
+	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+
+	/// Passes the pointer events that reach it to the callbacks its entries were given in the inspector.
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
+		public class TriggerEvent : UnityEvent<BaseEventData> {}
+		public class Entry {
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+		public List<Entry> triggers = new List<Entry>();
+		void Execute(EventTriggerType id, BaseEventData data) {
+			foreach(Entry e in triggers.ToArray()) if(e.eventID == id) e.callback.Invoke(data);
+		}
+		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
 	}
 
 	public struct RaycastResult {

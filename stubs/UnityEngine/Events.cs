@@ -11,13 +11,29 @@ namespace UnityEngine.Events {
 		static readonly ConditionalWeakTable<UnityEventBase, List<System.Delegate>> all = new ConditionalWeakTable<UnityEventBase, List<System.Delegate>>();
 		protected List<System.Delegate> listeners { get { return all.GetValue(this, e => new List<System.Delegate>()); } }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
+		// Calls wired in the inspector (a target and a method name) belong to the event, so Instantiate's copy calls the copied target.
+		internal List<PersistentCall> persistent = new List<PersistentCall>();
+		public int GetPersistentEventCount() { return persistent.Count; }
+		internal void AddPersistentListener(Object target, string method) { persistent.Add(new PersistentCall { target = target, method = method }); }
+		protected void InvokePersistent(params object[] args) {
+			foreach(PersistentCall c in persistent.ToArray()) {
+				if(!c.target) continue;
+				var m = c.target.GetType().GetMethod(c.method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args);
+			}
+		}
+	}
+
+	internal class PersistentCall {
+		public Object target;
+		public string method;
 	}
 
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() {
+			InvokePersistent();
 			foreach(UnityAction a in listeners.ToArray()) a();
 		}
 	}
@@ -26,6 +42,7 @@ namespace UnityEngine.Events {
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) {
+			InvokePersistent(arg0);
 			foreach(UnityAction<T0> a in listeners.ToArray()) a(arg0);
 		}
 	}

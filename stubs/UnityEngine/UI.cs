@@ -148,6 +148,20 @@ namespace UnityEngine.UI {
 	public class GridLayoutGroup : LayoutGroup {
 		public Vector2 cellSize = new Vector2(100, 100);
 		public Vector2 spacing;
+
+		/// The layout pass before drawing: the active children in rows of cells from the upper left of the rect.
+		void Update() {
+			Rect r = ((RectTransform)transform).rect;
+			int n = 0, columns = Mathf.Max(1, Mathf.FloorToInt((r.width + spacing.x) / (cellSize.x + spacing.x) + 0.001f));
+			foreach(Transform t in transform) {
+				if(!(t is RectTransform c) || !c.gameObject.activeSelf) continue;
+				c.anchorMin = c.anchorMax = new Vector2(0, 1);
+				c.sizeDelta = cellSize;
+				c.localPosition = new Vector3(r.xMin + n % columns * (cellSize.x + spacing.x) + cellSize.x * c.pivot.x,
+					r.yMax - n / columns * (cellSize.y + spacing.y) - cellSize.y * (1 - c.pivot.y), c.localPosition.z);
+				n++;
+			}
+		}
 	}
 
 	public class ContentSizeFitter : UIBehaviour {
