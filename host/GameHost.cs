@@ -72,13 +72,18 @@ public class GameHost {
 		return done;
 	}
 
+	/// The last match, or with a "#K" suffix the K-th match (counting from 0).
 	public GameObject Find(string target, bool byLabel = false) {
 		GameObject found = null;
+		int hash = target.LastIndexOf('#'), k;
+		if(hash <= 0 || !int.TryParse(target.Substring(hash + 1), out k)) k = -1;
+		else target = target.Substring(0, hash);
 		foreach(GameObject go in Active()) {
 			bool hit = byLabel ? LabelOf(go) == target : go.name == target || PathOf(go).EndsWith("/" + target);
 			if(hit) found = go;
+			if(hit && k-- == 0) return go;
 		}
-		return found;
+		return k < 0 ? found : null;
 	}
 
 	public void Press(float x, float y) { Input.PressMouse(ToScreen(x, y)); Frames(2); }
@@ -150,6 +155,7 @@ public class GameHost {
 			parts.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "@{0:0.##},{1:0.##}", p.x, p.y));
 		}
 		if(go.GetComponent<PopUpBase>() != null) parts.Add("[popup]");
+		if(go.GetComponent<EventTrigger>() != null) parts.Add("[trigger]");
 		return parts.Count == 0 ? null : go.name + " " + string.Join(" ", parts);
 	}
 
@@ -190,7 +196,7 @@ public class GameHost {
 		case "wait": Wait(float.Parse(args[1], inv)); return "";
 		case "show": return Show();
 		case "quit": Exit(); return "";
-		default: return "commands: click NAME|PATH|\"label\", press X Y, move X Y, release X Y, type NAME TEXT, key NAME, wait SECONDS, show, quit";
+		default: return "commands: click NAME[#K]|PATH[#K]|\"label\", press X Y, move X Y, release X Y, type NAME TEXT, key NAME, wait SECONDS, show, quit";
 		}
 	}
 
