@@ -29,12 +29,55 @@ class SaveLoadService
     #endregion
 
     #region Save Load
+    /// <summary>
+    /// With no file dialog here, the level goes to Level_<level_id>.json in the last location (the
+    /// persistent data folder at first), which Load reads back.
+    /// </summary>
     public void Save()
     {
+        string path = GetLevelPath();
+        string json = JsonConvert.SerializeObject(editorData.levelData.GetSaveData());
+        using (StreamWriter writer = new StreamWriter(path))
+        {
+            writer.Write(json);
+        }
+        OnLevelFile(path);
+        Debug.Log("Level saved: " + path);
     }
 
     public void Load()
     {
+        string path = GetLevelPath();
+        if (!File.Exists(path))
+        {
+            Debug.Log("No level file: " + path);
+            return;
+        }
+        string json;
+        using (StreamReader reader = new StreamReader(path))
+        {
+            json = reader.ReadToEnd();
+        }
+        editorData.levelData.SetLevelDataFromSave(JsonConvert.DeserializeObject<LevelMeta>(json));
+        OnLevelFile(path);
+        Debug.Log("Level loaded: " + path);
+    }
+
+    private string GetLevelPath()
+    {
+        string location = GetLastLocation();
+        if (location == string.Empty)
+        {
+            location = Application.persistentDataPath;
+        }
+        return Path.Combine(location, "Level_" + editorData.levelData.levelInfo.level_id + ".json");
+    }
+
+    private void OnLevelFile(string path)
+    {
+        editorData.levelData.fileName = path;
+        RecordLastLocation(path);
+        LevelEditorContext.OnMenuEvent(EditorEventType.FILE_NAME_UPDATE, new Dictionary<string, object> { { "fileName", path } });
     }
 
     /// <summary>
@@ -138,8 +181,19 @@ class SaveLoadService
     }
     #endregion
 
+    /// <summary>
+    /// A missing piece data file is made as PieceData.json in the persistent data folder, with the
+    /// default pieces, and then read like any other.
+    /// </summary>
     public void InitializePieceData()
     {
+        if (!CheckPieceData())
+        {
+            string path = Path.Combine(Application.persistentDataPath, "PieceData.json");
+            PlayerPrefs.SetString("PieceDataLocation", path);
+            WriteDefaultPieceData(path);
+        }
+        LoadPieceData();
     }
 
 

@@ -105,6 +105,13 @@ public class ScreenshotRenderer : MonoBehaviour {
         yield return null;
 
         byte[] bytes = texture.EncodeToJPG(100);
+        // With no file dialog here, the JPG goes next to the last screenshot (the persistent data
+        // folder at first), named after the level file.
+        string location = GetLastLocation() == string.Empty ? Application.persistentDataPath : GetLastLocation();
+        string path = System.IO.Path.Combine(location, (FileName == string.Empty ? "Level" : System.IO.Path.GetFileNameWithoutExtension(FileName)) + ".jpg");
+        System.IO.File.WriteAllBytes(path, bytes);
+        RecordLastLocation(location);
+        Debug.Log("Screenshot saved: " + path);
 
         yield return null;
         // The texture is destroyed because Unity textures are not freed by garbage collection
