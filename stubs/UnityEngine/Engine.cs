@@ -37,6 +37,14 @@ namespace UnityEngine {
 			OnReset?.Invoke();
 		}
 
+		static void Flush() {
+			while(doomed.Count > 0) {
+				var d = doomed.ToArray();
+				doomed.Clear();
+				foreach(var o in d) DestroyNow(o);
+			}
+		}
+
 		public static void Step() {
 			// What the host's input destroyed between frames is gone before the next frame, as at the end of the input's frame.
 			Flush();
@@ -55,13 +63,6 @@ namespace UnityEngine {
 			routines.RemoveAll(c => c.done);
 			Input.EndFrame();
 			Time.frameCount++;
-		}
-		static void Flush() {
-			while(doomed.Count > 0) {
-				var d = doomed.ToArray();
-				doomed.Clear();
-				foreach(var o in d) DestroyNow(o);
-			}
 		}
 		public static void Run(float seconds) { for(int n = (int)Math.Round(seconds / Time.deltaTime); n > 0; n--) Step(); }
 
