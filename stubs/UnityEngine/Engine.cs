@@ -37,7 +37,17 @@ namespace UnityEngine {
 			OnReset?.Invoke();
 		}
 
+		static void Flush() {
+			while(doomed.Count > 0) {
+				var d = doomed.ToArray();
+				doomed.Clear();
+				foreach(var o in d) DestroyNow(o);
+			}
+		}
+
 		public static void Step() {
+			// What the host's input destroyed between frames is gone before the next frame, as at the end of the input's frame.
+			Flush();
 			for(int i = 0; i < behaviours.Count; i++) {
 				var m = behaviours[i];
 				if(m.on && !m.started && !m.destroyed) { m.started = true; Call(m, "Start"); }
@@ -48,11 +58,7 @@ namespace UnityEngine {
 			Send("OnGUI");
 			GUI.EndPass();
 			Resume(true);
-			while(doomed.Count > 0) {
-				var d = doomed.ToArray();
-				doomed.Clear();
-				foreach(var o in d) DestroyNow(o);
-			}
+			Flush();
 			behaviours.RemoveAll(m => m.destroyed);
 			routines.RemoveAll(c => c.done);
 			Input.EndFrame();
