@@ -139,6 +139,10 @@ public class GameHost {
 		if(text != null && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
 		var mesh = go.GetComponent<TextMesh>();
 		if(mesh != null && !string.IsNullOrEmpty(mesh.text)) parts.Add("\"" + mesh.text + "\"");
+		var sprite = go.GetComponent<SpriteRenderer>();
+		if(sprite != null && sprite.sprite != null && sprite.sortingLayerName == "Map") parts.Add("[" + sprite.sprite.name + "]");
+		foreach(var audio in go.GetComponents<AudioSource>())
+			if(audio.isPlaying && audio.clip != null) parts.Add("[plays " + audio.clip.name + "]");
 		var input = go.GetComponent<InputField>();
 		if(input != null) parts.Add("[input " + input.text + "]");
 		var toggle = go.GetComponent<Toggle>();

@@ -6,11 +6,14 @@ using UnityEngine;
 /// </summary>
 public static class Util {
 
+	private static readonly long startTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
 	/// <summary>
-	/// Seconds since the Unix epoch from the real clock.
+	/// Seconds since the Unix epoch: the clock at start-up plus the real time the engine has run
+	/// since, so timers follow the frames the engine runs.
 	/// </summary>
 	public static long GetTime() {
-		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		return startTime + (long)Time.realtimeSinceStartup;
 	}
 
 	/// <summary>

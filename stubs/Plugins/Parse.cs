@@ -84,7 +84,7 @@ namespace Parse {
 		public static ParseConfig CurrentConfig { get { return ParseStore.config ?? new ParseConfig(new JObject()); } }
 
 		public static Task<ParseConfig> GetAsync() {
-			ParseStore.config = new ParseConfig((JObject)PluginFiles.Seed(ParseStore.SEED)["config"]);
+			ParseStore.config = new ParseConfig((JObject)(ParseStore.Db["config"] ?? PluginFiles.Seed(ParseStore.SEED)["config"]));
 			return Task.FromResult(ParseStore.config);
 		}
 
@@ -95,7 +95,7 @@ namespace Parse {
 		}
 	}
 
-	// The store file: {"classes": {className: {objectId: fields}}, "current_user": objectId}, started from the seed's objects.
+	// The store file: {"classes": {className: {objectId: fields}}, "current_user": objectId, "config": {...}}, started from the seed's objects; without "config" the seed's config serves.
 	static class ParseStore {
 		internal const string SEED = "parse-seed.json";
 		const string FILE = "parse-store.json";
