@@ -49,6 +49,18 @@ public class LoadingScreenState : UIScreenState
 			// properties are passed on so that a retry flag reaches LevelScreenState.
 			stateMachine.SetState (Type.Level, false, properties);
 		}
+
+		// With no life left the level is not loaded: the map opens with the refill popup over it.
+		if (e == GameEvent.LIFE_NOT_ENOUGH)
+		{
+			stateMachine.uiBase.targetLevelId = -1;
+			stateMachine.SetState (Type.MapLoading, true);
+			PopupController.Instance.OpenRefillLives (() => {
+				PopupController.Instance.CloseBackGround (true);
+				UICom.NotifyGame (UIEvent.MAP_ENABLE_CONTROLS);
+			});
+			UICom.NotifyGame (UIEvent.MAP_DISABLE_CONTROLS);
+		}
 	}
 
 	public override void Exit (UIRootBase uiBase)
