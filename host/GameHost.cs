@@ -147,6 +147,8 @@ public class GameHost {
 		if(input != null) parts.Add("[input " + input.text + "]");
 		var toggle = go.GetComponent<Toggle>();
 		if(toggle != null) parts.Add(toggle.isOn ? "[on]" : "[off]");
+		var selectable = go.GetComponent<SelectableButtonBehavior>();
+		if(selectable != null && selectable.GetSelection()) parts.Add("[selected]");
 		var button = go.GetComponent<Button>();
 		if(button != null) parts.Add(button.interactable ? "[button]" : "[button, disabled]");
 		if(go.GetComponent<BoxCollider>() != null) {
