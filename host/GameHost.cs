@@ -131,8 +131,8 @@ public class GameHost {
 		}
 	}
 
-	/// A line for an object a player sees or uses: texts, buttons, toggles, input fields and the
-	/// world objects a player drags or taps (with their position); null for the rest.
+	/// A line for an object a player sees or uses: texts, map sprites, audio, buttons, toggles, input
+	/// fields and the world objects a player drags or taps (with their position); null for the rest.
 	static string Describe(GameObject go) {
 		var parts = new List<string>();
 		var text = go.GetComponent<Text>();
@@ -142,7 +142,7 @@ public class GameHost {
 		var sprite = go.GetComponent<SpriteRenderer>();
 		if(sprite != null && sprite.sprite != null && sprite.sortingLayerName == "Map") parts.Add("[" + sprite.sprite.name + "]");
 		foreach(var audio in go.GetComponents<AudioSource>())
-			if(audio.isPlaying && audio.clip != null) parts.Add("[plays " + audio.clip.name + "]");
+			if(audio.isPlaying && audio.clip != null) parts.Add((audio.loop ? "[plays " : "[played ") + audio.clip.name + "]");
 		var input = go.GetComponent<InputField>();
 		if(input != null) parts.Add("[input " + input.text + "]");
 		var toggle = go.GetComponent<Toggle>();
