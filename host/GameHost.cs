@@ -136,18 +136,24 @@ public class GameHost {
 		}
 	}
 
-	/// A line for an object a player sees or uses: texts, buttons, toggles, input fields and the
-	/// world objects a player drags or taps (with their position); null for the rest.
+	/// A line for an object a player sees or uses: texts, map sprites, audio, buttons, toggles, input
+	/// fields and the world objects a player drags or taps (with their position); null for the rest.
 	static string Describe(GameObject go) {
 		var parts = new List<string>();
 		var text = go.GetComponent<Text>();
 		if(text != null && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
 		var mesh = go.GetComponent<TextMesh>();
 		if(mesh != null && !string.IsNullOrEmpty(mesh.text)) parts.Add("\"" + mesh.text + "\"");
+		var sprite = go.GetComponent<SpriteRenderer>();
+		if(sprite != null && sprite.sprite != null && sprite.sortingLayerName == "Map") parts.Add("[" + sprite.sprite.name + "]");
+		foreach(var audio in go.GetComponents<AudioSource>())
+			if(audio.isPlaying && audio.clip != null) parts.Add((audio.loop ? "[plays " : "[played ") + audio.clip.name + "]");
 		var input = go.GetComponent<InputField>();
 		if(input != null) parts.Add("[input " + input.text + "]");
 		var toggle = go.GetComponent<Toggle>();
 		if(toggle != null) parts.Add(toggle.isOn ? "[on]" : "[off]");
+		var selectable = go.GetComponent<SelectableButtonBehavior>();
+		if(selectable != null && selectable.GetSelection()) parts.Add("[selected]");
 		var button = go.GetComponent<Button>();
 		if(button != null) parts.Add(button.interactable ? "[button]" : "[button, disabled]");
 		if(go.GetComponent<BoxCollider>() != null) {
