@@ -94,7 +94,7 @@ public static class FB {
 		if(callback != null) callback(result);
 	}
 
-	// One request per recipient (every friend when to is null); answers {"request":id,"to":[ids]}.
+	// One request per recipient (every friend when to is null); answers {"request":id,"to":[ids]} when the dialog closes.
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null) {
 		FBResult result = new FBResult();
 		if(!IsLoggedIn) {
@@ -107,8 +107,9 @@ public static class FB {
 			}
 			PluginFiles.Save(STATE, State);
 			result.Text = new JObject { ["request"] = id, ["to"] = new JArray(ids) }.ToString();
+			Debug.Log("Facebook: request " + data + " to " + string.Join(",", ids));
 		}
-		if(callback != null) callback(result);
+		answer(callback, result);
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null) {
@@ -120,8 +121,14 @@ public static class FB {
 			((JArray)State["posts"]).Add(new JObject { ["id"] = id, ["from"] = UserId, ["to"] = string.IsNullOrEmpty(toId) ? UserId : toId, ["link"] = link, ["name"] = linkName, ["caption"] = linkCaption, ["description"] = linkDescription, ["picture"] = picture, ["created_time"] = now() });
 			PluginFiles.Save(STATE, State);
 			result.Text = new JObject { ["id"] = id }.ToString();
+			Debug.Log("Facebook: feed post " + id + ": " + linkDescription);
 		}
-		if(callback != null) callback(result);
+		answer(callback, result);
+	}
+
+	// A dialog answers once it closes, on a later frame.
+	static void answer(FacebookDelegate callback, FBResult result) {
+		if(callback != null) LeanTween.delayedCall(0f, () => callback(result));
 	}
 
 	static JToken find(string id) {

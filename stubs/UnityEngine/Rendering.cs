@@ -22,7 +22,8 @@ namespace UnityEngine {
 
 	public class Sprite : Object {
 		public Rect rect;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect }; }
+		public Texture2D texture { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect, texture = texture }; }
 	}
 
 	public enum FilterMode { Point, Bilinear, Trilinear }
