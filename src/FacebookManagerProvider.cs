@@ -988,9 +988,10 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 		// 3 stars.
 		int endLevel = facebookCurrentLevel > localCurrentLevel? facebookCurrentLevel: localCurrentLevel;
 
-		// The server current level is raised only when local is ahead. A server level ahead of
-		// local is not written to local progress here.
-		if(localCurrentLevel > facebookCurrentLevel) {
+		// The server current level is raised when local is ahead or level with it (a first connect
+		// takes the local level). A server level ahead of local is not written to local progress
+		// here.
+		if(localCurrentLevel >= facebookCurrentLevel) {
 			parseManager.SendMyCurrentLevel(localCurrentLevel);
 		}
 
@@ -1008,10 +1009,12 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 			}
 
 			if (levelScore > levelScoreFromFacebook) {
+				me.SetLevelScore (i, levelScore);
 				parseManager.SendMyLevelScore (i, levelScore);
 			}
 
 			if(levelStars > levelStarsFromFacebook) {
+				me.SetLevelStars (i, levelStars);
 				parseManager.SendMyLevelStars (i, levelStars);
 			}
 		}

@@ -83,7 +83,7 @@ public class MapScreen : MonoBehaviour, UIScreenBase {
     }
 
     private void OnFacebookEvent(FacebookEvent facebookEvent) {
-        if (facebookEvent == FacebookEvent.REQUESTS_UPDATED) {
+        if (facebookEvent == FacebookEvent.REQUESTS_UPDATED || facebookEvent == FacebookEvent.FRIENDS_UPDATED) {
             this.UpdateMailIndecator();
         }
     }

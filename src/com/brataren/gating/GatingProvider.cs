@@ -42,7 +42,7 @@ namespace com.brataren.gating
 
         public void RequestGateHelpFromFriends()
         {
-            Locator.GetFacebookManager().AskForGateHelpFromFriends(null);
+            Locator.GetFacebookManager().AskForGateHelpFromFriends(delegate {});
         }
 
         public com.brataren.gating.gatingrequirement.GatingRequirement GetRequirement(com.brataren.gating.gatingrequirement.GateRequirementType gateRequirementType)
