@@ -132,7 +132,7 @@ public class GameHost {
 	}
 
 	/// A line for an object a player sees or uses: texts, buttons, toggles, input fields and the
-	/// world objects a player drags or taps (with their position) and the photos on the map; null for the rest.
+	/// world objects a player drags or taps (with their position) and pictures such as friends' photos; null for the rest.
 	static string Describe(GameObject go) {
 		var parts = new List<string>();
 		var text = go.GetComponent<Text>();
@@ -149,8 +149,8 @@ public class GameHost {
 			Vector3 p = go.transform.position;
 			parts.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "@{0:0.##},{1:0.##}", p.x, p.y));
 		}
-		var sprite = go.GetComponent<SpriteRenderer>();
-		if(sprite != null && sprite.sprite != null && sprite.sprite.texture != null) parts.Add("[picture]");
+		Sprite picture = go.GetComponent<SpriteRenderer>()?.sprite ?? (go.GetComponent<Image>() is Image image && image.enabled ? image.sprite : null);
+		if(picture != null && picture.texture != null) parts.Add("[picture]");
 		if(go.GetComponent<PopUpBase>() != null) parts.Add("[popup]");
 		return parts.Count == 0 ? null : go.name + " " + string.Join(" ", parts);
 	}
