@@ -136,8 +136,9 @@ public class GameHost {
 		}
 	}
 
-	/// A line for an object a player sees or uses: texts, map sprites, audio, buttons, toggles, input
-	/// fields and the world objects a player drags or taps (with their position); null for the rest.
+	/// A line for an object a player sees or uses: texts, map sprites, pictures such as friends'
+	/// photos, audio, buttons, toggles, input fields and the world objects a player drags or taps
+	/// (with their position); null for the rest.
 	static string Describe(GameObject go) {
 		var parts = new List<string>();
 		var text = go.GetComponent<Text>();
@@ -160,6 +161,8 @@ public class GameHost {
 			Vector3 p = go.transform.position;
 			parts.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "@{0:0.##},{1:0.##}", p.x, p.y));
 		}
+		Sprite picture = go.GetComponent<SpriteRenderer>()?.sprite ?? (go.GetComponent<Image>() is Image image && image.enabled ? image.sprite : null);
+		if(picture != null && picture.texture != null) parts.Add("[picture]");
 		if(go.GetComponent<PopUpBase>() != null) parts.Add("[popup]");
 		if(go.GetComponent<EventTrigger>() != null) parts.Add("[trigger]");
 		return parts.Count == 0 ? null : go.name + " " + string.Join(" ", parts);
