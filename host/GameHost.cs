@@ -127,8 +127,23 @@ public class GameHost {
 		}
 		for(int i = 0; i < t.childCount; i++) {
 			Transform c = t.GetChild(i);
-			if(c.gameObject.activeSelf) Show(c, depth, sb);
+			int n = 0;
+			// A run of empty board cells in a row is one line: its count and first and last position.
+			while(i + n < t.childCount && EmptyCell(t.GetChild(i + n)) && t.GetChild(i + n).position.y == c.position.y) n++;
+			if(n > 1) {
+				sb.Append(' ', depth * 2).AppendLine("GridBase(Clone) x" + n + " " + At(c) + ".." + At(t.GetChild(i + n - 1)));
+				i += n - 1;
+			} else if(c.gameObject.activeSelf) Show(c, depth, sb);
 		}
+	}
+
+	static bool EmptyCell(Transform t) {
+		var cell = t.GetComponent<GridBlock>();
+		return cell != null && t.gameObject.activeSelf && !cell.HasBlock();
+	}
+
+	static string At(Transform t) {
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "@{0:0.##},{1:0.##}", t.position.x, t.position.y);
 	}
 
 	/// A line for an object a player sees or uses: texts, buttons, toggles, input fields and the
@@ -145,10 +160,19 @@ public class GameHost {
 		if(toggle != null) parts.Add(toggle.isOn ? "[on]" : "[off]");
 		var button = go.GetComponent<Button>();
 		if(button != null) parts.Add(button.interactable ? "[button]" : "[button, disabled]");
-		if(go.GetComponent<BoxCollider>() != null) {
-			Vector3 p = go.transform.position;
-			parts.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "@{0:0.##},{1:0.##}", p.x, p.y));
+		if(go.GetComponent<BoxCollider>() != null) parts.Add(At(go.transform));
+		// What a board cell holds, and a tray piece's blocks (column,row in the piece).
+		var cell = go.GetComponent<GridBlock>();
+		if(cell != null && cell.HasBlock()) parts.Add(cell.GetBlockFuncType().ToString());
+		if(go.GetComponent<Piece>() != null) {
+			parts.Add(string.Join(" ", go.GetComponentsInChildren<Blocks.Block>().Select(b => b.GetX() + "," + b.GetY())));
 		}
+		// A star is full once its fill has grown in.
+		var star = go.GetComponent<InGameWonStar>();
+		GameObject fill = star != null ? star.starFullGO : go.GetComponent<GameWonStar>()?.StarFullGO;
+		if(fill != null) parts.Add(fill.transform.localScale.x > 0 ? "[star]" : "[no star]");
+		var booster = go.GetComponent<BoosterButton>();
+		if(booster != null) parts.Add(booster.IsSelected() ? "[on]" : "[off]");
 		if(go.GetComponent<PopUpBase>() != null) parts.Add("[popup]");
 		return parts.Count == 0 ? null : go.name + " " + string.Join(" ", parts);
 	}

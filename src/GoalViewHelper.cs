@@ -6,7 +6,7 @@ public class GoalViewHelper
 {
 
 	/// <summary>
-	/// Each goal counts done only when current equals target exactly. An unknown type throws, and
+	/// Each goal counts done once current reaches its target. An unknown type throws, and
 	/// if no result of the matching type exists the lookup returns null and the indexer throws.
 	/// </summary>
 	public static bool isDone( string goalType, List<Dictionary<string, object>> goalResults )
@@ -20,25 +20,25 @@ public class GoalViewHelper
 				// Carrots, apples and durables all read from the single CollectItems result, each
 				// with its own key pair.
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentCarrots" ] == (int)dictionaryForGoalType[ "carrotTarget" ] );
+				flag = ( (int)dictionaryForGoalType[ "currentCarrots" ] >= (int)dictionaryForGoalType[ "carrotTarget" ] );
 				break;
 			}
 			case "apple":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentApples" ] == (int)dictionaryForGoalType[ "appleTarget" ] );
+				flag = ( (int)dictionaryForGoalType[ "currentApples" ] >= (int)dictionaryForGoalType[ "appleTarget" ] );
 				break;
 			}
 			case "durable":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentDurables" ] == (int)dictionaryForGoalType[ "durableTarget" ] );
+				flag = ( (int)dictionaryForGoalType[ "currentDurables" ] >= (int)dictionaryForGoalType[ "durableTarget" ] );
 				break;
 			}
 			case "target":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.Score, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "current" ] == (int)dictionaryForGoalType[ "target" ] );
+				flag = ( (int)dictionaryForGoalType[ "current" ] >= (int)dictionaryForGoalType[ "target" ] );
 				break;
 			}
 			default:

@@ -190,8 +190,8 @@ public class LevelInfoPopUp : PopUpBase, IPopUp {
         foreach(BoosterSortStruct bItem in list)
         {
             Boosters.BoosterType type = bItem.type;
-            // This booster type never gets a button in the popup.
-            if(type == Boosters.BoosterType.AddMoves)
+            // None is no booster and gets no button in the popup.
+            if(type == Boosters.BoosterType.None)
                 continue;
             GameObject copy = Instantiate(Resources.Load("UI/PopUp/HD/BoosterButton"), Vector3.zero, Quaternion.identity) as GameObject;
             BoosterButton button = copy.GetComponent<BoosterButton>();
