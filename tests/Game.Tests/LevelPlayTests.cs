@@ -19,9 +19,12 @@ public class LevelPlayTests : GameTest {
 	bool Shown(string popup) => host.Find(popup + "(Clone)") != null;
 	int Count(string type) => Cells.Count(c => c.HasBlock() && c.GetBlockFuncType().ToString().StartsWith(type));
 
-	void Open(int level, bool booster = false, string prefs = null) {
-		if(prefs != null) File.WriteAllText(Path.Combine(Data, "playerprefs.json"), prefs);
+	void Open(int level, bool booster = false) {
 		Boot();
+		Choose(level, booster);
+	}
+
+	void Choose(int level, bool booster = false) {
 		foreach(string c in new[] { "click DebugButton", "type LevelInputField " + level, "click PlayButton", "wait 2" }) host.Execute(c);
 		if(booster) host.Execute("click BoosterButton(Clone)");
 		host.Execute("click playButton");
@@ -105,5 +108,185 @@ public class LevelPlayTests : GameTest {
 		Assert.InRange(int.Parse(Text("scoreText")), 160, 399);
 		Assert.Equal((20 - moves).ToString("D2"), Text("numberTextField"));
 		Assert.Equal("Star1 [no star]", host.Show().Split('\n').First(l => l.StartsWith("Star1")).Trim());
+	}
+
+	[Theory]
+	[InlineData(5, "DURABLE")]
+	[InlineData(10, "APPLE_ICE")]
+	public void GoalsCountWhatIsCollectedAndIceCracks(int level, string crackable) {
+		Open(level);
+		int ice = Count(crackable);
+		string start = Text("itemText");
+		for(int i = 0; (Text("itemText") == start || Count(crackable) == ice) && i < 30; i++) Play(true);
+		Assert.True(Count(crackable) < ice);
+		Assert.NotEqual(start, Text("itemText"));
+	}
+
+	[Fact]
+	public void ABombInAClearedLineGoesOffAndPlayGoesOnOrEnds() {
+		Open(6);
+		int bombs = Count("BOMB");
+		for(int i = 0; Count("BOMB") == bombs && !Shown("LevelCompletePopUp") && i < 20; i++) Play(true);
+		Assert.True(Count("BOMB") < bombs);
+		host.Wait(3);
+		string moves = Text("numberTextField");
+		Assert.True(Shown("LevelCompletePopUp") || Play(true) && Text("numberTextField") != moves);
+	}
+
+	[Fact]
+	public void WinningGivesTheBonusSavesProgressAndOpensTheNextLevel() {
+		File.WriteAllText(Path.Combine(Data, "playerprefs.json"), "{\"progress_current_level\":2,\"tutorial_step\":\"TUT7_COMPLETE\"}");
+		Boot();
+		host.Execute("click PlayButton");
+		host.Wait(4);
+		Vector3 k = Object.FindObjectsOfType(typeof(Knob)).Cast<Knob>().First(n => n.GetComponentInChildren<TextMesh>().text == "2").transform.position;
+		host.Press(k.x, k.y);
+		host.Release(k.x, k.y);
+		host.Wait(2);
+		host.Execute("click playButton");
+		host.Wait(8);
+		Assert.Equal("LevelCompletePopUp", PlayUntil(true, "LevelCompletePopUp", "GameLostPopUp"));
+		host.Wait(1);
+		int score = int.Parse(Text("scoreText"));
+		host.Wait(25);
+		Assert.True(Shown("GameWonPopUp"));
+		Assert.Equal("00", Text("numberTextField"));
+		Assert.True(int.Parse(Text("ScoreTextfied")) > score);
+		Assert.Contains("Star1 [star]", host.Show());
+		Assert.Equal(3, Locator.GetLevelProgress().GetCurrentLevel());
+		host.Execute("click OkButton");
+		host.Wait(6);
+		Assert.Equal("3", Text("LevelNumberTextfield"));
+	}
+
+	[Fact]
+	public void LosingShowsWhyAndCostsALife() {
+		Open(2);
+		Assert.Equal("GameLostPopUp", PlayUntil(false, "LevelCompletePopUp", "GameLostPopUp"));
+		host.Wait(2);
+		Assert.Contains(Text("PopUpHeaderTextField"), new[] { "Out of moves!", "No room for your pieces!" });
+		Assert.Equal("You lost a life!", Text("LostLifeTextField"));
+		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void OutOfMovesOffersASecondWindOrEndsTheGame(bool accept) {
+		Open(8);
+		Assert.Equal("NoMovesPopUp", PlayUntil(false, "NoMovesPopUp", "GameLostPopUp", "LevelCompletePopUp"));
+		int moves = int.Parse(Text("numberTextField")), bombs = Count("BOMB");
+		host.Execute(accept ? "click SecondWindButton" : "click GiveUpButton");
+		Assert.Equal((accept ? moves + 5 : moves).ToString("D2"), Text("numberTextField"));
+		host.Wait(1.2f);
+		Assert.Equal(accept, Count("BOMB") > bombs);
+		host.Wait(5);
+		Assert.Equal(accept ? 10 : 100, Locator.GetFinance().GetBalance());
+		Assert.Equal(!accept, Shown("GameLostPopUp"));
+	}
+
+	[Theory]
+	[InlineData(9, "28", 50, false)]
+	[InlineData(6, "20", 30, true)]
+	public void AChosenBoosterIsPaidAndAppliedAtTheStart(int level, string moves, int balance, bool bombs) {
+		Open(level, true);
+		Assert.Equal(moves, Text("numberTextField"));
+		Assert.Equal(balance, Locator.GetFinance().GetBalance());
+		Assert.Equal(bombs, Text("scoreText") != "0");
+	}
+
+	[Fact]
+	public void PauseOrBackOpensTheSettingsWhereRestartLeaveAndQuitCostALife() {
+		Open(2);
+		host.Exit();
+		Forget();
+		Boot();
+		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
+		Choose(2);
+		host.Execute("key Escape");
+		Assert.True(Shown("SettingsPopUp"));
+		host.Execute("click closeButton");
+		Assert.False(Shown("SettingsPopUp"));
+		Play(false);
+		Assert.Equal("19", Text("numberTextField"));
+		foreach(string c in new[] { "click PauseButton", "click retryButton", "wait 2", "click confirmButton", "wait 3" }) host.Execute(c);
+		Assert.Equal("Level Failed", Text("PopUpHeaderTextField"));
+		Assert.Equal(3, Locator.GetLife().GetCurrentLives());
+		host.Execute("click RetryButton");
+		host.Wait(8);
+		Assert.Equal("20", Text("numberTextField"));
+		foreach(string c in new[] { "click PauseButton", "click backToMapButton", "wait 2", "click confirmButton", "wait 5" }) host.Execute(c);
+		Assert.NotNull(host.Find("MailButton"));
+		Assert.Equal(2, Locator.GetLife().GetCurrentLives());
+	}
+
+	[Theory]
+	[InlineData(1, 200, 0)]
+	[InlineData(2, 600, 1)]
+	public void LinesScoreTenPerBlockTimesLinesAndTwoAtOnceCascadeIntoABomb(int rows, int score, int bombs) {
+		Open(16);
+		Fill(Cells.Where(c => c.GetY() < rows));
+		B.UpdateBoard();
+		host.Wait(4);
+		Assert.Equal(score.ToString(), Text("scoreText"));
+		Assert.Equal(bombs, Count("BOMB"));
+	}
+
+	[Theory]
+	[InlineData(10, "APPLE_ICE_2 APPLE_ICE_1 APPLE ", "1/3")]
+	[InlineData(5, "DURABLE2 DURABLE1 ", "1/3")]
+	public void IceAndStoneCrackUntilTheLastHitCollects(int level, string cracks, string goal) {
+		Open(level);
+		GridBlock c = Cells.First(k => k.HasBlock() && cracks.StartsWith(k.GetBlockFuncType() + " "));
+		string seen = "";
+		for(int i = 0; c.HasBlock() && i < 5; i++) {
+			seen += c.GetBlockFuncType() + " ";
+			B.PlaceSpell(SpellType.HIT_SINGLE, c.GetX(), c.GetY(), true);
+			host.Wait(1);
+		}
+		host.Wait(2);
+		Assert.Equal(cracks, seen);
+		Assert.Equal(goal, Text("itemText"));
+	}
+
+	[Fact]
+	public void AGoalPastItsTargetShowsDone() {
+		var r = new List<Dictionary<string, object>> {
+			new Dictionary<string, object> { { "type", 0 }, { "currentApples", 3 }, { "appleTarget", 2 }, { "currentCarrots", 1 }, { "carrotTarget", 2 } },
+			new Dictionary<string, object> { { "type", 1 }, { "current", 450 }, { "target", 400 } } };
+		Assert.Equal(new[] { true, false, true }, new[] { "apple", "carrot", "target" }.Select(t => GoalViewHelper.isDone(t, r)));
+	}
+
+	[Theory]
+	[InlineData(SpellType.PLACE_AREA_BOMB, 42, 4, 4)]
+	[InlineData(SpellType.PLACE_HORIZONTAL_BOMB, 42, 0, 6)]
+	[InlineData(SpellType.PLACE_VERTICAL_BOMB, 42, 6, 0)]
+	[InlineData(SpellType.PLACE_CROSS_BOMB, 36, 0, 0)]
+	[InlineData(SpellType.PLACE_SPREAD_BOMB, 48, 6, 6)]
+	[InlineData(SpellType.PLACE_NUKE, 0, 0, 0)]
+	public void EachBombClearsItsOwnShape(SpellType bomb, int left, int row, int column) {
+		Open(2);
+		foreach(GridBlock c in Cells.Where(c => (c.GetX() + c.GetY()) % 4 == 0)) c.Clear();
+		Fill(Cells.Where(c => (c.GetX() + c.GetY()) % 4 != 0));
+		B.PlaceSpell(bomb, 4, 4, true);
+		host.Wait(1);
+		B.PlaceSpell(SpellType.HIT_SINGLE, 4, 4, true);
+		host.Wait(4);
+		var full = Cells.Where(c => c.HasBlock()).ToList();
+		Assert.Equal(new[] { left, row, column }, new[] { full.Count, full.Count(c => c.GetY() == 4), full.Count(c => c.GetX() == 4) });
+		Assert.Equal(bomb == SpellType.PLACE_SPREAD_BOMB ? 4 : 0, Count("BOMB"));
+	}
+
+	[Theory]
+	[InlineData(8, 4)]
+	[InlineData(14, 5)]
+	[InlineData(20, 6)]
+	public void ASecondWindAddsFiveMovesAndABombPerTwentyCells(int level, int bombs) {
+		Open(level);
+		int moves = B.GetMoveCounter().GetMoveCount(), before = Count("BOMB"), most = 0;
+		B.OnSecondWindSelect(true);
+		for(int i = 0; i < 90; i++, host.Frames(1)) most = System.Math.Max(most, Count("BOMB") - before);
+		Assert.Equal(moves + 5, B.GetMoveCounter().GetMoveCount());
+		Assert.Equal(bombs, most);
 	}
 }
