@@ -15,7 +15,11 @@ public abstract class GameTest : IDisposable {
 		Directory.CreateDirectory(Data);
 	}
 
+	/// A start of the app: the game's statics that outlive a scene begin afresh, as in a new process.
 	protected GameHost Boot(int scene = 0) {
+		SocialMap.Map.lastProgressLevel = -1;
+		PopupFactory.cacheDictionary.Clear();
+		KnobPortraits.ClearFriendsCache();
 		host = new GameHost(Data, scene);
 		host.Wait(2);
 		return host;

@@ -7,10 +7,7 @@ using Xunit;
 
 /// Playing a level: pieces dragged with the mouse as a player does, from the debug screen's level choice.
 public class LevelPlayTests : GameTest {
-	public LevelPlayTests() { Forget(); }
-	public override void Dispose() { base.Dispose(); Forget(); }
 	/// The game's statics that outlive a scene (popup cache, last map focus), as a new launch has them.
-	static void Forget() { PopupFactory.cacheDictionary.Clear(); SocialMap.Map.lastProgressLevel = -1; }
 
 	Board B => (Board) Object.FindObjectsOfType(typeof(Board))[0];
 	IEnumerable<GridBlock> Cells => B.GetGrid().GetGridBlocks().SelectMany(r => r).Where(c => c != null);
@@ -199,7 +196,6 @@ public class LevelPlayTests : GameTest {
 	public void PauseOrBackOpensTheSettingsWhereRestartLeaveAndQuitCostALife() {
 		Open(2);
 		host.Exit();
-		Forget();
 		Boot();
 		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
 		Choose(2);

@@ -11,18 +11,9 @@ using Xunit;
 /// The map, gates, lives, coins, shop, settings, update prompt, developer screen and audio, played
 /// from the main menu through the host.
 public class MapScreensTests : GameTest {
-	public MapScreensTests() { Forget(); }
-	public override void Dispose() { base.Dispose(); Forget(); }
-
-	// The game's statics that outlive its scene: the map's last focus and the popup cache.
-	static void Forget() {
-		SocialMap.Map.lastProgressLevel = -1;
-		PopupFactory.cacheDictionary.Clear();
-	}
 
 	void Restart() {
 		Run("quit");
-		Forget();
 		Boot();
 	}
 

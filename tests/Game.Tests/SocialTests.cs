@@ -21,8 +21,6 @@ public class SocialTests : GameTest {
 	void Restart(bool newDevice = false) {
 		host.Exit();
 		if(newDevice) foreach(string f in Directory.GetFiles(Data).Where(f => !f.EndsWith("parse-store.json") && !f.EndsWith("facebook-state.json"))) File.Delete(f);
-		SocialMap.Map.lastProgressLevel = -1;
-		KnobPortraits.ClearFriendsCache();
 		Boot();
 	}
 
