@@ -73,6 +73,14 @@ public class Board : MonoBehaviour, MessageBus.Subscriber
         {
             Locator.GetTutorial().NotifyTutorial(TutorialEvent.LEVEL1_LOADED);
         }
+        else if (this.levelId == Configurator.TUTORIAL_CASCADE_LEVEL_ID)
+        {
+            Locator.GetTutorial().NotifyTutorial(TutorialEvent.LEVEL4_LOADED);
+        }
+        else if (this.levelId == Configurator.TUTORIAL_FRUIT_LEVEL_ID)
+        {
+            Locator.GetTutorial().NotifyTutorial(TutorialEvent.LEVEL7_LOADED);
+        }
     }
 
     public Grid GetGrid()

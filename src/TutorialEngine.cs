@@ -206,14 +206,11 @@ internal class Tut1Initial : TutorialState
         this.stepFunction = stepFunction;
     }
 
-    /// <summary>
-    /// Only NONE moves on, so something must send NONE to show the first message.
-    /// </summary>
     public void OnEvent(TutorialEvent anEvent)
     {
         switch (anEvent)
         {
-            case TutorialEvent.NONE:
+            case TutorialEvent.LEVEL1_LOADED:
                 stepFunction(Step.TUT1_PLACE_PIECE_MESSAGE);
                 break;
         }
