@@ -12,8 +12,11 @@ public class GameHost {
 	public const float CommandSeconds = 0.5f;
 	public int Scene { get; private set; }
 	public bool Quit { get; private set; }
+	readonly bool imgui;
 
-	public GameHost(string dataDir, int scene = 0) {
+	/// imgui: scene 0 gets the IMGUI test menu (src/UI.cs) as its UI in place of UIMain.
+	public GameHost(string dataDir, int scene = 0, bool imgui = false) {
+		this.imgui = imgui;
 		System.IO.Directory.CreateDirectory(dataDir);
 		Engine.Reset(dataDir);
 		Load(scene);
@@ -33,7 +36,7 @@ public class GameHost {
 			var game = new GameObject("Game");
 			var g = game.AddComponent<Game>();
 			g.boardPrefab = (GameObject) Resources.Load("Scene/Board");
-			g.uiPrefab = (GameObject) Resources.Load("Scene/UIMain");
+			g.uiPrefab = (GameObject) Resources.Load(imgui ? "Scene/UI" : "Scene/UIMain");
 		} else {
 			UnityEngine.Object.Instantiate(Resources.Load("Scene/LevelEditor"));
 		}
@@ -85,7 +88,14 @@ public class GameHost {
 	public void Move(float x, float y) { Input.MoveMouse(ToScreen(x, y)); Frames(2); }
 	public void Release(float x, float y) { Input.ReleaseMouse(ToScreen(x, y)); Wait(CommandSeconds); }
 
+	/// Types into the input field NAME, or into the IMGUI text field now showing "text".
 	public bool Type(string target, string text) {
+		string shown = target.Length > 1 && target.StartsWith("\"") && target.EndsWith("\"") ? target.Substring(1, target.Length - 2) : null;
+		if(shown != null && GUI.Drawn.Contains(shown)) {
+			GUI.Type(shown, text);
+			Wait(CommandSeconds);
+			return true;
+		}
 		GameObject go = Find(target);
 		InputField field = go == null ? null : go.GetComponentInChildren<InputField>();
 		if(field == null) return false;

@@ -1,4 +1,4 @@
-// The host example's console: dotnet run --project host [-- --scene 1] [--data DIR]
+// The host example's console: dotnet run --project host [-- --scene 1] [--data DIR] [--imgui]
 using System;
 
 static class Program {
@@ -9,7 +9,7 @@ static class Program {
 			if(args[i] == "--scene") scene = int.Parse(args[++i]);
 			else if(args[i] == "--data") data = args[++i];
 		}
-		var host = new GameHost(data, scene);
+		var host = new GameHost(data, scene, Array.IndexOf(args, "--imgui") >= 0);
 		host.Wait(GameHost.CommandSeconds);
 		string line;
 		while(!host.Quit && (line = Console.ReadLine()) != null) {

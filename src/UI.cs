@@ -43,7 +43,7 @@ public class UI : MonoBehaviour, UIBase
     private int score;
     private int starCur;
     private int starTotal;
-    private int[] starMarks;
+    private int[] starMarks = new int[ 0 ];
     private string goalText;
 
     #endregion
@@ -62,6 +62,7 @@ public class UI : MonoBehaviour, UIBase
     void Start()
     {
         showLevelSelect();
+        life = Locator.GetLife().GetCurrentLives();
         UICom.RegisterUI( this );
         Locator.GetLife().AddTimeListener( timeListener );
         Locator.GetLife().AddLifeListener( lifeListener );
@@ -143,7 +144,7 @@ public class UI : MonoBehaviour, UIBase
             UICom.NotifyGame( UIEvent.BOOSTERSELECT, new Dictionary<string, object>()
 			{
 				{ "use", false },
-				{ "type", Boosters.BoosterType.None } 
+				{ "type", new List<Boosters.BoosterType>() { Boosters.BoosterType.None } } 
 			} );
         } );
 
@@ -157,7 +158,7 @@ public class UI : MonoBehaviour, UIBase
                 UICom.NotifyGame( UIEvent.BOOSTERSELECT, new Dictionary<string, object>()
 				{
 					{ "use", true },
-					{ "type", boosterTypes[ i ] } 
+					{ "type", new List<Boosters.BoosterType>() { boosterTypes[ i ] } } 
 				} );
             } );
         }
@@ -275,7 +276,7 @@ public class UI : MonoBehaviour, UIBase
 		{
 			drawButton( getLayoutRect( 1, 6, 0, 0 ), "Facebook Connect", () =>
 			{
-				return;
+				Locator.GetFacebookManager().Login( null );
 			} );
 		}
 		
@@ -311,6 +312,13 @@ public class UI : MonoBehaviour, UIBase
 
     void drawFacebookMailbox()
     {
+        List<FacebookRequest> requests = Locator.GetFacebookManager().GetAllReceivedRequests();
+        drawLabel( getLayoutRect( 1, 6, 0, 0 ), "Requests: " + requests.Count );
+        drawButton( getLayoutRect( 1, 6, 0, 1 ), "Accept All", () =>
+        {
+            Locator.GetFacebookManager().ConsumeReceivedRequests( requests, null );
+        } );
+        drawButton( getLayoutRect( 1, 6, 0, 5 ), Locator.GetLocalization().GetString( Dict.UI_BACK ), () => { displayMode = Mode.FACEBOOK; } );
     }
 
     void drawSelectLevel()
@@ -409,9 +417,9 @@ public class UI : MonoBehaviour, UIBase
                 break;
 
             case GameEvent.GAME_STATUS_UPDATE:
-                moveCount = ( int )param[ "moveCount" ];
+                moveCount = ( int )param[ "move" ];
                 score = ( int )param[ "score" ];
-                starCur = ( int )param[ "star" ];
+                starCur = ( int )param[ "stars" ];
                 break;
 
             case GameEvent.GAMELOST:

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public static class GUI {
 		static readonly HashSet<string> clicks = new HashSet<string>();
+		static readonly Dictionary<string, string> typed = new Dictionary<string, string>();
 		static List<string> drawing = new List<string>();
-		static GUI() { Engine.OnReset += () => { clicks.Clear(); drawing.Clear(); Drawn = new List<string>(); contentColor = Color.white; }; }
+		static GUI() { Engine.OnReset += () => { clicks.Clear(); typed.Clear(); drawing.Clear(); Drawn = new List<string>(); contentColor = Color.white; }; }
 
 		public static Color contentColor = Color.white;
 		/// The labels and texts drawn in the last pass.
@@ -19,12 +20,15 @@ namespace UnityEngine {
 		public static void Label(Rect position, string text) { drawing.Add(text); }
 
 		public static string TextField(Rect position, string text, int maxLength) {
+			if(typed.Remove(text, out string t)) text = t.Length > maxLength ? t.Substring(0, maxLength) : t;
 			drawing.Add(text);
 			return text;
 		}
 
 		/// Makes the next GUI.Button drawn with this label return true once.
 		public static void Click(string label) { clicks.Add(label); }
+		/// Makes the next GUI.TextField drawn showing current return text (typed into it).
+		public static void Type(string current, string text) { typed[current] = text; }
 		public static void BeginPass() { drawing = new List<string>(); }
 		public static void EndPass() { Drawn = drawing; }
 	}
