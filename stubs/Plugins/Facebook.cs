@@ -108,7 +108,8 @@ public static class FB {
 			PluginFiles.Save(STATE, State);
 			result.Text = new JObject { ["request"] = id, ["to"] = new JArray(ids) }.ToString();
 		}
-		if(callback != null) callback(result);
+		// The request dialog answers on a later frame, as the SDK's does.
+		if(callback != null) LeanTween.delayedCall(0f, () => callback(result));
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null) {
