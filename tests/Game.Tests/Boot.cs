@@ -16,11 +16,11 @@ public abstract class GameTest : IDisposable {
 	}
 
 	/// A start of the app: the game's statics that outlive a scene begin afresh, as in a new process.
-	protected GameHost Boot(int scene = 0) {
+	protected GameHost Boot(int scene = 0, bool imgui = false) {
 		SocialMap.Map.lastProgressLevel = -1;
 		PopupFactory.cacheDictionary.Clear();
 		KnobPortraits.ClearFriendsCache();
-		host = new GameHost(Data, scene);
+		host = new GameHost(Data, scene, imgui);
 		host.Wait(2);
 		return host;
 	}
