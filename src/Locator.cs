@@ -14,10 +14,11 @@ internal static class Locator {
 	private static Dictionary<Service, Provider> services = new Dictionary<Service, Provider>();
 	private static List<Action<bool>> pauseListeners = new List<Action<bool>>();
 	private static PauseRelay relay;
+	private static List<Provider> destroyed = new List<Provider>();
 
 	public static void RegisterService(Service service, Provider provider) {
 		Provider old;
-		if (services.TryGetValue(service, out old)) {
+		if (services.TryGetValue(service, out old) && !destroyed.Remove(old)) {
 			old.Destroy();
 		}
 		services[service] = provider;
@@ -25,8 +26,8 @@ internal static class Locator {
 	}
 
 	/// <summary>
-	/// Destroys the services in reverse order of registration, while every one can still be looked
-	/// up, and then forgets them.
+	/// Destroys the services in reverse order of registration. They can still be looked up after, by
+	/// objects torn down later as the app quits; each is forgotten when its service is registered again.
 	/// </summary>
 	public static void Destroy() {
 		List<Provider> providers = new List<Provider>(services.Values);
@@ -34,7 +35,7 @@ internal static class Locator {
 		foreach (Provider provider in providers) {
 			provider.Destroy();
 		}
-		services.Clear();
+		destroyed.AddRange(providers);
 		pauseListeners.Clear();
 		if (relay != null) {
 			UnityEngine.Object.Destroy(relay.gameObject);
