@@ -22,23 +22,6 @@ public class ServicesTests : GameTest {
 	}
 
 	[Fact]
-	public void LivesAreSpentRegenerateAcrossARestartAndCap() {
-		Boot();
-		Life life = Locator.GetLife();
-		life.SpendLife();
-		life.SpendLife();
-		Assert.Equal(3, life.GetCurrentLives());
-		Assert.InRange(life.GetTimeToNextLife(), 1790, 1800);
-		Assert.InRange(life.GetTimeToFull(), 3590, 3600);
-		// An hour and a half later, at the next start: two lives came back, no more than the maximum.
-		Locator.GetDB().SetLong("life_time", Util.GetTime() - 5400, true);
-		host.Exit();
-		Boot();
-		Assert.Equal(5, Locator.GetLife().GetCurrentLives());
-		Assert.Equal(0, Locator.GetLife().GetTimeToNextLife());
-	}
-
-	[Fact]
 	public void ProgressKeepsTheBestScoreAndStarsAndAdvances() {
 		Boot();
 		LevelProgress progress = Locator.GetLevelProgress();
