@@ -2,7 +2,6 @@ enum TutorialEvent {
 	/// <summary>
 	/// These are the inputs passed to Tutorial.NotifyTutorial and TutorialState.OnEvent.
 	/// </summary>
-	NONE,
 	LEVEL1_LOADED,
 	LEVEL4_LOADED,
 	LEVEL7_LOADED,
