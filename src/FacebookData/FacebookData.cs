@@ -45,7 +45,6 @@ namespace FacebookData {
   }
 
   public class FacebookRequestResponseData {
-    public string request;
     public List<string> to = new List<string>();
   }
 }
