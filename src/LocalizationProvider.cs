@@ -23,10 +23,8 @@ class LocalizationProvider : Provider, Localization {
     if (!getTable(Locator.GetSettings().GetCurrentLanguage()).TryGetValue(dict.ToString(), out text)) {
       text = dict.ToString();
     }
-    if (replacements != null) {
-      for (int i = 0; i < replacements.Length; i++) {
-        text = text.Replace("{" + i + "}", replacements[i]);
-      }
+    for (int i = 0; i < replacements.Length; i++) {
+      text = text.Replace("{" + i + "}", replacements[i]);
     }
     return text;
   }
