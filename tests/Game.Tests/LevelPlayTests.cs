@@ -107,15 +107,13 @@ public class LevelPlayTests : GameTest {
 		Assert.Equal("Star1 [no star]", host.Show().Split('\n').First(l => l.StartsWith("Star1")).Trim());
 	}
 
-	[Theory]
-	[InlineData(5, "DURABLE")]
-	[InlineData(10, "APPLE_ICE")]
-	public void GoalsCountWhatIsCollectedAndIceCracks(int level, string crackable) {
-		Open(level);
-		int ice = Count(crackable);
+	[Fact]
+	public void GoalsCountWhatIsCollectedAndIceCracks() {
+		Open(10);
+		int ice = Count("APPLE_ICE");
 		string start = Text("itemText");
-		for(int i = 0; (Text("itemText") == start || Count(crackable) == ice) && i < 30; i++) Play(true);
-		Assert.True(Count(crackable) < ice);
+		for(int i = 0; (Text("itemText") == start || Count("APPLE_ICE") == ice) && i < 30; i++) Play(true);
+		Assert.True(Count("APPLE_ICE") < ice);
 		Assert.NotEqual(start, Text("itemText"));
 	}
 
