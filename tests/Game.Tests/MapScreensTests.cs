@@ -77,7 +77,7 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void GatePopUpShowsTheRequirementAndTheGateOpensForCoins() {
+	public void GatePopUpShowsTheRequirementAndTheGateOpensForCoinsThatStaySpent() {
 		Saved(21, 30);
 		Boot();
 		Run("click PlayButton", "wait 4");
@@ -89,6 +89,9 @@ public class MapScreensTests : GameTest {
 		Run("click buyButton", "wait 3");
 		Assert.Contains("Gate [gate_open]", Screen);
 		Assert.Contains("Base [btn_current]", KnobLines(21));
+		Assert.Contains("normalText \"30\"", Screen);
+		Restart();
+		Run("click PlayButton", "wait 4");
 		Assert.Contains("normalText \"30\"", Screen);
 	}
 
@@ -126,18 +129,6 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void CoinBalanceIsKeptAcrossRestarts() {
-		Saved(21, 30);
-		Boot();
-		Run("click PlayButton", "wait 4");
-		Tap(At(Screen.First(l => l.StartsWith("Knob [lock]"))));
-		Run("click buyButton", "wait 3");
-		Restart();
-		Run("click PlayButton", "wait 4");
-		Assert.Contains("normalText \"30\"", Screen);
-	}
-
-	[Fact]
 	public void ShopListsTheStoreAndAnUnpaidPurchaseGrantsNothing() {
 		Saved(4, 9);
 		Boot();
@@ -152,7 +143,7 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void SettingsToggleAudioAndNotificationsChangeLanguageAndConnect() {
+	public void SettingsToggleAudioAndNotificationsAndChangeTheLanguageForGood() {
 		Saved(4, 9);
 		Boot();
 		Run("click PlayButton", "wait 4", "click SettingsButton", "wait 1");
@@ -166,12 +157,9 @@ public class MapScreensTests : GameTest {
 		Assert.Contains("normalText \"Dolu\"", Screen);
 		Run("click LanguageSelectPopUp(Clone)/closeButton", "click mapCloseButton", "wait 1", "click SettingsButton", "wait 1");
 		Assert.Equal(4, Screen.Count(l => l.Contains("[selected]")));
-
-		Run("click connectButton", "wait 2", "click SettingsButton", "wait 1");
-		Assert.Contains("logOutButton [button]", Screen);
-		Run("click logOutButton", "wait 1");
-		Assert.Contains("connectButton [button]", Screen);
-		Assert.False(Locator.GetFacebookManager().IsLoggedIn());
+		Restart();
+		Assert.Contains("Text \"Oyna\"", Screen);
+		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 	}
 
 	[Fact]

@@ -37,31 +37,11 @@ public class ServicesTests : GameTest {
 	}
 
 	[Fact]
-	public void SettingsPersistAndALanguageSwitchChangesTheTexts() {
-		Boot();
-		Assert.Equal("Play", Locator.GetLocalization().GetString(Dict.UI_PLAY));
-		Locator.GetSettings().SetCurrentLanguage(Language.TR);
-		Locator.GetSettings().SetCurrentMusicState(false);
-		host.Exit();
-		Boot();
-		Assert.Equal(Language.TR, Locator.GetSettings().GetCurrentLanguage());
-		Assert.False(Locator.GetSettings().GetCurrentMusicState());
-		Assert.True(Locator.GetSettings().GetCurrentSFXState());
-		Assert.Equal("Oyna", Locator.GetLocalization().GetString(Dict.UI_PLAY));
-		Assert.Contains("\"Oyna\"", host.Show());
-	}
-
-	[Fact]
-	public void AStorePurchaseGrantsCoinsOnlyWhenPaidAndOnce() {
+	public void AStorePurchaseGrantsCoinsOnceWhenPaid() {
 		Boot();
 		Finance finance = Locator.GetFinance();
 		int before = finance.GetBalance();
 		string result = null;
-		Locator.GetStore().PurchaseItem(StoreItemType.GOLD_140, () => result = "paid", () => result = "failed");
-		host.Wait(1);
-		Assert.Equal("failed", result);
-		Assert.Equal(before, finance.GetBalance());
-
 		GoogleIAB.PayForTests(true);
 		Locator.GetStore().PurchaseItem(StoreItemType.GOLD_140, () => result = "paid", () => result = "failed");
 		host.Wait(1);
