@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,7 +26,41 @@ public abstract class GameTest : IDisposable {
 		return host;
 	}
 
-	public virtual void Dispose() {
+	/// The app quit and started again.
+	protected void Restart(int scene = 0) {
+		host.Exit();
+		Boot(scene);
+	}
+
+	/// Console commands, each carried out (each prints nothing).
+	protected void Run(params string[] commands) {
+		foreach(string c in commands) Assert.Equal("", host.Execute(c));
+	}
+
+	/// A press and release on one world position, as a knob is tapped.
+	protected void Tap(Vector3 p) {
+		host.Press(p.x, p.y);
+		host.Release(p.x, p.y);
+		host.Wait(1);
+	}
+
+	/// From the main menu: level N chosen on the developer screen, a booster picked in its info popup, the level loaded.
+	protected void PlayLevel(int level, bool booster = false) {
+		Run("click DebugButton", "type LevelInputField " + level, "click PlayButton", "wait 2");
+		if(booster) Run("click BoosterButton(Clone)");
+		Run("click playButton", "wait 8");
+	}
+
+	/// What the game prints while run runs.
+	protected static string Log(Action run) {
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { run(); } finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	public void Dispose() {
 		if(host != null && !host.Quit) host.Exit();
 		UnityEngine.Engine.Reset(Data);
 	}

@@ -7,8 +7,6 @@ using Xunit;
 
 /// Playing a level: pieces dragged with the mouse as a player does, from the debug screen's level choice.
 public class LevelPlayTests : GameTest {
-	/// The game's statics that outlive a scene (popup cache, last map focus), as a new launch has them.
-
 	Board B => (Board) Object.FindObjectsOfType(typeof(Board))[0];
 	IEnumerable<GridBlock> Cells => B.GetGrid().GetGridBlocks().SelectMany(r => r).Where(c => c != null);
 	Piece[] Tray => Object.FindObjectsOfType(typeof(Piece)).Cast<Piece>().OrderBy(p => p.transform.position.x).ToArray();
@@ -18,14 +16,7 @@ public class LevelPlayTests : GameTest {
 
 	void Open(int level, bool booster = false) {
 		Boot();
-		Choose(level, booster);
-	}
-
-	void Choose(int level, bool booster = false) {
-		foreach(string c in new[] { "click DebugButton", "type LevelInputField " + level, "click PlayButton", "wait 2" }) host.Execute(c);
-		if(booster) host.Execute("click BoosterButton(Clone)");
-		host.Execute("click playButton");
-		host.Wait(8);
+		PlayLevel(level, booster);
 	}
 
 	/// The cells piece p covers with its first block on cell c, or null where it does not fit.
@@ -132,14 +123,9 @@ public class LevelPlayTests : GameTest {
 	public void WinningGivesTheBonusSavesProgressAndOpensTheNextLevel() {
 		File.WriteAllText(Path.Combine(Data, "playerprefs.json"), "{\"progress_current_level\":2,\"tutorial_step\":\"TUT7_COMPLETE\"}");
 		Boot();
-		host.Execute("click PlayButton");
-		host.Wait(4);
-		Vector3 k = Object.FindObjectsOfType(typeof(Knob)).Cast<Knob>().First(n => n.GetComponentInChildren<TextMesh>().text == "2").transform.position;
-		host.Press(k.x, k.y);
-		host.Release(k.x, k.y);
-		host.Wait(2);
-		host.Execute("click playButton");
-		host.Wait(8);
+		Run("click PlayButton", "wait 4");
+		Tap(Knob.GetKnob(2).transform.position);
+		Run("click playButton", "wait 8");
 		Assert.Equal("LevelCompletePopUp", PlayUntil(true, "LevelCompletePopUp", "GameLostPopUp"));
 		host.Wait(1);
 		int score = int.Parse(Text("scoreText"));
@@ -193,23 +179,22 @@ public class LevelPlayTests : GameTest {
 	[Fact]
 	public void PauseOrBackOpensTheSettingsWhereRestartLeaveAndQuitCostALife() {
 		Open(2);
-		host.Exit();
-		Boot();
+		Restart();
 		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
-		Choose(2);
+		PlayLevel(2);
 		host.Execute("key Escape");
 		Assert.True(Shown("SettingsPopUp"));
 		host.Execute("click closeButton");
 		Assert.False(Shown("SettingsPopUp"));
 		Play(false);
 		Assert.Equal("19", Text("numberTextField"));
-		foreach(string c in new[] { "click PauseButton", "click retryButton", "wait 2", "click confirmButton", "wait 3" }) host.Execute(c);
+		Run("click PauseButton", "click retryButton", "wait 2", "click confirmButton", "wait 3");
 		Assert.Equal("Level Failed", Text("PopUpHeaderTextField"));
 		Assert.Equal(3, Locator.GetLife().GetCurrentLives());
 		host.Execute("click RetryButton");
 		host.Wait(8);
 		Assert.Equal("20", Text("numberTextField"));
-		foreach(string c in new[] { "click PauseButton", "click backToMapButton", "wait 2", "click confirmButton", "wait 5" }) host.Execute(c);
+		Run("click PauseButton", "click backToMapButton", "wait 2", "click confirmButton", "wait 5");
 		Assert.NotNull(host.Find("MailButton"));
 		Assert.Equal(2, Locator.GetLife().GetCurrentLives());
 	}

@@ -12,11 +12,6 @@ using Xunit;
 /// from the main menu through the host.
 public class MapScreensTests : GameTest {
 
-	void Restart() {
-		Run("quit");
-		Boot();
-	}
-
 	// A saved game: the tutorial done, the levels below `current` won, `stars` stars spread over them.
 	static void Saved(int current, int stars) {
 		var won = Enumerable.Range(1, current - 1).ToDictionary(l => l.ToString(), l => stars / (current - 1) + (l <= stars % (current - 1) ? 1 : 0));
@@ -24,7 +19,6 @@ public class MapScreensTests : GameTest {
 			{ "tutorial_step", "TUT7_COMPLETE" }, { "progress_current_level", current }, { "progress_stars", System.Text.Json.JsonSerializer.Serialize(won) } }));
 	}
 
-	string Run(params string[] commands) { return string.Concat(commands.Select(c => host.Execute(c))); }
 	string[] Screen { get { return host.Show().Split('\n').Select(l => l.Trim()).ToArray(); } }
 
 	// A knob's lines in `show`: from "Knob @x,y" down to its level number.
@@ -36,15 +30,6 @@ public class MapScreensTests : GameTest {
 	static Vector2 At(string line) {
 		float[] v = line.Substring(line.IndexOf('@') + 1).Split(',').Select(p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		return new Vector2(v[0], v[1]);
-	}
-	void Tap(Vector2 p) { host.Press(p.x, p.y); host.Release(p.x, p.y); host.Wait(1); }
-
-	static string Log(Action run) {
-		var log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try { run(); } finally { Console.SetOut(console); }
-		return log.ToString();
 	}
 
 	[Fact]

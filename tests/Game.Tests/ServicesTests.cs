@@ -48,8 +48,7 @@ public class ServicesTests : GameTest {
 		Assert.Equal("paid", result);
 		Assert.Equal(before + 140, finance.GetBalance());
 		// Nothing is left owned, so a restart grants nothing more.
-		host.Exit();
-		Boot();
+		Restart();
 		Assert.Equal(before + 140, Locator.GetFinance().GetBalance());
 	}
 }

@@ -17,25 +17,14 @@ public class SocialTests : GameTest {
 		Restart();
 	}
 
-	// The app started again (its statics begin afresh); on a new device only the servers' files stay.
-	void Restart(bool newDevice = false) {
+	// The app started again on a new device: only the servers' files stay.
+	void RestartOnANewDevice() {
 		host.Exit();
-		if(newDevice) foreach(string f in Directory.GetFiles(Data).Where(f => !f.EndsWith("parse-store.json") && !f.EndsWith("facebook-state.json"))) File.Delete(f);
+		foreach(string f in Directory.GetFiles(Data).Where(f => !f.EndsWith("parse-store.json") && !f.EndsWith("facebook-state.json"))) File.Delete(f);
 		Boot();
 	}
 
-	void Do(params string[] commands) {
-		foreach(string c in commands) Assert.Equal("", host.Execute(c));
-	}
-
-	void Map(int seconds = 3) { Do("click PlayButton", "wait " + seconds); }
-
-	void Tap(GameObject knob) {
-		Vector3 p = knob.transform.position;
-		host.Press(p.x, p.y);
-		host.Release(p.x, p.y);
-		host.Wait(1);
-	}
+	void Map() { Run("click PlayButton", "wait 3"); }
 
 	JObject Graph => JObject.Parse(File.ReadAllText(Path.Combine(Data, "facebook-state.json")));
 	List<string> Sent(string data) => Graph["requests"].Where(r => (string)r["from"] == ME && (string)r["data"] == data).Select(r => (string)r["to"]).ToList();
@@ -44,7 +33,7 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void ConnectFromMainMenu() {
 		Boot();
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Assert.Null(host.Find("ConnectButton"));
 		Assert.Equal(190, Locator.GetFinance().GetBalance());
 		var cache = JObject.Parse(File.ReadAllText(Path.Combine(Data, "facebook.json")));
@@ -58,13 +47,13 @@ public class SocialTests : GameTest {
 	public void ConnectFromSettingsThenLogOut() {
 		Player(2);
 		Map();
-		Do("click SettingsButton", "click connectButton", "wait 1");
+		Run("click SettingsButton", "click connectButton", "wait 1");
 		Assert.Contains("normalText \"190\"", host.Show());
-		Do("click SettingsButton", "click logOutButton");
+		Run("click SettingsButton", "click logOutButton");
 		Assert.NotNull(host.Find("connectButton"));
 		Assert.False(Locator.GetFacebookManager().IsLoggedIn());
 		Assert.Empty(Locator.GetFacebookManager().GetFriends());
-		Do("click connectButton", "wait 1");
+		Run("click connectButton", "wait 1");
 		Assert.Equal(190, Locator.GetFinance().GetBalance());
 	}
 
@@ -73,7 +62,7 @@ public class SocialTests : GameTest {
 		Player(6);
 		Map();
 		Assert.NotNull(host.Find("FacebookConnectPopUp(Clone)"));
-		Do("click connectButton", "wait 1");
+		Run("click connectButton", "wait 1");
 		string screen = host.Show();
 		Assert.DoesNotContain("FacebookConnectPopUp", screen);
 		Assert.Contains("normalText \"190\"", screen);
@@ -84,7 +73,7 @@ public class SocialTests : GameTest {
 	public void ConnectFromTheMailbox() {
 		Player(1);
 		Map();
-		Do("click MailButton", "click facebookButton", "wait 1", "click MailButton");
+		Run("click MailButton", "click facebookButton", "wait 1", "click MailButton");
 		string screen = host.Show();
 		Assert.Contains("Ben asks you for a life.", screen);
 		Assert.Contains("Ceren helped you open the gate!", screen);
@@ -93,15 +82,15 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void FriendsOnTheMapTheScoreboardAndSendingALife() {
 		Player(3);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Map();
 		Assert.NotNull(Knob.GetKnob(6).transform.Find("Portraits/Portrait/Photo"));
 		Assert.NotNull(Knob.GetKnob(3).transform.Find("Portraits/Portrait/Photo"));
 		Assert.Null(Knob.GetKnob(2).transform.Find("Portraits/Portrait"));
-		Tap(Knob.GetKnob(2).gameObject);
+		Tap(Knob.GetKnob(2).transform.position);
 		string screen = host.Show();
 		foreach(string s in new[] { "Ben\"\n  scoreText \"2400", "Ceren\"\n  scoreText \"1760", "Alex\"\n  scoreText \"1002" }) Assert.Contains(s, screen.Replace("\r", ""));
-		Do("click sendLifeButton", "wait 1");
+		Run("click sendLifeButton", "wait 1");
 		Assert.Equal(new[] { "10000000005" }, Sent("send_life"));
 		Assert.Null(host.Find("LoadingPopUp(Clone)"));
 	}
@@ -109,14 +98,14 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void MailboxAcceptsEveryRequest() {
 		Player(20, 1);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Locator.GetLife().SpendLife();
 		Locator.GetLife().SpendLife();
 		Map();
-		Do("click MailButton");
+		Run("click MailButton");
 		string screen = host.Show();
 		foreach(string s in new[] { "Ben asks you for a life.", "Ceren sent you a life!", "Ben needs your help to open a gate.", "Ceren helped you open the gate!" }) Assert.Contains(s, screen);
-		Do("click selectAllButton", "click approveButton", "wait 1");
+		Run("click selectAllButton", "click approveButton", "wait 1");
 		Assert.Contains("zeroInboxText \"Your inbox is empty.\"", host.Show());
 		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
 		Assert.Equal(CEREN, Locator.GetGating().GetCurrentHelperFriends().Single().GetId());
@@ -128,13 +117,13 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void AskFriendsForGateHelpAndLives() {
 		Player(20, 1);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Locator.GetLife().SpendLife();
 		Map();
-		Tap(host.Find("Gate/Knob"));
-		Do("click askFriendButton", "wait 1");
+		Tap(host.Find("Gate/Knob").transform.position);
+		Run("click askFriendButton", "wait 1");
 		Assert.Equal(new[] { BEN, CEREN, "10000000004", "10000000005" }, Sent("ask_for_gate_help"));
-		Do("click lifeButton", "wait 1", "click askFriendsButton", "wait 1");
+		Run("click lifeButton", "wait 1", "click askFriendsButton", "wait 1");
 		Assert.Equal(4, Sent("ask_for_life").Count);
 		Assert.NotNull(host.Find("LifeRequestSentSuccess(Clone)"));
 	}
@@ -142,14 +131,14 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void ShareAWinToTheFeed() {
 		Player(3);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Map();
-		Tap(Knob.GetKnob(4).gameObject);
-		Do("click playButton", "wait 3");
+		Tap(Knob.GetKnob(4).transform.position);
+		Run("click playButton", "wait 3");
 		// The level's goal met: the board ends it as won (playing it is another job).
 		((Board)Object.FindObjectsOfType(typeof(Board)).Single()).GameOver(true, Board.GameOverReason.None);
 		host.Wait(20);
-		Do("click shareButton", "wait 1");
+		Run("click shareButton", "wait 1");
 		var post = Graph["posts"].Single();
 		Assert.Matches("I scored \\d+ points and earned \\d stars on level 4!", (string)post["description"]);
 	}
@@ -157,12 +146,12 @@ public class SocialTests : GameTest {
 	[Fact]
 	public void ProgressAndCoinsComeBackOnANewDevice() {
 		Player(3);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		Assert.Equal(4, (int)ParseMe["currentLevel"]);
 		Assert.Equal(1002, (int)ParseMe["levelScore_2"]);
 		Assert.Equal(2, ParseMe["transactions"].Count());
-		Restart(newDevice: true);
-		Do("click ConnectButton", "wait 1");
+		RestartOnANewDevice();
+		Run("click ConnectButton", "wait 1");
 		Assert.Equal(4, Locator.GetLevelProgress().GetCurrentLevel());
 		Assert.Equal(1003, Locator.GetLevelProgress().GetScore(3));
 		Assert.Equal(190, Locator.GetFinance().GetBalance());
@@ -174,7 +163,7 @@ public class SocialTests : GameTest {
 	[InlineData(1)]
 	public void ReceivedRequestsAreHandledByKind(int livesSpent) {
 		Boot();
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		for(int i = 0; i < livesSpent; i++) Locator.GetLife().SpendLife();
 		FacebookManager facebook = Locator.GetFacebookManager();
 		var lifeRequests = facebook.GetAllReceivedRequests().Where(r => r.requestType == FacebookRequestType.SEND_LIFE || r.requestType == FacebookRequestType.ASK_FOR_LIFE).ToList();
@@ -195,11 +184,11 @@ public class SocialTests : GameTest {
 	[InlineData("another-account")]
 	public void ProgressMergesOrIsOverwrittenOnLogin(string lastLogin) {
 		Player(3);
-		Do("click ConnectButton", "wait 1");
-		Restart(newDevice: true);
+		Run("click ConnectButton", "wait 1");
+		RestartOnANewDevice();
 		Locator.GetLevelProgress().SetProgress(1, 3, 5000);
 		Locator.GetDB().SetString("fb_last_login_id", lastLogin, true);
-		Do("click ConnectButton", "wait 1");
+		Run("click ConnectButton", "wait 1");
 		LevelProgress progress = Locator.GetLevelProgress();
 		Assert.Equal(4, progress.GetCurrentLevel());
 		Assert.Equal(1002, progress.GetScore(2));

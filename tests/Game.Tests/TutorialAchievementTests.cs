@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Achievements;
 using UnityEngine;
@@ -8,23 +6,6 @@ using Xunit;
 
 /// Tutorials, achievements, leaderboard, analytics and the IMGUI test menu, driven through the host.
 public class TutorialAchievementTests : GameTest {
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter console = Console.Out;
-
-	public TutorialAchievementTests() {
-		Console.SetOut(log);
-	}
-
-	public override void Dispose() {
-		base.Dispose();
-		Console.SetOut(console);
-	}
-
-	void Restart() {
-		host.Exit();
-		Boot();
-	}
-
 	bool Shown(string name) { return host.Find(name) != null; }
 	string Saved(string key) { return Locator.GetDB().GetString(key, ""); }
 
@@ -33,17 +14,6 @@ public class TutorialAchievementTests : GameTest {
 		host.Press(0, -6.32f);
 		host.Move(0, -1.59f);
 		host.Release(0, -1.59f);
-	}
-
-	void StartFromDebugScreen(int level, bool play = true) {
-		host.Execute("click DebugButton");
-		host.Wait(1);
-		host.Execute("type LevelInputField " + level);
-		host.Execute("click \"Start\"");
-		host.Wait(3);
-		if(!play) return;
-		host.Execute("click playButton");
-		host.Wait(8);
 	}
 
 	[Fact]
@@ -69,18 +39,18 @@ public class TutorialAchievementTests : GameTest {
 		host.Wait(4);
 		PlaceTutorialDomino();
 		Restart();
-		StartFromDebugScreen(4);
+		PlayLevel(4);
 		Assert.Contains("\"Clear two or more lines at once to make a bomb!\"", host.Show());
 		host.Execute("click singleButton");
 		Assert.False(Shown("TutorialPopUp(Clone)"));
 		Assert.Equal("TUT4_COMPLETE", Saved(TutorialEngine.TUTORIAL_STEP_KEY));
 		Restart();
-		StartFromDebugScreen(7);
+		PlayLevel(7);
 		Assert.Contains("\"Clear the lines that hold fruit to collect it!\"", host.Show());
 		host.Execute("click singleButton");
 		Assert.Equal("TUT7_COMPLETE", Saved(TutorialEngine.TUTORIAL_STEP_KEY));
 		Restart();
-		StartFromDebugScreen(4);
+		PlayLevel(4);
 		Assert.False(Shown("TutorialPopUp(Clone)"));
 	}
 
@@ -114,17 +84,11 @@ public class TutorialAchievementTests : GameTest {
 		Assert.Equal(8, Locator.GetDB().GetInt("achievement_count_1", 0));
 		Assert.Equal(1, Locator.GetDB().GetInt("achievement_count_9", 0));
 		Assert.Equal(3, Locator.GetDB().GetInt("achievement_count_4", 0));
-		host.Execute("click connectButton");
-		host.Wait(2);
-		host.Execute("click shareLifeButton");
+		Run("click connectButton", "wait 2", "click shareLifeButton");
 		Assert.Contains("PLAY_SERVICES_ACHIEVEMENT_ID_33", PlayGameServices.UnlockedAchievements);
 		Assert.False(Shown("LoadingPopUp(Clone)"));
-		host.Execute("click OkButton");
-		host.Wait(4);
-		host.Execute("click CancelButton");
-		host.Execute("click SettingsButton");
-		host.Execute("click achiveButton");
-		Assert.Contains("PlayGameServices: achievements PLAY_SERVICES_ACHIEVEMENT_ID_33", log.ToString());
+		Run("click OkButton", "wait 4", "click CancelButton", "click SettingsButton");
+		Assert.Contains("PlayGameServices: achievements PLAY_SERVICES_ACHIEVEMENT_ID_33", Log(() => Run("click achiveButton")));
 	}
 
 	[Fact]
@@ -171,24 +135,15 @@ public class TutorialAchievementTests : GameTest {
 	public void BoostersAndPurchasesReachFlurryAdjustAndUpsight() {
 		Boot();
 		GoogleIAB.PayForTests(true);
-		StartFromDebugScreen(6, false);
-		Assert.True(Shown("BoosterButton(Clone)"));
-		host.Execute("click BoosterButton(Clone)");
-		host.Execute("click playButton");
-		host.Wait(20);
-		host.Execute("click PauseButton");
-		host.Execute("click backToMapButton");
-		host.Wait(1);
-		host.Execute("click confirmButton");
-		host.Wait(3);
-		host.Execute("click CancelButton");
-		host.Execute("click balance");
-		host.Execute("click Item1");
+		string log = Log(() => {
+			PlayLevel(6, true);
+			Run("wait 12", "click PauseButton", "click backToMapButton", "wait 1", "click confirmButton", "wait 3", "click balance", "click Item1");
+		});
 		Assert.Equal(new[] { "ECON_COIN_REWARD", "ECON_COIN_SPEND", "USE_BOOSTER", "LEVEL_START_6", "LEVEL_REPLAY_FAILED_6", "ECON_COIN_REWARD", "PURCHASE", "REVENUE" },
 			FlurryAndroid.Events.Select(e => e.Split(' ')[0]));
 		Assert.Equal(new[] { "event", "revenue" }, com.adjust.sdk.Adjust.Events.Select(e => e.Split(' ')[0]));
 		foreach(string line in new[] { "UpsightMarketing event: USE_BOOSTER", "UpsightMarketing event: PURCHASE", "UpsightAnalytics event: economy/gold/sink", "UpsightAnalytics event: iap/purchase/gold gold140=199" })
-			Assert.Contains(line, log.ToString());
+			Assert.Contains(line, log);
 	}
 
 	[Fact]
