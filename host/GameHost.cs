@@ -10,7 +10,6 @@ using UnityEngine.UI;
 
 public class GameHost {
 	public const float CommandSeconds = 0.5f;
-	public int Scene { get; private set; }
 	public bool Quit { get; private set; }
 	readonly bool imgui;
 
@@ -26,7 +25,6 @@ public class GameHost {
 	/// scene 1 (the level editor).
 	public void Load(int scene) {
 		Engine.UnloadScene();
-		Scene = scene;
 		var cam = new GameObject("Main Camera").AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 5;
@@ -60,16 +58,13 @@ public class GameHost {
 	/// A click on an active object named NAME, whose path ends with PATH, or whose text (a child
 	/// Text or an IMGUI button) is "label".
 	public bool Click(string target) {
-		bool label = target.Length > 1 && target.StartsWith("\"") && target.EndsWith("\"");
-		if(label) {
-			target = target.Substring(1, target.Length - 2);
-			if(GUI.Drawn.Contains(target)) {
-				GUI.Click(target);
-				Wait(CommandSeconds);
-				return true;
-			}
+		string label = Quoted(target);
+		if(label != null && GUI.Drawn.Contains(label)) {
+			GUI.Click(label);
+			Wait(CommandSeconds);
+			return true;
 		}
-		GameObject go = Find(target, label);
+		GameObject go = label != null ? Find(label, true) : Find(target);
 		bool done = go != null && EventSystem.Click(go);
 		Wait(CommandSeconds);
 		return done;
@@ -95,7 +90,7 @@ public class GameHost {
 
 	/// Types into the input field NAME, or into the IMGUI text field now showing "text".
 	public bool Type(string target, string text) {
-		string shown = target.Length > 1 && target.StartsWith("\"") && target.EndsWith("\"") ? target.Substring(1, target.Length - 2) : null;
+		string shown = Quoted(target);
 		if(shown != null && GUI.Drawn.Contains(shown)) {
 			GUI.Type(shown, text);
 			Wait(CommandSeconds);
@@ -107,6 +102,11 @@ public class GameHost {
 		field.SetTextAndSubmit(text);
 		Wait(CommandSeconds);
 		return true;
+	}
+
+	/// The text inside "quotes", or null.
+	static string Quoted(string s) {
+		return s.Length > 1 && s.StartsWith("\"") && s.EndsWith("\"") ? s.Substring(1, s.Length - 2) : null;
 	}
 
 	public void Key(string name) {
@@ -189,7 +189,7 @@ public class GameHost {
 		if(go.GetComponent<Piece>() != null) {
 			parts.Add(string.Join(" ", go.GetComponentsInChildren<Blocks.Block>().Select(b => b.GetX() + "," + b.GetY())));
 		}
-		Sprite picture = go.GetComponent<SpriteRenderer>()?.sprite ?? (go.GetComponent<Image>() is Image image && image.enabled ? image.sprite : null);
+		Sprite picture = sprite?.sprite ?? (go.GetComponent<Image>() is Image image && image.enabled ? image.sprite : null);
 		if(picture != null && picture.texture != null) parts.Add("[picture]");
 		// A star is full once its fill has grown in.
 		var star = go.GetComponent<InGameWonStar>();
