@@ -37,6 +37,11 @@ public abstract class GameTest : IDisposable {
 		foreach(string c in commands) Assert.Equal("", host.Execute(c));
 	}
 
+	/// Whether a popup (an instance of the prefab NAME) is open.
+	protected bool Shown(string popup) {
+		return host.Find(popup + "(Clone)") != null;
+	}
+
 	/// A press and release on one world position, as a knob is tapped.
 	protected void Tap(Vector3 p) {
 		host.Press(p.x, p.y);

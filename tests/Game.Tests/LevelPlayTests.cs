@@ -11,7 +11,6 @@ public class LevelPlayTests : GameTest {
 	IEnumerable<GridBlock> Cells => B.GetGrid().GetGridBlocks().SelectMany(r => r).Where(c => c != null);
 	Piece[] Tray => Object.FindObjectsOfType(typeof(Piece)).Cast<Piece>().OrderBy(p => p.transform.position.x).ToArray();
 	string Text(string name) => host.Find(name)?.GetComponent<Text>().text;
-	bool Shown(string popup) => host.Find(popup + "(Clone)") != null;
 	int Count(string type) => Cells.Count(c => c.HasBlock() && c.GetBlockFuncType().ToString().StartsWith(type));
 
 	void Open(int level, bool booster = false) {

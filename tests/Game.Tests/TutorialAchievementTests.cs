@@ -6,7 +6,6 @@ using Xunit;
 
 /// Tutorials, achievements, leaderboard, analytics and the IMGUI test menu, driven through the host.
 public class TutorialAchievementTests : GameTest {
-	bool Shown(string name) { return host.Find(name) != null; }
 	string Saved(string key) { return Locator.GetDB().GetString(key, ""); }
 
 	// Level 1's tray holds a domino in the middle; dropped here it fills the gap in row 3 and clears it.
@@ -20,9 +19,9 @@ public class TutorialAchievementTests : GameTest {
 	public void FirstPlayGuidesTheFirstPlacementOnce() {
 		Boot().Execute("click PlayButton");
 		host.Wait(4);
-		Assert.True(Shown("FingerTutorialPopUp(Clone)"));
+		Assert.True(Shown("FingerTutorialPopUp"));
 		host.Press(0, -6.32f);
-		Assert.False(Shown("FingerTutorialPopUp(Clone)"));
+		Assert.False(Shown("FingerTutorialPopUp"));
 		host.Move(0, -1.59f);
 		host.Release(0, -1.59f);
 		Assert.Equal("TUT1_COMPLETE", Saved(TutorialEngine.TUTORIAL_STEP_KEY));
@@ -42,7 +41,7 @@ public class TutorialAchievementTests : GameTest {
 		PlayLevel(4);
 		Assert.Contains("\"Clear two or more lines at once to make a bomb!\"", host.Show());
 		host.Execute("click singleButton");
-		Assert.False(Shown("TutorialPopUp(Clone)"));
+		Assert.False(Shown("TutorialPopUp"));
 		Assert.Equal("TUT4_COMPLETE", Saved(TutorialEngine.TUTORIAL_STEP_KEY));
 		Restart();
 		PlayLevel(7);
@@ -51,7 +50,7 @@ public class TutorialAchievementTests : GameTest {
 		Assert.Equal("TUT7_COMPLETE", Saved(TutorialEngine.TUTORIAL_STEP_KEY));
 		Restart();
 		PlayLevel(4);
-		Assert.False(Shown("TutorialPopUp(Clone)"));
+		Assert.False(Shown("TutorialPopUp"));
 	}
 
 	[Fact]
@@ -86,7 +85,7 @@ public class TutorialAchievementTests : GameTest {
 		Assert.Equal(3, Locator.GetDB().GetInt("achievement_count_4", 0));
 		Run("click connectButton", "wait 2", "click shareLifeButton");
 		Assert.Contains("PLAY_SERVICES_ACHIEVEMENT_ID_33", PlayGameServices.UnlockedAchievements);
-		Assert.False(Shown("LoadingPopUp(Clone)"));
+		Assert.False(Shown("LoadingPopUp"));
 		Run("click OkButton", "wait 4", "click CancelButton", "click SettingsButton");
 		Assert.Contains("PlayGameServices: achievements PLAY_SERVICES_ACHIEVEMENT_ID_33", Log(() => Run("click achiveButton")));
 	}
