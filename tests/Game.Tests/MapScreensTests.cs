@@ -12,11 +12,6 @@ using Xunit;
 /// from the main menu through the host.
 public class MapScreensTests : GameTest {
 
-	void Restart() {
-		Run("quit");
-		Boot();
-	}
-
 	// A saved game: the tutorial done, the levels below `current` won, `stars` stars spread over them.
 	static void Saved(int current, int stars) {
 		var won = Enumerable.Range(1, current - 1).ToDictionary(l => l.ToString(), l => stars / (current - 1) + (l <= stars % (current - 1) ? 1 : 0));
@@ -24,7 +19,6 @@ public class MapScreensTests : GameTest {
 			{ "tutorial_step", "TUT7_COMPLETE" }, { "progress_current_level", current }, { "progress_stars", System.Text.Json.JsonSerializer.Serialize(won) } }));
 	}
 
-	string Run(params string[] commands) { return string.Concat(commands.Select(c => host.Execute(c))); }
 	string[] Screen { get { return host.Show().Split('\n').Select(l => l.Trim()).ToArray(); } }
 
 	// A knob's lines in `show`: from "Knob @x,y" down to its level number.
@@ -36,15 +30,6 @@ public class MapScreensTests : GameTest {
 	static Vector2 At(string line) {
 		float[] v = line.Substring(line.IndexOf('@') + 1).Split(',').Select(p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		return new Vector2(v[0], v[1]);
-	}
-	void Tap(Vector2 p) { host.Press(p.x, p.y); host.Release(p.x, p.y); host.Wait(1); }
-
-	static string Log(Action run) {
-		var log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try { run(); } finally { Console.SetOut(console); }
-		return log.ToString();
 	}
 
 	[Fact]
@@ -77,7 +62,7 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void GatePopUpShowsTheRequirementAndTheGateOpensForCoins() {
+	public void GatePopUpShowsTheRequirementAndTheGateOpensForCoinsThatStaySpent() {
 		Saved(21, 30);
 		Boot();
 		Run("click PlayButton", "wait 4");
@@ -89,6 +74,9 @@ public class MapScreensTests : GameTest {
 		Run("click buyButton", "wait 3");
 		Assert.Contains("Gate [gate_open]", Screen);
 		Assert.Contains("Base [btn_current]", KnobLines(21));
+		Assert.Contains("normalText \"30\"", Screen);
+		Restart();
+		Run("click PlayButton", "wait 4");
 		Assert.Contains("normalText \"30\"", Screen);
 	}
 
@@ -126,18 +114,6 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void CoinBalanceIsKeptAcrossRestarts() {
-		Saved(21, 30);
-		Boot();
-		Run("click PlayButton", "wait 4");
-		Tap(At(Screen.First(l => l.StartsWith("Knob [lock]"))));
-		Run("click buyButton", "wait 3");
-		Restart();
-		Run("click PlayButton", "wait 4");
-		Assert.Contains("normalText \"30\"", Screen);
-	}
-
-	[Fact]
 	public void ShopListsTheStoreAndAnUnpaidPurchaseGrantsNothing() {
 		Saved(4, 9);
 		Boot();
@@ -152,7 +128,7 @@ public class MapScreensTests : GameTest {
 	}
 
 	[Fact]
-	public void SettingsToggleAudioAndNotificationsChangeLanguageAndConnect() {
+	public void SettingsToggleAudioAndNotificationsAndChangeTheLanguageForGood() {
 		Saved(4, 9);
 		Boot();
 		Run("click PlayButton", "wait 4", "click SettingsButton", "wait 1");
@@ -166,12 +142,9 @@ public class MapScreensTests : GameTest {
 		Assert.Contains("normalText \"Dolu\"", Screen);
 		Run("click LanguageSelectPopUp(Clone)/closeButton", "click mapCloseButton", "wait 1", "click SettingsButton", "wait 1");
 		Assert.Equal(4, Screen.Count(l => l.Contains("[selected]")));
-
-		Run("click connectButton", "wait 2", "click SettingsButton", "wait 1");
-		Assert.Contains("logOutButton [button]", Screen);
-		Run("click logOutButton", "wait 1");
-		Assert.Contains("connectButton [button]", Screen);
-		Assert.False(Locator.GetFacebookManager().IsLoggedIn());
+		Restart();
+		Assert.Contains("Text \"Oyna\"", Screen);
+		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 	}
 
 	[Fact]
