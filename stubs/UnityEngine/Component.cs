@@ -9,12 +9,9 @@ namespace UnityEngine {
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public Renderer renderer => GetComponent<Renderer>();
 		public Camera camera => GetComponent<Camera>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 	}
@@ -38,27 +35,18 @@ namespace UnityEngine {
 			}
 			return Engine.Start(this, routine, null);
 		}
-		public void StopAllCoroutines() { foreach(var c in Engine.routines) if(c.owner == this) c.done = true; }
 
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Start(this, Invoker(methodName, time, repeatRate), methodName);
 		IEnumerator Invoker(string methodName, float time, float repeatRate) {
 			yield return new WaitForSeconds(time);
-			do {
+			while(true) {
 				Engine.Call(this, methodName);
-				if(repeatRate >= 0) yield return new WaitForSeconds(repeatRate);
-			} while(repeatRate >= 0);
+				yield return new WaitForSeconds(repeatRate);
+			}
 		}
-		public void CancelInvoke() => CancelInvoke(null);
-		public void CancelInvoke(string methodName) {
-			foreach(var c in Engine.routines) if(c.owner == this && c.invoke != null && (methodName == null || c.invoke == methodName)) c.done = true;
-		}
-		public bool IsInvoking(string methodName) => Engine.routines.Exists(c => c.owner == this && !c.done && c.invoke == methodName);
-		public static void print(object message) => Debug.Log(message);
 	}
 
-	public class YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal string invoke;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -67,9 +55,9 @@ namespace UnityEngine {
 		internal int frame;
 		internal bool done;
 	}
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 }

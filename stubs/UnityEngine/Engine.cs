@@ -27,7 +27,6 @@ namespace UnityEngine {
 			pendingScene = null;
 			QuitRequested = false;
 			Time.frameCount = Time.levelFrame = 0;
-			Screen.width = 720; Screen.height = 1280;
 			Application.persistentDataPath = persistentDataPath;
 			Application.dataPath = dataPath ?? AppContext.BaseDirectory;
 			Directory.CreateDirectory(persistentDataPath);
@@ -64,7 +63,6 @@ namespace UnityEngine {
 			Input.EndFrame();
 			Time.frameCount++;
 		}
-		public static void Run(float seconds) { for(int n = (int)Math.Round(seconds / Time.deltaTime); n > 0; n--) Step(); }
 
 		public static void Pause(bool paused) { foreach(var m in behaviours.ToArray()) if(m.awoken && !m.destroyed) Call(m, "OnApplicationPause", paused); }
 		// Newest first, so objects made at run time hear of the quit before the scene's own objects.
@@ -206,7 +204,6 @@ namespace UnityEngine {
 		public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
 		public static string dataPath { get; internal set; } = AppContext.BaseDirectory;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isEditor => false;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static void LoadLevel(int index) => Engine.LoadLevel(index);
 		public static void Quit() => Engine.QuitRequested = true;
@@ -214,15 +211,13 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
-		public static float dpi => 320;
+		public static int width => 720;
+		public static int height => 1280;
 		public static bool autorotateToPortraitUpsideDown { get; set; }
 	}
 
 	public static class Debug {
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 		public static void LogException(Exception exception) => Console.WriteLine("Error: " + exception);
 	}

@@ -31,7 +31,6 @@ namespace UnityEngine.Events {
 
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() {
 			InvokePersistent();
 			foreach(UnityAction a in listeners.ToArray()) a();
@@ -40,7 +39,6 @@ namespace UnityEngine.Events {
 
 	public abstract class UnityEvent<T0> : UnityEventBase {
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) {
 			InvokePersistent(arg0);
 			foreach(UnityAction<T0> a in listeners.ToArray()) a(arg0);

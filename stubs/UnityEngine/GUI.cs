@@ -29,7 +29,7 @@ namespace UnityEngine {
 		public static void Click(string label) { clicks.Add(label); }
 		/// Makes the next GUI.TextField drawn showing current return text (typed into it).
 		public static void Type(string current, string text) { typed[current] = text; }
-		public static void BeginPass() { drawing = new List<string>(); }
-		public static void EndPass() { Drawn = drawing; }
+		internal static void BeginPass() { drawing = new List<string>(); }
+		internal static void EndPass() { Drawn = drawing; }
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine {
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal bool active = true, limbo, keep;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }

@@ -3,25 +3,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Input {
-		static bool held, down, up;
+		static bool down, up;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		static Input() { Engine.OnReset += Reset; }
 
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
-		public static void PressMouse(Vector3 screen) { mousePosition = screen; held = down = true; }
+		public static void PressMouse(Vector3 screen) { mousePosition = screen; down = true; }
 		public static void MoveMouse(Vector3 screen) { mousePosition = screen; }
-		public static void ReleaseMouse(Vector3 screen) { mousePosition = screen; held = false; up = true; }
+		public static void ReleaseMouse(Vector3 screen) { mousePosition = screen; up = true; }
 		/// A tap: GetKeyDown during the next frame, GetKeyUp during the one after.
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
 		/// Clears the per-frame flags (the engine calls it at the end of each frame).
-		public static void EndFrame() {
+		internal static void EndFrame() {
 			down = up = false;
 			keysUp.Clear();
 			keysUp.UnionWith(keysDown);
@@ -31,7 +30,7 @@ namespace UnityEngine {
 		static void Reset() {
 			keysDown.Clear();
 			keysUp.Clear();
-			held = down = up = false;
+			down = up = false;
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) => all[key] = value;
 		public static bool HasKey(string key) => all.ContainsKey(key);
 		public static void DeleteKey(string key) => all.Remove(key);
-		public static void DeleteAll() => all.Clear();
 		public static void Save() {
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(file, JsonSerializer.Serialize(all));
@@ -44,7 +43,7 @@ namespace UnityEngine {
 	}
 
 	public enum SystemLanguage { English = 10, Turkish = 37 }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, LeftControl = 306 }
+	public enum KeyCode { Escape = 27, LeftControl = 306 }
 
 	public struct LayerMask {
 		static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };

@@ -6,12 +6,9 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public class Object {
-		static int lastId;
-		[NonSerialized] int id = ++lastId;
 		[NonSerialized] internal bool destroyed, dying;
 		[NonSerialized] string _name;
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
@@ -26,7 +23,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, false, default, default);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, true, position, rotation);
 		public static void Destroy(Object obj) { if(obj) Engine.doomed.Add(obj); }
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) {
 			if(target is Component c) target = c.gameObject;
 			if(target is GameObject g) g.keep = true;
@@ -46,7 +42,6 @@ namespace UnityEngine {
 			var src = o as GameObject ?? (o as Component)?.gameObject;
 			if(src is null) {
 				var a = (Object)o.MemberwiseClone();
-				a.id = ++lastId;
 				a.name = o.name + "(Clone)";
 				return a;
 			}
@@ -66,7 +61,7 @@ namespace UnityEngine {
 		}
 
 		static GameObject CloneTree(GameObject s, Transform parent, Dictionary<object, object> map) {
-			var g = new GameObject(s.name, true) { layer = s.layer, tag = s.tag, active = s.active };
+			var g = new GameObject(s.name, true) { layer = s.layer, active = s.active };
 			if(s.transform is RectTransform) g.ToRect();
 			map[s] = g;
 			map[s.transform] = g.transform;

@@ -20,16 +20,11 @@ namespace UnityEngine {
 			get => _parent is null ? _localPosition : _parent.TransformPoint(_localPosition);
 			set => _localPosition = _parent is null ? value : _parent.InverseTransformPoint(value);
 		}
-		public Quaternion rotation {
-			get => _parent is null ? _localRotation : _parent.rotation * _localRotation;
-			set => _localRotation = value;
-		}
 		public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) => Div(p - position, lossyScale);
 		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
-		public Transform root => _parent is null ? this : _parent.root;
 		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform parent, bool worldPositionStays) {
 			if(parent == null) parent = null;
@@ -59,10 +54,8 @@ namespace UnityEngine {
 		public Transform FindChild(string name) => Find(name);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-		List<Transform> siblings => _parent?.children;
-		public int GetSiblingIndex() => siblings?.IndexOf(this) ?? 0;
 		public void SetSiblingIndex(int index) {
-			var l = siblings;
+			var l = _parent?.children;
 			if(l == null) return;
 			l.Remove(this);
 			l.Insert(Math.Clamp(index, 0, l.Count), this);
