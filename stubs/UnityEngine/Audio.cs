@@ -1,6 +1,6 @@
 // Stands in for Unity's audio types: they keep what is set; nothing is played.
 namespace UnityEngine {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Custom }
 
 	public class AudioClip : Object {}
 

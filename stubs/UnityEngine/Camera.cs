@@ -47,15 +47,10 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Transform transform;
-		public Collider collider;
-		public Vector3 point;
 	}
 
-	public class Collider : Component {}
-
-	public class BoxCollider : Collider {
+	public class BoxCollider : Component {
 		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
 	}
 
 	public static class Physics {
@@ -66,14 +61,13 @@ namespace UnityEngine {
 			foreach(BoxCollider b in Object.FindObjectsOfType(typeof(BoxCollider))) {
 				Vector3 s = b.transform.lossyScale, p = b.transform.position;
 				float hx = System.Math.Abs(b.size.x * s.x) / 2, hy = System.Math.Abs(b.size.y * s.y) / 2, hz = System.Math.Abs(b.size.z * s.z) / 2;
-				float cx = p.x + b.center.x * s.x, cy = p.y + b.center.y * s.y, cz = p.z + b.center.z * s.z;
-				if(System.Math.Abs(ray.origin.x - cx) > hx || System.Math.Abs(ray.origin.y - cy) > hy || cz + hz < ray.origin.z) continue;
-				float d = System.Math.Max(0, cz - hz - ray.origin.z);
+				if(System.Math.Abs(ray.origin.x - p.x) > hx || System.Math.Abs(ray.origin.y - p.y) > hy || p.z + hz < ray.origin.z) continue;
+				float d = System.Math.Max(0, p.z - hz - ray.origin.z);
 				if(d > maxDistance || d >= best) continue;
 				best = d;
-				hitInfo = new RaycastHit { transform = b.transform, collider = b, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) };
+				hitInfo = new RaycastHit { transform = b.transform };
 			}
-			return hitInfo.collider != null;
+			return hitInfo.transform != null;
 		}
 	}
 }

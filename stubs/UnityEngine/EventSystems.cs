@@ -19,33 +19,25 @@ namespace UnityEngine.EventSystems {
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
 	}
 
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+	public enum EventTriggerType { PointerClick }
 
-	/// Passes the pointer events that reach it to the callbacks its entries were given in the inspector.
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
+	/// Passes the pointer clicks that reach it to the callbacks its entries were given in the inspector.
+	public class EventTrigger : MonoBehaviour, IPointerClickHandler {
 		public class TriggerEvent : UnityEvent<BaseEventData> {}
 		public class Entry {
 			public EventTriggerType eventID;
 			public TriggerEvent callback = new TriggerEvent();
 		}
 		public List<Entry> triggers = new List<Entry>();
-		void Execute(EventTriggerType id, BaseEventData data) {
-			foreach(Entry e in triggers.ToArray()) if(e.eventID == id) e.callback.Invoke(data);
+		public virtual void OnPointerClick(PointerEventData eventData) {
+			foreach(Entry e in triggers.ToArray()) if(e.eventID == EventTriggerType.PointerClick) e.callback.Invoke(eventData);
 		}
-		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
-		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
 	}
 
-	public struct RaycastResult {
-		public GameObject gameObject;
-	}
+	public struct RaycastResult {}
 
 	public abstract class UIBehaviour : MonoBehaviour {
-		protected virtual void Awake() {}
 		protected virtual void OnEnable() {}
-		protected virtual void Start() {}
-		protected virtual void OnDisable() {}
 		protected virtual void OnDestroy() {}
 	}
 
@@ -59,19 +51,14 @@ namespace UnityEngine.EventSystems {
 			}
 		}
 
-		/// Active raycast-target Graphics whose screen rect holds the position, topmost (last in hierarchy) first.
+		/// One result for each active Graphic whose screen rect holds the position.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) {
-			var hits = new List<RaycastResult>();
 			foreach(GameObject root in Engine.RootObjects) {
 				if(!root.activeInHierarchy) continue;
 				foreach(Graphic g in root.GetComponentsInChildren<Graphic>()) {
-					if(g.isActiveAndEnabled && g.raycastTarget && Covers(g.rectTransform, eventData.position) && !Blocked(g.transform, false)) {
-						hits.Add(new RaycastResult { gameObject = g.gameObject });
-					}
+					if(g.isActiveAndEnabled && Covers(g.rectTransform, eventData.position) && !Blocked(g.transform, false)) raycastResults.Add(new RaycastResult());
 				}
 			}
-			hits.Reverse();
-			raycastResults.AddRange(hits);
 		}
 
 		static bool Covers(RectTransform rt, Vector2 p) {
@@ -104,7 +91,7 @@ namespace UnityEngine.EventSystems {
 		static bool Send<T>(GameObject go, Action<T> call) where T : class {
 			for(Transform t = go.transform; t != null; t = t.parent) {
 				bool any = false;
-				foreach(MonoBehaviour b in t.GetComponents<MonoBehaviour>()) {
+				foreach(MonoBehaviour b in t.gameObject.GetComponents<MonoBehaviour>()) {
 					if(b is T h && b.isActiveAndEnabled) { call(h); any = true; }
 				}
 				if(any) return true;

@@ -26,7 +26,7 @@ namespace UnityEngine {
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect, texture = texture }; }
 	}
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Bilinear, Trilinear }
 	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 
 	public class Texture : Object {
@@ -55,8 +55,7 @@ namespace UnityEngine {
 	public struct CharacterInfo {}
 
 	public class Font : Object {
-		string[] names;
-		public string[] fontNames { get { return names ?? new[] { name }; } set { names = value; } }
+		public string[] fontNames { get { return new[] { name }; } }
 		public CharacterInfo[] characterInfo = new CharacterInfo[0];
 	}
 
@@ -88,7 +87,6 @@ namespace UnityEngine {
 	}
 
 	public class CanvasGroup : Component {
-		public float alpha = 1;
 		public bool interactable = true, blocksRaycasts = true;
 	}
 

@@ -7,7 +7,6 @@ namespace UnityEngine.UI {
 	[RequireComponent(typeof(CanvasRenderer))]
 	public abstract class Graphic : UIBehaviour {
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 		public virtual void SetAllDirty() { SetVerticesDirty(); }
 		public virtual void SetVerticesDirty() {}
@@ -15,17 +14,15 @@ namespace UnityEngine.UI {
 		protected virtual void OnFillVBO(List<UIVertex> vbo) {}
 	}
 
-	public abstract class MaskableGraphic : Graphic {}
-
-	public class Image : MaskableGraphic {
-		public enum Type { Simple, Sliced, Tiled, Filled }
+	public class Image : Graphic {
+		public enum Type { Simple }
 		public Sprite sprite;
 		public Type type;
 		float fill = 1;
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 
-	public class Text : MaskableGraphic {
+	public class Text : Graphic {
 		public string text = "";
 		public int fontSize = 14;
 		// A plain estimate: half the font size per character, 1.2 font sizes per line.
@@ -64,7 +61,7 @@ namespace UnityEngine.UI {
 			get { return on; }
 			set {
 				if(on == value) return;
-				if(!value && toggleGroup != null && !toggleGroup.allowSwitchOff && !toggleGroup.OthersOn(this)) return;
+				if(!value && toggleGroup != null && !toggleGroup.OthersOn(this)) return;
 				on = value;
 				if(on && toggleGroup != null) toggleGroup.TurnOthersOff(this);
 				onValueChanged.Invoke(on);
@@ -88,7 +85,6 @@ namespace UnityEngine.UI {
 	}
 
 	public class ToggleGroup : UIBehaviour {
-		public bool allowSwitchOff;
 		internal readonly List<Toggle> toggles = new List<Toggle>();
 
 		internal bool OthersOn(Toggle t) {
@@ -101,14 +97,10 @@ namespace UnityEngine.UI {
 		}
 	}
 
+	// Unity's default range, 0 to 1, so the value is the normalized value.
 	public class Slider : Selectable {
-		public float minValue = 0, maxValue = 1;
-		float val;
-		public float value { get { return val; } set { val = Mathf.Clamp(value, minValue, maxValue); } }
-		public float normalizedValue {
-			get { return maxValue == minValue ? 0 : (val - minValue) / (maxValue - minValue); }
-			set { this.value = minValue + Mathf.Clamp01(value) * (maxValue - minValue); }
-		}
+		public float value { get; private set; }
+		public float normalizedValue { get { return value; } set { this.value = Mathf.Clamp01(value); } }
 	}
 
 	public class InputField : Selectable {
@@ -137,15 +129,13 @@ namespace UnityEngine.UI {
 		public float minWidth = -1, minHeight = -1, preferredHeight = -1;
 	}
 
-	public abstract class LayoutGroup : UIBehaviour {}
-
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup {
+	public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour {
 		public float spacing;
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup {}
 
-	public class GridLayoutGroup : LayoutGroup {
+	public class GridLayoutGroup : UIBehaviour {
 		public Vector2 cellSize = new Vector2(100, 100);
 		public Vector2 spacing;
 
