@@ -6,8 +6,8 @@ using UnityEngine;
 // The namespace the caller's using names; the types resolve through it.
 namespace com.adjust.sdk {
 	public static class AdjustUtil {
-		public enum AdjustEnvironment { Sandbox, Production }
-		public enum LogLevel { Verbose, Debug, Info, Warn, Error, Assert }
+		public enum AdjustEnvironment { Production }
+		public enum LogLevel { Error }
 	}
 
 	public static class Adjust {
@@ -20,11 +20,11 @@ namespace com.adjust.sdk {
 			UnityEngine.Debug.Log("Adjust: launched in " + environment);
 		}
 
-		public static void trackEvent(string eventToken, Dictionary<string, string> parameters = null) {
+		public static void trackEvent(string eventToken, Dictionary<string, string> parameters) {
 			record("event " + eventToken + " " + JsonConvert.SerializeObject(parameters));
 		}
 
-		public static void trackRevenue(double cents, string eventToken = null, Dictionary<string, string> parameters = null) {
+		public static void trackRevenue(double cents, string eventToken) {
 			record("revenue " + cents + " " + eventToken);
 		}
 

@@ -12,7 +12,6 @@ namespace Facebook {
 	public enum HttpMethod { GET, DELETE }
 	public delegate void FacebookDelegate(FBResult result);
 	public delegate void InitDelegate();
-	public delegate void HideUnityDelegate(bool isUnityShown);
 }
 
 public class FBResult {
@@ -49,7 +48,7 @@ public static class FB {
 	}
 
 	// Answers on the next frame, as the SDK does once it is ready.
-	public static void Init(InitDelegate onInitComplete, string appId = null, HideUnityDelegate onHideUnity = null) {
+	public static void Init(InitDelegate onInitComplete) {
 		LeanTween.delayedCall(0f, () => onInitComplete());
 	}
 
@@ -63,7 +62,7 @@ public static class FB {
 	}
 
 	// GET me, me/friends and me/apprequests (with ?fields=...), DELETE <request id>.
-	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null) {
+	public static void API(string query, HttpMethod method, FacebookDelegate callback) {
 		FBResult result = new FBResult();
 		string path = Regex.Replace(query.Split('?')[0], @"^/?(v\d+\.\d+/)?", "");
 		string fields = Regex.Match(query, @"[?&]fields=([^&]*)").Groups[1].Value;
@@ -91,11 +90,11 @@ public static class FB {
 		} else {
 			result.Error = "unsupported query " + query;
 		}
-		if(callback != null) callback(result);
+		callback(result);
 	}
 
 	// One request per recipient (every friend when to is null); answers {"request":id,"to":[ids]} when the dialog closes.
-	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null) {
+	public static void AppRequest(string message, string[] to = null, string data = "", string title = "", FacebookDelegate callback = null) {
 		FBResult result = new FBResult();
 		if(!IsLoggedIn) {
 			result.Error = "not logged in";

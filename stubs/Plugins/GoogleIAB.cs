@@ -5,10 +5,8 @@ using System.Linq;
 using UnityEngine;
 
 public class GooglePurchase {
-	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+	public enum GooglePurchaseState { Purchased }
 	public string productId;
-	public string orderId;
-	public string purchaseToken;
 	public GooglePurchaseState purchaseState;
 }
 
@@ -55,7 +53,7 @@ public static class GoogleIAB {
 			} else if(owned.ContainsKey(sku)) {
 				GoogleIABManager.purchaseFailed("item already owned", 7);
 			} else {
-				GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = "order." + (owned.Count + 1), purchaseToken = "token." + sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
+				GooglePurchase purchase = new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
 				owned[sku] = purchase;
 				GoogleIABManager.purchaseSucceeded(purchase);
 			}
