@@ -32,7 +32,7 @@ namespace UnityEngine {
 
 		/// nameHash is the hash of the full path ("Base Layer.<state>") of the state last entered; 0 before any.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
-			return new AnimatorStateInfo { nameHash = state == null ? 0 : StringToHash(state.Contains(".") ? state : "Base Layer." + state) };
+			return new AnimatorStateInfo { nameHash = state == null ? 0 : StringToHash("Base Layer." + state) };
 		}
 
 		internal void Activate(bool on) {

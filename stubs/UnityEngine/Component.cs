@@ -1,7 +1,6 @@
 // Stand-in for Component, Behaviour, MonoBehaviour and coroutines; the messages themselves are sent by Engine.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -49,7 +48,7 @@ namespace UnityEngine {
 	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal string invoke;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object wait;
 		internal float due;
 		internal int frame;

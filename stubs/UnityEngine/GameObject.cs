@@ -86,18 +86,6 @@ namespace UnityEngine {
 			if(!heard) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name) {
-			if(name.Contains('/')) {
-				var path = name.TrimStart('/');
-				int s = path.IndexOf('/');
-				foreach(var r in Engine.roots)
-					if(r.activeInHierarchy && r.name == path.Substring(0, s)) {
-						var t = r.transform.Find(path.Substring(s + 1));
-						if(t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-		}
+		public static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 	}
 }

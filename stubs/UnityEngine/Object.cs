@@ -39,12 +39,7 @@ namespace UnityEngine {
 
 		static Object Clone(Object o, bool place, Vector3 position, Quaternion rotation) {
 			if(!o) throw new ArgumentException("The Object you want to instantiate is null.");
-			var src = o as GameObject ?? (o as Component)?.gameObject;
-			if(src is null) {
-				var a = (Object)o.MemberwiseClone();
-				a.name = o.name + "(Clone)";
-				return a;
-			}
+			var src = o as GameObject ?? ((Component)o).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var root = CloneTree(src, null, map);
 			foreach(var kv in new List<KeyValuePair<object, object>>(map))
