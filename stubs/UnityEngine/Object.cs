@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, true, position, rotation);
 		public static void Destroy(Object obj) { if(obj) Engine.doomed.Add(obj); }
 		public static void DontDestroyOnLoad(Object target) {
-			if(target is Component c) target = c.gameObject;
 			if(target is GameObject g) g.keep = true;
 		}
 		public static Object[] FindObjectsOfType(Type type) {
@@ -39,7 +38,7 @@ namespace UnityEngine {
 
 		static Object Clone(Object o, bool place, Vector3 position, Quaternion rotation) {
 			if(!o) throw new ArgumentException("The Object you want to instantiate is null.");
-			var src = o as GameObject ?? ((Component)o).gameObject;
+			var src = (GameObject)o;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var root = CloneTree(src, null, map);
 			foreach(var kv in new List<KeyValuePair<object, object>>(map))
@@ -52,7 +51,7 @@ namespace UnityEngine {
 			Engine.Enter(root);
 			Engine.roots.Add(root);
 			Engine.Refresh(root);
-			return o is Component ? (Object)map[o] : root;
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject s, Transform parent, Dictionary<object, object> map) {
