@@ -1,6 +1,7 @@
 // Stand-in for Component, Behaviour, MonoBehaviour and coroutines; the messages themselves are sent by Engine.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -48,7 +49,7 @@ namespace UnityEngine {
 	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal string invoke;
-		internal IEnumerator routine;
+		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float due;
 		internal int frame;

@@ -153,7 +153,8 @@ namespace UnityEngine {
 		}
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string invoke) {
-			var c = new Coroutine { owner = owner, invoke = invoke, routine = routine };
+			var c = new Coroutine { owner = owner, invoke = invoke };
+			c.stack.Push(routine);
 			routines.Add(c);
 			Advance(c);
 			return c;
@@ -164,6 +165,7 @@ namespace UnityEngine {
 				if(c.done || c.owner.destroyed) { c.done = true; continue; }
 				bool ready = c.wait switch {
 					WaitForEndOfFrame => endOfFrame,
+					Coroutine other => !endOfFrame && other.done,
 					WaitForSeconds => !endOfFrame && Time.frameCount > c.frame && Time.time + 1e-4f >= c.due,
 					_ => !endOfFrame && Time.frameCount > c.frame
 				};
@@ -171,15 +173,19 @@ namespace UnityEngine {
 			}
 		}
 		static void Advance(Coroutine c) {
-			try {
-				if(c.routine.MoveNext()) {
-					c.wait = c.routine.Current;
-					c.frame = Time.frameCount;
-					if(c.wait is WaitForSeconds w) c.due = Time.time + w.seconds;
-					return;
+			while(c.stack.Count > 0) {
+				var top = c.stack.Peek();
+				try {
+					if(!top.MoveNext()) { c.stack.Pop(); continue; }
+				} catch(Exception e) {
+					Debug.LogException(e);
+					break;
 				}
-			} catch(Exception e) {
-				Debug.LogException(e);
+				if(top.Current is IEnumerator inner) { c.stack.Push(inner); continue; }
+				c.wait = top.Current;
+				c.frame = Time.frameCount;
+				if(c.wait is WaitForSeconds w) c.due = Time.time + w.seconds;
+				return;
 			}
 			c.done = true;
 		}
