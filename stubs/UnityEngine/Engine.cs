@@ -72,6 +72,7 @@ namespace UnityEngine {
 		}
 		public static void UnloadScene() {
 			foreach(var g in roots.ToArray()) if(!g.keep) DestroyNow(g);
+			Resources.ForgetTexts();
 			Time.levelFrame = Time.frameCount;
 		}
 
@@ -93,9 +94,14 @@ namespace UnityEngine {
 				methods[key] = f;
 			}
 			if(f == null) return false;
-			try { f.Invoke(m, f.GetParameters().Length == 0 ? null : args); }
-			catch(Exception e) { Debug.LogException(e is TargetInvocationException x ? x.InnerException : e); }
+			Handle(() => f.Invoke(m, f.GetParameters().Length == 0 ? null : args));
 			return true;
+		}
+
+		/// Runs a message or an event's handler: as in Unity, an exception is logged and the rest goes on.
+		internal static void Handle(Action handler) {
+			try { handler(); }
+			catch(Exception e) { Debug.LogException(e is TargetInvocationException x ? x.InnerException : e); }
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects() {

@@ -92,7 +92,7 @@ namespace UnityEngine.EventSystems {
 			for(Transform t = go.transform; t != null; t = t.parent) {
 				bool any = false;
 				foreach(MonoBehaviour b in t.gameObject.GetComponents<MonoBehaviour>()) {
-					if(b is T h && b.isActiveAndEnabled) { call(h); any = true; }
+					if(b is T h && b.isActiveAndEnabled) { Engine.Handle(() => call(h)); any = true; }
 				}
 				if(any) return true;
 			}

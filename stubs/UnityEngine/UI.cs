@@ -115,8 +115,8 @@ namespace UnityEngine.UI {
 		/// The host's typing: sets the text, then raises onValueChange and onEndEdit as a player's edit would.
 		public void SetTextAndSubmit(string value) {
 			text = value;
-			onValueChange.Invoke(value);
-			onEndEdit.Invoke(value);
+			Engine.Handle(() => onValueChange.Invoke(value));
+			Engine.Handle(() => onEndEdit.Invoke(value));
 		}
 	}
 
