@@ -114,6 +114,11 @@ public class GameHost {
 		Wait(CommandSeconds);
 	}
 
+	/// The answer of the next file dialog: PATH, taken from the dialog's directory when relative.
+	public void AnswerFileDialog(string path) {
+		UnityEditor.EditorUtility.AnswerNextDialog(path);
+	}
+
 	public void Exit() {
 		Engine.Pause(true);
 		Engine.Quit();
@@ -236,10 +241,11 @@ public class GameHost {
 		case "release": Release(float.Parse(args[1], inv), float.Parse(args[2], inv)); return "";
 		case "type": return Type(args[1], string.Join(" ", args.Skip(2))) ? "" : "no input field: " + args[1];
 		case "key": Key(args[1]); return "";
+		case "file": AnswerFileDialog(string.Join(" ", args.Skip(1))); return "";
 		case "wait": Wait(float.Parse(args[1], inv)); return "";
 		case "show": return Show();
 		case "quit": Exit(); return "";
-		default: return "commands: click NAME[#K]|PATH[#K]|\"label\", press X Y, move X Y, release X Y, type NAME TEXT, key NAME, wait SECONDS, show, quit";
+		default: return "commands: click NAME[#K]|PATH[#K]|\"label\", press X Y, move X Y, release X Y, type NAME TEXT, key NAME, file PATH, wait SECONDS, show, quit";
 		}
 	}
 

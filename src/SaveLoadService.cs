@@ -5,6 +5,7 @@ using static LevelMetaData.Pieces;
 using Newtonsoft.Json;
 using UnityEngine;
 using System.IO;
+using UnityEditor;
 
 /// <summary>
 /// Reads and writes the piece data file, whose path is kept in PlayerPrefs, and builds the level
@@ -29,13 +30,13 @@ class SaveLoadService
     #endregion
 
     #region Save Load
-    /// <summary>
-    /// With no file dialog here, the level goes to Level_<level_id>.json in the last location (the
-    /// persistent data folder at first), which Load reads back.
-    /// </summary>
     public void Save()
     {
-        string path = GetLevelPath();
+        string path = EditorUtility.SaveFilePanel("Save Level", GetDialogLocation(), "Level_" + editorData.levelData.levelInfo.level_id, "json");
+        if (path == string.Empty)
+        {
+            return;
+        }
         string json = JsonConvert.SerializeObject(editorData.levelData.GetSaveData());
         using (StreamWriter writer = new StreamWriter(path))
         {
@@ -47,10 +48,9 @@ class SaveLoadService
 
     public void Load()
     {
-        string path = GetLevelPath();
-        if (!File.Exists(path))
+        string path = EditorUtility.OpenFilePanel("Load Level", GetDialogLocation(), "json");
+        if (path == string.Empty)
         {
-            Debug.Log("No level file: " + path);
             return;
         }
         string json;
@@ -63,14 +63,13 @@ class SaveLoadService
         Debug.Log("Level loaded: " + path);
     }
 
-    private string GetLevelPath()
+    /// <summary>
+    /// The file dialog opens in the last location, or at first in the folder the level report reads.
+    /// </summary>
+    private string GetDialogLocation()
     {
         string location = GetLastLocation();
-        if (location == string.Empty)
-        {
-            location = Application.persistentDataPath;
-        }
-        return Path.Combine(location, "Level_" + editorData.levelData.levelInfo.level_id + ".json");
+        return location == string.Empty ? Application.dataPath + "/Resources/Levels" : location;
     }
 
     private void OnLevelFile(string path)
@@ -182,8 +181,8 @@ class SaveLoadService
     #endregion
 
     /// <summary>
-    /// A missing piece data file is made as PieceData.json in the persistent data folder, with the
-    /// default pieces, and then read like any other.
+    /// With no piece data file, PieceData.json in the persistent data folder is read; when it is
+    /// missing too, it is made from the pieces the shipped levels were made with.
     /// </summary>
     public void InitializePieceData()
     {
@@ -191,7 +190,10 @@ class SaveLoadService
         {
             string path = Path.Combine(Application.persistentDataPath, "PieceData.json");
             PlayerPrefs.SetString("PieceDataLocation", path);
-            WriteDefaultPieceData(path);
+            if (!File.Exists(path))
+            {
+                File.WriteAllText(path, Resources.Load<TextAsset>("LevelEditor/PieceData").text);
+            }
         }
         LoadPieceData();
     }
