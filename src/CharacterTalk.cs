@@ -13,5 +13,6 @@ public enum CharacterTalk
     COMBO_5,
     COMBO_6,
     GAME_WON,
-    GAME_LOST
+    GAME_LOST,
+    TALK_NEUTRAL
 }

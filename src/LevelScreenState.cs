@@ -383,8 +383,8 @@ public class LevelScreenState : UIScreenState
 			// The message arrives boxed as an int and is cast to the enum.
 			CharacterTalk talkEvent = (CharacterTalk)(int)param["message"];
 
-			// A win and a single line (COMBO_1, the neutral talk) show no speech bubble.
-			if (talkEvent != CharacterTalk.GAME_WON && talkEvent != CharacterTalk.COMBO_1)
+			// A win and a neutral talk show no speech bubble.
+			if (talkEvent != CharacterTalk.GAME_WON && talkEvent != CharacterTalk.TALK_NEUTRAL)
 			{
 				ShowSpeech(Locator.GetLocalization().GetString(CharacterTalkUtils.ToDict(talkEvent)));
 			}
@@ -401,7 +401,7 @@ public class LevelScreenState : UIScreenState
 					stateMachine.uiBase.levelScreen.character.SetAnimation (UICharacterAnimation.Type.Laugh);
 				}
 			}
-			else if (talkEvent == CharacterTalk.COMBO_1)
+			else if (talkEvent == CharacterTalk.TALK_NEUTRAL)
 			{
 				stateMachine.uiBase.levelScreen.character.SetAnimation(UICharacterAnimation.Type.Smile);
 			}
