@@ -136,7 +136,8 @@ public class MapScreensTests : GameTest {
 		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 		Assert.Contains("OpenURL: mailto:", Log(() => Run("click feedbackButton")));
 		Run("click creditsButton");
-		Assert.Contains("CreditsPanel(Clone) [popup]", Screen);
+		Assert.Contains("CreditsPanel(Clone) [popup] [trigger]", Screen);
+		Run("click CreditsPanel(Clone)", "click creditsButton");
 		Run("key Escape", "click langButton", "wait 1", "click \"Türkçe\"");
 		Assert.Contains("Text \"Müzik\"", Screen);
 		Assert.Contains("normalText \"Dolu\"", Screen);
