@@ -1,4 +1,4 @@
-// The host example's console: dotnet run --project host [-- --scene 1] [--data DIR] [--imgui]
+// The host example's console: dotnet run --project host [-- [--scene 1] [--imgui] [--data DIR]]
 using System;
 
 static class Program {
