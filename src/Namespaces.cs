@@ -1,4 +1,4 @@
-// Namespaces that some files still name in a using although nothing in them is used (GAPS C.2).
+// Namespaces that src/ names in its using directives but declares nowhere else, declared empty so the usings compile.
 namespace com.brataren.init {}
 namespace com.brataren.singleton {}
 namespace com.brataren.mga.common.log {}
