@@ -6,19 +6,13 @@ using System.Collections.Generic;
 /// </summary>
 public class StoreItem {
 
-  public string sku;
   public string title;
-  public string description;
   public string price;
-  public string currency;
   public StoreItemType type;
 
   public StoreItem(string sku, string title, string desc, string price, string currency) {
-    this.sku = sku;
     this.title = title;
-    this.description = desc;
     this.price = price;
-    this.currency = currency;
     this.type = StoreConfig.storeItems[sku];
   }
 
@@ -36,7 +30,7 @@ public class StoreItem {
   }
 
   public static StoreItem GetStoreItem(GoogleSkuInfo skuInfo) {
-    return new StoreItem(skuInfo.productId, skuInfo.title, skuInfo.description, skuInfo.price, skuInfo.priceCurrencyCode);
+    return new StoreItem(skuInfo.productId, skuInfo.title, null, skuInfo.price, null);
   }
 
   /// <summary>

@@ -14,8 +14,6 @@ public class GoogleSkuInfo {
 	public string productId;
 	public string title;
 	public string price;
-	public string description;
-	public string priceCurrencyCode;
 }
 
 public static class GoogleIAB {
