@@ -55,7 +55,7 @@ namespace UnityEngine {
 		internal int frame;
 		internal bool done;
 	}
-	public sealed class WaitForSeconds {
+	internal sealed class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}

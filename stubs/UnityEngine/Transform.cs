@@ -13,14 +13,14 @@ namespace UnityEngine {
 		Vector3 _localScale = Vector3.one;
 
 		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
-		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
+		internal Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
 		public Vector3 localScale { get => _localScale; set => _localScale = value; }
-		public Vector3 lossyScale => _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+		internal Vector3 lossyScale => _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 		public Vector3 position {
 			get => _parent is null ? _localPosition : _parent.TransformPoint(_localPosition);
 			set => _localPosition = _parent is null ? value : _parent.InverseTransformPoint(value);
 		}
-		public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
+		internal Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) => Div(p - position, lossyScale);
 		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 

@@ -26,7 +26,7 @@ namespace UnityEngine {
 		public static Vector3 back => new Vector3(0, 0, -1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+		internal float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
@@ -42,13 +42,13 @@ namespace UnityEngine {
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-		public static Quaternion AngleAxis(float angle, Vector3 axis) {
+		internal static Quaternion AngleAxis(float angle, Vector3 axis) {
 			var n = axis.normalized; float h = angle * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
 		}
 		// Unity's order: z, then x, then y
-		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+		internal static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		internal static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 			a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -77,7 +77,7 @@ namespace UnityEngine {
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin => x;
+		internal float xMin => x;
 		public float yMin => y;
 		public float xMax => x + width;
 		public float yMax => y + height;
@@ -111,7 +111,7 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random rnd = new System.Random(0);
-		public static void InitState(int seed) => rnd = new System.Random(seed);
+		internal static void InitState(int seed) => rnd = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : rnd.Next(min, max);
 		public static float Range(float min, float max) => min + (max - min) * (float)(rnd.Next(0, 1 << 24) / (double)((1 << 24) - 1));
 	}
