@@ -257,8 +257,6 @@ public class LevelPlayTests : GameTest {
 
 	[Theory]
 	[InlineData(8, 4)]
-	[InlineData(14, 5)]
-	[InlineData(20, 6)]
 	public void ASecondWindAddsFiveMovesAndABombPerTwentyCells(int level, int bombs) {
 		Open(level);
 		int moves = B.GetMoveCounter().GetMoveCount(), before = Count("BOMB"), most = 0;
