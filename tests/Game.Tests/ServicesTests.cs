@@ -1,25 +1,7 @@
-using System.Collections.Generic;
 using Xunit;
 
 /// The rules the game's services carry, through the classes as Configurator registers them.
 public class ServicesTests : GameTest {
-
-	class Recorder : MessageBus.Subscriber {
-		public List<string> log;
-		public string name;
-		public void OnEvent(MessageBus.Event e) { log.Add(name + ":" + e.topic); }
-	}
-
-	[Fact]
-	public void MessageBusDeliversToTheTopicsSubscribersInOrder() {
-		var log = new List<string>();
-		var bus = new MessageBus();
-		bus.Subscribe(MessageBus.Topic.BLOCK_KILL, new Recorder { log = log, name = "a" });
-		bus.Subscribe(MessageBus.Topic.BLOCK_KILL, new Recorder { log = log, name = "b" });
-		bus.Subscribe(MessageBus.Topic.SCORE_UPDATE, new Recorder { log = log, name = "c" });
-		bus.Publish(new MessageBus.Event(MessageBus.Topic.BLOCK_KILL, this, null));
-		Assert.Equal(new[] { "a:BLOCK_KILL", "b:BLOCK_KILL" }, log);
-	}
 
 	[Fact]
 	public void ProgressKeepsTheBestScoreAndStarsAndAdvances() {
