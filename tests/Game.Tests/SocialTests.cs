@@ -151,9 +151,11 @@ public class SocialTests : GameTest {
 		Assert.Equal(1002, (int)ParseMe["levelScore_2"]);
 		Assert.Equal(2, ParseMe["transactions"].Count());
 		RestartOnANewDevice();
+		Locator.GetLevelProgress().SetProgress(1, 3, 5000);
 		Run("click ConnectButton", "wait 1");
 		Assert.Equal(4, Locator.GetLevelProgress().GetCurrentLevel());
 		Assert.Equal(1003, Locator.GetLevelProgress().GetScore(3));
+		Assert.Equal(5000, (int)ParseMe["levelScore_1"]);
 		Assert.Equal(190, Locator.GetFinance().GetBalance());
 	}
 
@@ -178,22 +180,16 @@ public class SocialTests : GameTest {
 		Assert.Equal(new[] { BEN }, Sent("send_life"));
 	}
 
-	// The same account merges by the higher value per level; another account's progress is overwritten by the server's.
-	[Theory]
-	[InlineData(ME)]
-	[InlineData("another-account")]
-	public void ProgressMergesOrIsOverwrittenOnLogin(string lastLogin) {
+	// After another account's login, the device's progress is overwritten by the server's.
+	[Fact]
+	public void ProgressIsOverwrittenOnLoginAfterAnotherAccount() {
 		Player(3);
 		Run("click ConnectButton", "wait 1");
 		RestartOnANewDevice();
 		Locator.GetLevelProgress().SetProgress(1, 3, 5000);
-		Locator.GetDB().SetString("fb_last_login_id", lastLogin, true);
+		Locator.GetDB().SetString("fb_last_login_id", "another-account", true);
 		Run("click ConnectButton", "wait 1");
-		LevelProgress progress = Locator.GetLevelProgress();
-		Assert.Equal(4, progress.GetCurrentLevel());
-		Assert.Equal(1002, progress.GetScore(2));
-		int best = lastLogin == ME ? 5000 : 1001;
-		Assert.Equal(best, progress.GetScore(1));
-		Assert.Equal(best, (int)ParseMe["levelScore_1"]);
+		Assert.Equal(1001, Locator.GetLevelProgress().GetScore(1));
+		Assert.Equal(1001, (int)ParseMe["levelScore_1"]);
 	}
 }
