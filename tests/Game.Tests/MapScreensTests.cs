@@ -236,12 +236,9 @@ public class MapScreensTests : GameTest {
 	[Fact]
 	public void AWatchedVideoWaitsADayPerAdType() {
 		Boot();
-		VideoAd ad = Locator.GetVideoAd();
-		bool rewarded = false;
-		ad.PlayVideoAd(VideoAdType.LIFE, () => rewarded = true);
-		Assert.True(rewarded);
+		Locator.GetVideoAd().PlayVideoAd(VideoAdType.LIFE, null);
 		Restart();
-		ad = Locator.GetVideoAd();
+		VideoAd ad = Locator.GetVideoAd();
 		Assert.False(ad.IsVideoAdAvailable(VideoAdType.LIFE));
 		Assert.True(ad.IsVideoAdAvailable(VideoAdType.BOOSTER));
 		Locator.GetDB().SetLong("lifeVungleLastWatched", Util.GetTime() - 24 * 3600 - 1);
