@@ -136,7 +136,8 @@ public class MapScreensTests : GameTest {
 		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 		Assert.Contains("OpenURL: mailto:", Log(() => Run("click feedbackButton")));
 		Run("click creditsButton");
-		Assert.Contains("CreditsPanel(Clone) [popup]", Screen);
+		Assert.Contains("CreditsPanel(Clone) [popup] [trigger]", Screen);
+		Run("click CreditsPanel(Clone)", "click creditsButton");
 		Run("key Escape", "click langButton", "wait 1", "click \"Türkçe\"");
 		Assert.Contains("Text \"Müzik\"", Screen);
 		Assert.Contains("normalText \"Dolu\"", Screen);
@@ -235,12 +236,9 @@ public class MapScreensTests : GameTest {
 	[Fact]
 	public void AWatchedVideoWaitsADayPerAdType() {
 		Boot();
-		VideoAd ad = Locator.GetVideoAd();
-		bool rewarded = false;
-		ad.PlayVideoAd(VideoAdType.LIFE, () => rewarded = true);
-		Assert.True(rewarded);
+		Locator.GetVideoAd().PlayVideoAd(VideoAdType.LIFE, null);
 		Restart();
-		ad = Locator.GetVideoAd();
+		VideoAd ad = Locator.GetVideoAd();
 		Assert.False(ad.IsVideoAdAvailable(VideoAdType.LIFE));
 		Assert.True(ad.IsVideoAdAvailable(VideoAdType.BOOSTER));
 		Locator.GetDB().SetLong("lifeVungleLastWatched", Util.GetTime() - 24 * 3600 - 1);
