@@ -137,7 +137,9 @@ public class MapScreensTests : GameTest {
 		Assert.Contains("OpenURL: mailto:", Log(() => Run("click feedbackButton")));
 		Run("click creditsButton");
 		Assert.Contains("CreditsPanel(Clone) [popup] [trigger]", Screen);
-		Run("click CreditsPanel(Clone)", "click creditsButton");
+		Run("click CreditsPanel(Clone)");
+		Assert.False(Shown("CreditsPanel"));
+		Run("click creditsButton");
 		Run("key Escape", "click langButton", "wait 1", "click \"Türkçe\"");
 		Assert.Contains("Text \"Müzik\"", Screen);
 		Assert.Contains("normalText \"Dolu\"", Screen);
