@@ -84,10 +84,10 @@ public class EditorPieceData
     /// </summary>
     void CheckLastIndex()
     {
-        // Finds the first free id from 1 and raises lastIndex to just below it, so new ids skip
-        // the contiguous run already used.
+        // Finds the first id from 1 above every id in use and raises lastIndex to just below it,
+        // so new ids skip all the ids already used.
         int uId = 1;
-        while (pieces.Exists(x => x.piece_id == uId))
+        while (pieces.Exists(x => x.piece_id >= uId))
         {
             uId++;
         }
