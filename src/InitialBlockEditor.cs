@@ -154,6 +154,10 @@ public class InitialBlockEditor : TabViewBase, ITabView
 									return;
 								}
 
+								if (cell.GetComponent<RectTransform>().childCount > 1)
+								{
+									ClearCell(cell);
+								}
 
 								// The prefab is created only to read its sprites and is destroyed
 								// below.

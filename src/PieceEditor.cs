@@ -91,6 +91,9 @@ public class PieceEditor : TabViewBase, ITabView
                                 // refreshed.
                                 if (prefabName == null || prefabName.Length <= 0) return;
                                 
+                                if (cell.GetComponent<RectTransform>().childCount > 1)
+                                    ClearCell(cell);
+
                                 // The prefab is created only to copy sprites out of it and is
                                 // destroyed right after.
                                 var go = UnityEngine.Object.Instantiate(Resources.Load(prefabName[0]), Vector3.zero, Quaternion.identity) as GameObject;
