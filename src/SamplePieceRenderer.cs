@@ -131,6 +131,11 @@ public class SamplePieceRenderer : MonoBehaviour {
                                 if (prefabs == null || prefabs.Length <= 0)
                                     return;
 
+                                if (cell.GetComponent<RectTransform>().childCount > 1)
+                                {
+                                    ClearCell(cell);
+                                }
+
                                 // A prefab is created only to read its sprites and is destroyed
                                 // right after.
                                 GameObject prefab1 = (GameObject)GameObject.Instantiate(Resources.Load(prefabs[0]), Vector3.zero, Quaternion.identity);
