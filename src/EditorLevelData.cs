@@ -164,8 +164,8 @@ public class EditorLevelData
     public LevelMetaData.Pieces.PieceSequenceInfo AddPieceSequneceInfo(LevelMetaData.Pieces.PieceInfo pInfo)
     {
         LevelMetaData.Pieces.PieceSequenceInfo psi = new LevelMetaData.Pieces.PieceSequenceInfo();
-        // New sequence entries always start at index 0, so several for the same piece match the
-        // same entry on removal.
+        // New sequence entries always start at index 0; removal takes the very entry given, so
+        // several for the same piece stay apart.
         psi.index = 0;
         psi.piece_id = pInfo.piece_id;
         pieces.piece_sequence.Add(psi);
@@ -178,7 +178,7 @@ public class EditorLevelData
     /// <param name="deleteInfo">Delete info.</param>
     public void RemovePieceSequneceInfo(LevelMetaData.Pieces.PieceSequenceInfo deleteInfo)
     {
-        LevelMetaData.Pieces.PieceSequenceInfo psi = pieces.piece_sequence.Find(x => x.piece_id == deleteInfo.piece_id && x.index == deleteInfo.index);
+        LevelMetaData.Pieces.PieceSequenceInfo psi = pieces.piece_sequence.Find(x => x == deleteInfo);
         if (psi != null)
         {
             pieces.piece_sequence.Remove(psi);
