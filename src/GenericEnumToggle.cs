@@ -54,6 +54,7 @@ public class GenericEnumToggle<T> : MonoBehaviour
 
 	void Start()
 	{
+		toggle.onValueChanged.RemoveAllListeners ();
 		toggle.onValueChanged.AddListener (OnToggleClick);
 	}
 	
