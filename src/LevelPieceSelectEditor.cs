@@ -41,9 +41,9 @@ public class LevelPieceSelectEditor : TabViewBase, ITabView
 
     private void UpdateContentHeight()
     {
-        // Each row is 64 units tall. Rows cleared this frame still count as children until
-        // destroyed.
-        levelContent.sizeDelta = new Vector2(levelContent.sizeDelta.x, levelContent.childCount * 64);
+        // Each row is 64 units tall. The level's pieces are counted, since rows cleared this frame
+        // still count as children until destroyed.
+        levelContent.sizeDelta = new Vector2(levelContent.sizeDelta.x, editorData.levelData.pieces.piece_map.Count * 64);
     }
 
     private void RemoveLevelItemsFromList()
