@@ -189,6 +189,7 @@ public class ModeItem : MonoBehaviour
             toggle.transform.SetParent(null);
             toggle.group = null;
             toggle.onValueChanged.RemoveAllListeners();
+            Destroy(toggle.gameObject);
         }
 
         goalMode = null;
