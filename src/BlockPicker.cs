@@ -29,9 +29,9 @@ public class BlockPicker: MonoBehaviour {
 			}
 
 			GameObject blockPickButtonGo =  GameObject.Instantiate(Resources.Load("LevelEditor/BlockPickButton"), Vector3.zero, Quaternion.identity) as GameObject;
-			// Parented without worldPositionStays false, so the world position is kept rather than
-			// the prefab's local layout.
-			blockPickButtonGo.GetComponent<RectTransform>().SetParent(panelTransform);
+			// Parented with worldPositionStays false, so the prefab's local layout is kept rather
+			// than the world position.
+			blockPickButtonGo.GetComponent<RectTransform>().SetParent(panelTransform, false);
 
 			Image image = blockPickButtonGo.GetComponent<Image>();
 			image.color = ColorUtil.GetBaseColor(blockData.type);
