@@ -149,9 +149,10 @@ public class InitialBlockEditor : TabViewBase, ITabView
 
 								if (spritePrefabPaths == null || spritePrefabPaths.Length <= 0) 
 								{
-									// Returns from the whole repaint, so cells after this one keep
-									// their old look.
-									return;
+									// Skips only this cell, so the cells after it are still
+									// repainted.
+									i++;
+									continue;
 								}
 
 								if (cell.GetComponent<RectTransform>().childCount > 1)

@@ -87,9 +87,9 @@ public class PieceEditor : TabViewBase, ITabView
                             {
                                 string[] prefabName = BlockRendererConfigurator.GetPrefabs(block.type);
 
-                                // Returning here leaves every later cell of this pass not
-                                // refreshed.
-                                if (prefabName == null || prefabName.Length <= 0) return;
+                                // Only this cell is skipped; the later cells of this pass are
+                                // still refreshed.
+                                if (prefabName == null || prefabName.Length <= 0) { arrayCount++; continue; }
                                 
                                 if (cell.GetComponent<RectTransform>().childCount > 1)
                                     ClearCell(cell);

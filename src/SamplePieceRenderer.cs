@@ -126,10 +126,13 @@ public class SamplePieceRenderer : MonoBehaviour {
                             if (sprite == null)
                             {
                                 string[] prefabs = BlockRendererConfigurator.GetPrefabs(block.type);
-                                // A type with no prefab ends the whole update here, so the rest of
-                                // the grid keeps whatever it showed before.
+                                // A type with no prefab skips only this cell; the rest of the grid
+                                // is still updated.
                                 if (prefabs == null || prefabs.Length <= 0)
-                                    return;
+                                {
+                                    i++;
+                                    continue;
+                                }
 
                                 if (cell.GetComponent<RectTransform>().childCount > 1)
                                 {
