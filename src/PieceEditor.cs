@@ -87,10 +87,13 @@ public class PieceEditor : TabViewBase, ITabView
                             {
                                 string[] prefabName = BlockRendererConfigurator.GetPrefabs(block.type);
 
-                                // Returning here leaves every later cell of this pass not
-                                // refreshed.
-                                if (prefabName == null || prefabName.Length <= 0) return;
+                                // Only this cell is skipped; the later cells of this pass are
+                                // still refreshed.
+                                if (prefabName == null || prefabName.Length <= 0) { arrayCount++; continue; }
                                 
+                                if (cell.GetComponent<RectTransform>().childCount > 1)
+                                    ClearCell(cell);
+
                                 // The prefab is created only to copy sprites out of it and is
                                 // destroyed right after.
                                 var go = UnityEngine.Object.Instantiate(Resources.Load(prefabName[0]), Vector3.zero, Quaternion.identity) as GameObject;
