@@ -6,16 +6,18 @@ internal class AppLovinComboAdapter : Provider, VideoAd
 {
     /// <summary>
     /// Receives AppLovin events by GameObject message. Only events containing REWARDAPPROVEDINFO
-    /// count as completion. success is called without a null check, so SetCallback must run before
-    /// any event arrives.
+    /// count as completion; a HIDDEN event, rewarded or not, ends the show. success and hidden are
+    /// called without a null check, so SetCallback must run before any event arrives.
     /// </summary>
     public class AppLovinListener : MonoBehaviour
     {
         private Action success;
+        private Action hidden;
         
-        public void SetCallback(Action success)
+        public void SetCallback(Action success, Action hidden)
         {
             this.success = success;
+            this.hidden = hidden;
         }
 
         // Called from AppLovin in game's object space
@@ -24,6 +26,10 @@ internal class AppLovinComboAdapter : Provider, VideoAd
             if (ev.Contains("REWARDAPPROVEDINFO"))
             {
                 success();
+            }
+            else if (ev.Contains("HIDDEN"))
+            {
+                hidden();
             }
         }
     }
@@ -57,7 +63,7 @@ internal class AppLovinComboAdapter : Provider, VideoAd
         // by the name passed to SetUnityAdListener.
         listenerGameObject = new GameObject("AppLovinEventListener");
         AppLovinListener listener = listenerGameObject.AddComponent<AppLovinListener>();
-        listener.SetCallback(onAdComplete);
+        listener.SetCallback(onAdComplete, onAdHidden);
 
         AppLovin.SetSdkKey(SDK_KEY);
         AppLovin.InitializeSdk();
@@ -81,8 +87,8 @@ internal class AppLovinComboAdapter : Provider, VideoAd
     
     public void PlayVideoAd(VideoAdType type, Action completionCallback)
     {
-        // The earlier music state is remembered so onAdComplete turns music back on only if it was
-        // on before.
+        // The earlier music state is remembered so onAdComplete and onAdHidden turn music back on
+        // only if it was on before.
         musicIsOn = Locator.GetSettings().GetCurrentMusicState();
         if (musicIsOn)
         {
@@ -150,5 +156,18 @@ internal class AppLovinComboAdapter : Provider, VideoAd
         {
             callback();
         }
+    }
+
+    /// <summary>
+    /// Runs whenever the ad closes, also when the player closed it before the reward: music comes
+    /// back if it was on, and the next rewarded ad is loaded.
+    /// </summary>
+    private void onAdHidden()
+    {
+        if (musicIsOn)
+        {
+            Locator.GetSettings().SetCurrentMusicState(true);
+        }
+        AppLovin.LoadRewardedInterstitial();
     }
 }

@@ -239,6 +239,7 @@ public class MapScreensTests : GameTest {
 	public void AWatchedVideoWaitsADayPerAdType() {
 		Boot();
 		Locator.GetVideoAd().PlayVideoAd(VideoAdType.LIFE, null);
+		Assert.True(Locator.GetVideoAd().IsVideoAdAvailable(VideoAdType.BOOSTER));
 		Restart();
 		VideoAd ad = Locator.GetVideoAd();
 		Assert.False(ad.IsVideoAdAvailable(VideoAdType.LIFE));
