@@ -411,20 +411,18 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 			}
 		}
 
-		// Shared latch for the asynchronous branches. Each branch sets it when done, or at once if
-		// it has no work. A branch that finishes and finds it already set starts the requery, and
-		// the final check starts one if every branch was already done when reached.
-		bool eventSend = false;
+		// Counts down the four branches and the final check below. Each branch counts itself when
+		// done, or at once if it has no work; whichever comes last starts the one requery.
+		int pendingBranches = 5;
 
 		if (askForLifeRequests.Count > 0) {
 			FB.AppRequest (Locator.GetLocalization ().GetString(Dict.FB_REQUEST_REPLY_MESSAGE_LIFE),to: askForLifeTargets.ToArray(), data: SEND_LIFE_DATA_STRING, title: Locator.GetLocalization ().GetString(Dict.FB_REQUEST_TITLE_SENDLIFE), callback: delegate(FBResult result) {
 				// A null result is treated like a finished branch, the same as a cancelled reply
 				// dialog.
 				if (result == null) {
-					if(eventSend) {
+					if(--pendingBranches == 0) {
 						requeryAllReceivedRequests();
 					}
-					eventSend = true;
 					return;
 				}
 				if (result.Error != null) {
@@ -437,10 +435,9 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 				// If the reply dialog was cancelled, the ask requests are kept and not deleted, so
 				// they stay pending.
 				if (requestResult.to.Count == 0) {
-					if(eventSend) {
+					if(--pendingBranches == 0) {
 						requeryAllReceivedRequests();
 					}
-					eventSend = true;
 				} else {
 					// Counts the DELETE callbacks. The branch is done only when every ask in this
 					// group has returned, whether the delete worked or not.
@@ -450,17 +447,16 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 						FB.API (pendingRequest.requestId, HttpMethod.DELETE, delegate(FBResult deleteRequest) {
 							receivedDeleteRequestResults ++;
 							if(receivedDeleteRequestResults == askForLifeRequests.Count) {
-								if(eventSend) {
+								if(--pendingBranches == 0) {
 									requeryAllReceivedRequests();
 								}
-								eventSend = true;
 							}
 						});
 					}
 				}
 			} );
 		} else {
-			eventSend = true;
+			pendingBranches--;
 		}
 
 		if (sendLifeRequests.Count > 0) {
@@ -480,7 +476,7 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 			// Nothing can be deleted when lives are already full, so the branch counts as done at
 			// once.
 			if(requestsToBeDeleted.Count == 0) {
-				eventSend = true;
+				pendingBranches--;
 			}
 
 			int receivedDeleteRequestResults = 0;
@@ -488,24 +484,22 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 				FB.API (requestToBeDeleted.requestId, HttpMethod.DELETE, delegate(FBResult deleteRequest) {
 					receivedDeleteRequestResults ++;
 					if(receivedDeleteRequestResults == requestsToBeDeleted.Count) {
-						if(eventSend) {
+						if(--pendingBranches == 0) {
 							requeryAllReceivedRequests();
 						}
-						eventSend = true;
 					}
 				});
 			}
 		} else {
-			eventSend = true;
+			pendingBranches--;
 		}
 
 		if (askForGateHelpRequests.Count > 0) {
 			FB.AppRequest (Locator.GetLocalization ().GetString(Dict.FB_REQUEST_REPLY_MESSAGE_GATEHELP),to: askForGateHelpTargets.ToArray(), data: SEND_GATE_HELP_DATA_STRING, title: Locator.GetLocalization ().GetString(Dict.FB_REQUEST_TITLE_SENDGATEHELP), callback: delegate(FBResult result) {
 				if (result == null) {
-					if(eventSend) {
+					if(--pendingBranches == 0) {
 						requeryAllReceivedRequests();
 					}
-					eventSend = true;
 					return;
 				}
 				if (result.Error != null) {
@@ -516,10 +510,9 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 				FacebookRequestResponseData requestResult = Newtonsoft.Json.JsonConvert.DeserializeObject<FacebookRequestResponseData> (result.Text);
 
 				if (requestResult.to.Count == 0) {
-					if(eventSend) {
+					if(--pendingBranches == 0) {
 						requeryAllReceivedRequests();
 					}
-					eventSend = true;
 				} else {
 					int receivedDeleteRequestResults = 0;
 					
@@ -527,17 +520,16 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 						FB.API (pendingRequest.requestId, HttpMethod.DELETE, delegate(FBResult deleteRequest) {
 							receivedDeleteRequestResults ++;
 							if(receivedDeleteRequestResults == askForGateHelpRequests.Count) {
-								if(eventSend) {
+								if(--pendingBranches == 0) {
 									requeryAllReceivedRequests();
 								}
-								eventSend = true;
 							}
 						});
 					}
 				}
 			} );
 		} else {
-			eventSend = true;
+			pendingBranches--;
 		}
 
 		if (sendGateHelpRequests.Count > 0) {
@@ -549,7 +541,7 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 				requestsToBeDeleted.Add(pendingRequest);
 			}
 			if(requestsToBeDeleted.Count == 0) {
-				eventSend = true;
+				pendingBranches--;
 			}
 			
 			int receivedDeleteRequestResults = 0;
@@ -557,20 +549,19 @@ internal class FacebookManagerProvider : FacebookManager, Provider
 				FB.API (requestToBeDeleted.requestId, HttpMethod.DELETE, delegate(FBResult deleteRequest) {
 					receivedDeleteRequestResults ++;
 					if(receivedDeleteRequestResults == requestsToBeDeleted.Count) {
-						if(eventSend) {
+						if(--pendingBranches == 0) {
 							requeryAllReceivedRequests();
 						}
-						eventSend = true;
 					}
 				});
 			}
 		} else {
-			eventSend = true;
+			pendingBranches--;
 		}
 
-		// Runs when every branch finished synchronously, meaning none had outstanding network
-		// calls.
-		if(eventSend) {
+		// Starts the requery here when every branch finished synchronously, meaning none had
+		// outstanding network calls.
+		if(--pendingBranches == 0) {
 			requeryAllReceivedRequests ();
 		}
 

@@ -106,7 +106,8 @@ public class SocialTests : GameTest {
 		string screen = host.Show();
 		foreach(string s in new[] { "Ben asks you for a life.", "Ceren sent you a life!", "Ben needs your help to open a gate.", "Ceren helped you open the gate!" }) Assert.Contains(s, screen);
 		Run("click selectAllButton", "click approveButton", "wait 1");
-		Assert.Contains("zeroInboxText \"Your inbox is empty.\"", host.Show());
+		Assert.False(Shown("MailBoxPopUp"));
+		Assert.False(Shown("LoadingPopUp"));
 		Assert.Equal(4, Locator.GetLife().GetCurrentLives());
 		Assert.Equal(CEREN, Locator.GetGating().GetCurrentHelperFriends().Single().GetId());
 		Assert.DoesNotContain(Graph["requests"], r => (string)r["to"] == ME);
