@@ -89,7 +89,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
         picture.data.height = 100;
         
         meData.picture = picture;
-        return null;
+        return new FacebookPerson(meData.first_name, meData.id);
     }
 
     public IFacebookPerson GetFriend(string id)
