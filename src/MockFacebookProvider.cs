@@ -106,7 +106,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
         picture.data.height = 100;
         
         data.picture = picture;
-        return null;
+        return new FacebookPerson(data.first_name, data.id);
     }
 
     public List<IFacebookPerson> GetFriends()
