@@ -127,7 +127,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
             picture.data.height = 100;
 
             data.picture = picture;
-            iFacebookPersons.Add(null);
+            iFacebookPersons.Add(new FacebookPerson(data.first_name, data.id));
         }
 
 
