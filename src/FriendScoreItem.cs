@@ -32,11 +32,10 @@ public class FriendScoreItem : MonoBehaviour
 
 		sendLifeButton.onClick.AddListener (OnSendLifeClick);
 
-		// The pivot argument is in pixels, not normalized, e.g. a 100x100 picture gets pivot (50,
-		// 50).
+		// The pivot argument is normalized, so (0.5, 0.5) is the picture's centre.
 		if (friend.GetPicture () != null) {
 			friend.GetPicture ().filterMode = FilterMode.Trilinear;
-			var sprite = Sprite.Create (friend.GetPicture (), new Rect (0, 0, friend.GetPicture ().width, friend.GetPicture ().height), new Vector2 (friend.GetPicture ().width / 2f, friend.GetPicture ().height / 2f));
+			var sprite = Sprite.Create (friend.GetPicture (), new Rect (0, 0, friend.GetPicture ().width, friend.GetPicture ().height), new Vector2 (0.5f, 0.5f));
 			friendImage.sprite = sprite;
 		} else {
 			Debug.Log ("No picture");
@@ -99,7 +98,7 @@ public class FriendScoreItem : MonoBehaviour
 		Debug.Log ("FriendPictureListener");
 		picture.filterMode = FilterMode.Trilinear;
 
-		var sprite = Sprite.Create (picture, new Rect (0, 0, picture.width, picture.height), new Vector2 (picture.width / 2f, picture.height / 2f));
+		var sprite = Sprite.Create (picture, new Rect (0, 0, picture.width, picture.height), new Vector2 (0.5f, 0.5f));
 		friendImage.sprite = sprite;
 	}
 }

@@ -77,9 +77,9 @@ public class MailBoxItem : MonoBehaviour, UIListItem<FacebookRequest> {
         }
         if (friend.GetPicture() != null) {
             // Trilinear filtering keeps downscaled profile photos smooth; the sprite covers the
-            // whole texture with its pivot set in pixels at the centre.
+            // whole texture with its pivot at the centre.
             friend.GetPicture().filterMode = FilterMode.Trilinear;       
-            var frientPhotoSprite = Sprite.Create(friend.GetPicture(), new Rect(0, 0, friend.GetPicture().width, friend.GetPicture().height), new Vector2(friend.GetPicture().width/2f,friend.GetPicture().height/2f));
+            var frientPhotoSprite = Sprite.Create(friend.GetPicture(), new Rect(0, 0, friend.GetPicture().width, friend.GetPicture().height), new Vector2(0.5f, 0.5f));
             friendPhoto.sprite = frientPhotoSprite;
         }
 	}
