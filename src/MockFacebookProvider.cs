@@ -89,7 +89,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
         picture.data.height = 100;
         
         meData.picture = picture;
-        return null;
+        return new FacebookPerson(meData.first_name, meData.id);
     }
 
     public IFacebookPerson GetFriend(string id)
@@ -106,7 +106,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
         picture.data.height = 100;
         
         data.picture = picture;
-        return null;
+        return new FacebookPerson(data.first_name, data.id);
     }
 
     public List<IFacebookPerson> GetFriends()
@@ -127,7 +127,7 @@ internal partial class MockFacebookProvider : FacebookManager, Provider {
             picture.data.height = 100;
 
             data.picture = picture;
-            iFacebookPersons.Add(null);
+            iFacebookPersons.Add(new FacebookPerson(data.first_name, data.id));
         }
 
 
