@@ -58,8 +58,8 @@ internal class BonusController
 				{
 				});
 
-				// At most START_BOMBS_AT positions are fetched, matching the number of moves that
-				// become bombs below.
+				// At most START_BOMBS_AT positions are fetched, one per move that becomes a bomb below;
+				// a board with fewer free or basic cells gives fewer, and the moves past them place none.
 				var pos = _board.GetGrid().GetRandomFullPriorityGridBlocks(START_BOMBS_AT);
 				Debug.Log("pos.Lenght : " + pos.Count);
 				int bombPos = 0;
@@ -93,6 +93,10 @@ internal class BonusController
 							_board.GetMessageBus().Publish(new MessageBus.Event(MessageBus.Topic.EXTRA_MOVE_BOMB, this, null));
 							_board.UpdateUI();
 							Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_ENDGAME_LAST_BONUS);
+							if (pPos >= pos.Count)
+							{
+								return;
+							}
 							
 							RequestEffect(Effects.EffectType.PARTICLE_MOVE, true, 0.1f,
 								new Dictionary<string, object>

@@ -140,6 +140,16 @@ public class LevelPlayTests : GameTest {
 	}
 
 	[Fact]
+	public void AWinWithMoreMovesThanFreeCellsStillEnds() {
+		Open(2);
+		foreach(GridBlock c in Cells) c.Clear();
+		Fill(Cells.Skip(3), 202);
+		B.GameOver(true, Board.GameOverReason.None);
+		host.Wait(20);
+		Assert.True(Shown("GameWonPopUp"));
+	}
+
+	[Fact]
 	public void LosingShowsWhyAndCostsALife() {
 		Open(2);
 		Assert.Equal("GameLostPopUp", PlayUntil(false, "LevelCompletePopUp", "GameLostPopUp"));
