@@ -107,8 +107,8 @@ class Cross : Spell {
             for (j = 0; j < grid[i].Length; j++) {
                 if (isValid(j, i) && grid[i][j].HasBlock()) {
                     GridBlock tempblock = grid[i][j];
-                    // Hits are delayed 0.7 s, so a block counted in both the row and column pass
-                    // is hit twice.
+                    // Hits are delayed 0.7 s; the column pass skips these rows, so a block in both
+                    // is hit once.
                     LeanTween.delayedCall(0.7f, () => {
                         tempblock.Hit();
                     });
@@ -116,10 +116,10 @@ class Cross : Spell {
             }
         }
 
-        // Hits columns minX..maxX in every row; isValid rejects i equal to grid.Length.
+        // Hits columns minX..maxX in the other rows; isValid rejects i equal to grid.Length.
         for (i = 0; i <= grid.Length; i++) {
             for (j = minX; j <= maxX; j++) {
-                if (isValid(j, i) && grid[i][j].HasBlock()) {
+                if (isValid(j, i) && (i < minY || i > maxY) && grid[i][j].HasBlock()) {
                     GridBlock tempblock = grid[i][j];
                     LeanTween.delayedCall(0.7f, () => {
                         tempblock.Hit();

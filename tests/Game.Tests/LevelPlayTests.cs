@@ -238,6 +238,15 @@ public class LevelPlayTests : GameTest {
 	}
 
 	[Fact]
+	public void ACrossHitsTheStoneAtItsCentreOnce() {
+		Open(5);
+		GridBlock c = Cells.First(k => k.HasBlock() && k.GetBlockFuncType() == Blocks.Type.DURABLE2);
+		B.PlaceSpell(SpellType.CLEAR_CROSS, c.GetX(), c.GetY(), true);
+		host.Wait(2);
+		Assert.Equal("DURABLE1", c.HasBlock() ? c.GetBlockFuncType().ToString() : "none");
+	}
+
+	[Fact]
 	public void AGoalPastItsTargetShowsDone() {
 		var r = new List<Dictionary<string, object>> {
 			new Dictionary<string, object> { { "type", 0 }, { "currentApples", 3 }, { "appleTarget", 2 }, { "currentCarrots", 1 }, { "carrotTarget", 2 } },
