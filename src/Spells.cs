@@ -103,7 +103,7 @@ class Cross : Spell {
         while (grid[y][grid[y].Length - 1 - i] == null) i++;
 
         // Hits every valid cell in the rows minY..maxY across their full width.
-        for (i = minY; i <= maxY; i++) {
+        for (i = Mathf.Max(minY, 0); i <= maxY && i < grid.Length; i++) {
             for (j = 0; j < grid[i].Length; j++) {
                 if (isValid(j, i) && grid[i][j].HasBlock()) {
                     GridBlock tempblock = grid[i][j];
@@ -240,7 +240,7 @@ class Horizontal : Spell {
         while (grid[y][grid[y].Length - 1 - i] == null) i++;
 
         // Clears full rows minY..maxY; x only selects the centre cell, which must be non-null.
-        for (i = minY; i <= maxY; i++) {
+        for (i = Mathf.Max(minY, 0); i <= maxY && i < grid.Length; i++) {
             for (int j = 0; j < grid[i].Length; j++) {
                 if (isValid(j, i) && grid[i][j].HasBlock()) {
                     GridBlock tempblock = grid[i][j];
