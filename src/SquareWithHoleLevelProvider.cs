@@ -23,15 +23,15 @@ internal class SquareWithHoleLevelProvider : Level, Provider
         // Side falls in 5..9 and hole size in 0..3, both upper bounds exclusive.
         int squareDimension = UnityEngine.Random.Range(5, 10);
         int holeSize = UnityEngine.Random.Range(0, 4);
-        var grid = new bool[squareDimension][];
+        var grid = new GridType[squareDimension][];
 
         for (int i = 0; i < squareDimension; ++i)
         {
-            grid[i] = new bool[squareDimension];
+            grid[i] = new GridType[squareDimension];
 
             for (int j = 0; j < squareDimension; ++j)
             {
-                grid[i][j] = true;
+                grid[i][j] = GridType.NORMAL;
             }
         }
 
@@ -41,9 +41,11 @@ internal class SquareWithHoleLevelProvider : Level, Provider
         {
             for (int j = (squareDimension - holeSize) / 2; j < (squareDimension + holeSize) / 2; ++j)
             {
-                grid[i][j] = false;
+                grid[i][j] = GridType.EMPTY;
             }
         }
+
+        levelData.baseData = grid;
 
         lastLevelData = levelData;
         return levelData;

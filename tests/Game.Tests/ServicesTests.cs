@@ -19,6 +19,13 @@ public class ServicesTests : GameTest {
 	}
 
 	[Fact]
+	public void TheSquareWithAHoleLevelHasASquareLayout() {
+		GridType[][] grid = new SquareWithHoleLevelProvider().GetLevelData(1).baseData;
+		Assert.All(grid, row => Assert.Equal(grid.Length, row.Length));
+		Assert.DoesNotContain(GridType.EMPTY, grid[0]);
+	}
+
+	[Fact]
 	public void AStorePurchaseGrantsCoinsOnceWhenPaid() {
 		Boot();
 		Finance finance = Locator.GetFinance();
