@@ -43,7 +43,7 @@ namespace Blocks.Renderers
         /// <summary>
         /// Order matters here. The base and shadow must exist before ResetShadow, and the prefabs
         /// are placed under _blockBase. If a type has no shadow sprite, _shadow stays null, and
-        /// ResetShadow would then dereference it.
+        /// ResetShadow and ShiftShadow then leave it out.
         /// </summary>
         public BlockRenderer(Type blockType)
         {
@@ -296,6 +296,11 @@ namespace Blocks.Renderers
         /// </summary>
         private void ResetShadow()
         {
+            if (_shadow == null)
+            {
+                return;
+            }
+
             if (_alpha12Mat == null || _alpha60Mat == null)
             {
                 SetMaterials(_shadow);
@@ -311,6 +316,11 @@ namespace Blocks.Renderers
         /// </summary>
         private void ShiftShadow()
         {
+            if (_shadow == null)
+            {
+                return;
+            }
+
             if (_alpha12Mat == null || _alpha60Mat == null)
             {
                 SetMaterials(_shadow);
