@@ -38,6 +38,7 @@ public class InGameScore : MonoBehaviour
 	{
 		if(score == 0)
 		{
+            LeanTween.cancel(scoreText.gameObject);
             currentScore = 0;
 			cumulativeScore = 0f;
             scoreText.text = "0";
