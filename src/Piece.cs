@@ -196,7 +196,7 @@ public class Piece : MonoBehaviour
         Block anchorBlock = blocks[0];
 
         Vector3 castPos = anchorBlock.GetPosition();
-        Ray ray = new Ray(castPos, new Vector3(castPos.x, castPos.y, 100));
+        Ray ray = new Ray(castPos, new Vector3(0, 0, 100));
 
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 100))
