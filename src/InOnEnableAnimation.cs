@@ -9,7 +9,7 @@ public class InOnEnableAnimation : MonoBehaviour
 	public float inAnimationDuration = 0.32f;
 	public bool playSound;
 
-	private Vector2 cacheScale;
+	private Vector3 cacheScale;
 
 	void Awake () 
 	{
