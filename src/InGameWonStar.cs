@@ -34,7 +34,7 @@ public class InGameWonStar : MonoBehaviour
 		LeanTween.scale(starFullGO, Vector3.one, 0.28f).setDelay(delay).setEase(LeanTweenType.easeOutBack).setOnComplete(
 			() => 
 			{
-				// The sound plays once per component. Nothing shown here clears sfxTriggered.
+				// The sound plays once per fill; EmptyFast clears sfxTriggered.
 				if(!sfxTriggered)
 				{
 					sfxTriggered = true;
@@ -75,6 +75,9 @@ public class InGameWonStar : MonoBehaviour
 	public void EmptyFast()
 	{
         isFull = false;
+        sfxTriggered = false;
+        LeanTween.cancel(starFullGO);
+        LeanTween.cancel(shine);
         starFullGO.transform.localScale = Vector3.zero;
         shine.transform.localScale = Vector3.zero;
 	}
