@@ -140,6 +140,16 @@ public class LevelPlayTests : GameTest {
 	}
 
 	[Fact]
+	public void AWinWithMoreMovesThanFreeCellsStillEnds() {
+		Open(2);
+		foreach(GridBlock c in Cells) c.Clear();
+		Fill(Cells.Skip(3), 202);
+		B.GameOver(true, Board.GameOverReason.None);
+		host.Wait(20);
+		Assert.True(Shown("GameWonPopUp"));
+	}
+
+	[Fact]
 	public void LosingShowsWhyAndCostsALife() {
 		Open(2);
 		Assert.Equal("GameLostPopUp", PlayUntil(false, "LevelCompletePopUp", "GameLostPopUp"));
@@ -225,6 +235,15 @@ public class LevelPlayTests : GameTest {
 		host.Wait(2);
 		Assert.Equal(cracks, seen);
 		Assert.Equal(goal, Text("itemText"));
+	}
+
+	[Fact]
+	public void ACrossHitsTheStoneAtItsCentreOnce() {
+		Open(5);
+		GridBlock c = Cells.First(k => k.HasBlock() && k.GetBlockFuncType() == Blocks.Type.DURABLE2);
+		B.PlaceSpell(SpellType.CLEAR_CROSS, c.GetX(), c.GetY(), true);
+		host.Wait(2);
+		Assert.Equal("DURABLE1", c.HasBlock() ? c.GetBlockFuncType().ToString() : "none");
 	}
 
 	[Fact]
