@@ -97,9 +97,9 @@ public class GatePopUp : PopUpBase, IPopUp {
 				if(picture != null)
 				{
 					picture.filterMode = FilterMode.Trilinear;
-					// The pivot passed here is half the texture size in pixels.
+					// The pivot passed here is normalized, at the picture's centre.
 					Sprite result = Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), 
-					                              new Vector2(picture.width / 2f, picture.height / 2f));
+					                              new Vector2(0.5f, 0.5f));
 					
 					friendImages[i].sprite = result;
                     friendImages[i].enabled = true;
