@@ -159,9 +159,9 @@ namespace SocialMap {
 
             while (levelId < Knob.GetMin ()) {
                 int down = getDown ();
-                // Stepping back up only when a load succeeds means a level below every configured
-                // section keeps this loop running.
-                if (loadComponent (new MapComponent.MapRequired (down - 1, this.children [down].gameObject.transform.position.y, true))) {
+                // Loads the next section below the bottom one; when none can be loaded the target
+                // is stepped back up.
+                if (!loadComponent (new MapComponent.MapRequired (down - 1, this.children [down].gameObject.transform.position.y, true))) {
                     levelId ++;
                 }
             }

@@ -78,6 +78,12 @@ public class MapScreensTests : GameTest {
 		Restart();
 		Run("click PlayButton", "wait 4");
 		Assert.Contains("normalText \"30\"", Screen);
+		// Levels scrolled away below are loaded again for a focus on one of them.
+		Run("click noThanksButton");
+		host.Press(0, 3); host.Move(0, 0); host.Move(0, -3); host.Release(0, -3);
+		Assert.DoesNotContain("KnobText(Clone) \"20\"", Screen);
+		host.Find("Map").GetComponent<SocialMap.Map>().FocusLevel(20, false);
+		Assert.InRange(At(KnobLines(20)[0]).y, -0.5f, 0.5f);
 	}
 
 	[Fact]
