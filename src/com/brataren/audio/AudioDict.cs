@@ -59,11 +59,12 @@ namespace com.brataren.audio {
 			switch (scene) {
 			case Scene.MAP: return getInstance().MUSIC_MAP; 
 			case Scene.LOSE: return getInstance().MUSIC_LOSE;
-			// Game music is drawn at random. After the first pick, draws repeat until the clip
-			// differs from the previous one, so the same game track never plays twice in a row.
+			// Game music is drawn at random. After the first pick, draws from more than one clip
+			// repeat until the clip differs from the previous one, so the same game track never
+			// plays twice in a row.
 			case Scene.GAME:
 				AudioClip game; 
-				if (getInstance ().lastPlayedMusicGame != null) {
+				if (getInstance ().lastPlayedMusicGame != null && getInstance ().MUSIC_GAME.Length > 1) {
 					while (true) {
 						game = getInstance ().MUSIC_GAME [Random.Range (0, getInstance ().MUSIC_GAME.Length)];
 						if (game != getInstance ().lastPlayedMusicGame) {
