@@ -41,6 +41,7 @@ internal class Controller : MonoBehaviour {
       if(Input.GetMouseButtonDown(0) && !UIRaycastUtil.isPointerOverUI(Input.mousePosition)) {
         this.dragStart = Input.mousePosition;
         this.dragging = true;
+        this.lastTotalMovement = 0f;
       }
       // After release the last drag delta decays toward zero, giving the map momentum; values
       // inside ±0.1 snap to zero so it stops.
@@ -57,7 +58,6 @@ internal class Controller : MonoBehaviour {
       this.dragStart = Input.mousePosition;
       if(Input.GetMouseButtonUp(0)) {
         this.dragging = false;
-        this.lastTotalMovement = 0f;
       }
     }
     
@@ -65,7 +65,7 @@ internal class Controller : MonoBehaviour {
       this.accumulatedY += this.lastDiff;
       this.move();
     }
-    // A release counts as a tap only while total scrolled distance stays under
+    // A release counts as a tap only while total scrolled distance since the press stays under
     // MOVEMENT_MARGIN_BEFORE_CLICK.
     if(this.lastTotalMovement < MOVEMENT_MARGIN_BEFORE_CLICK) {
       if(Input.GetMouseButtonUp(0))

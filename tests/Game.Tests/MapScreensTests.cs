@@ -67,7 +67,11 @@ public class MapScreensTests : GameTest {
 		Boot();
 		Run("click PlayButton", "wait 4");
 		Assert.Contains("Gate [gate_close]", Screen);
-		Tap(At(Screen.First(l => l.StartsWith("Knob [lock]"))));
+		// A drag away and back that ends on the lock is no tap.
+		Vector2 gate = At(Screen.First(l => l.StartsWith("Knob [lock]")));
+		host.Press(gate.x, gate.y); host.Move(gate.x, 0); host.Move(gate.x, gate.y); host.Release(gate.x, gate.y);
+		Assert.False(Shown("GatePopUp"));
+		Tap(gate);
 		Assert.Contains("headingText \"Gate to Apple Orchard\"", Screen);
 		Assert.Contains("normalText \"30/40\"", Screen);
 		Assert.Contains("normalText \"70\"", Screen);
