@@ -268,8 +268,7 @@ public class LevelInfo : TabViewBase, ITabView
 	}
 
 	/// <summary>
-	/// A stars list with 1 or 2 entries goes into the first branch and throws on the missing index.
-	/// An empty list is padded to three zeros.
+	/// A stars list with fewer than three entries is padded with zeros to three.
 	/// </summary>
 	private void SetFields(EditorLevelData levelData)
 	{
@@ -277,7 +276,7 @@ public class LevelInfo : TabViewBase, ITabView
 
 		fields.moveInput.text = levelData.levelInfo.move.ToString();
 
-		if (editorData.levelData.goal.stars.Count > 0)
+		if (editorData.levelData.goal.stars.Count > 2)
 		{
 			fields.starInputOne.text = editorData.levelData.goal.stars [0].ToString();
 			fields.starInputTwo.text = editorData.levelData.goal.stars [1].ToString();
@@ -290,7 +289,9 @@ public class LevelInfo : TabViewBase, ITabView
 				editorData.levelData.goal.stars.Add(0);
 			}
 
-			fields.starInputOne.text = fields.starInputTwo.text = fields.starInputThree.text = "0";
+			fields.starInputOne.text = editorData.levelData.goal.stars [0].ToString();
+			fields.starInputTwo.text = editorData.levelData.goal.stars [1].ToString();
+			fields.starInputThree.text = editorData.levelData.goal.stars [2].ToString();
 		}
         
 		foreach (BoostToggle toggle in this.boostToggles)
