@@ -194,6 +194,14 @@ public class MapScreensTests : GameTest {
 		Run("click backToMapButton", "wait 4");
 		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 		Assert.Contains(effects, Screen);
+		// Music switched off while its track still fades in fades out from there.
+		Locator.GetSettings().SetCurrentMusicState(true);
+		host.Frames(5);
+		AudioSource music = host.Find("MusicPlayer: MAP").GetComponent<AudioSource>();
+		float volume = music.volume;
+		Locator.GetSettings().SetCurrentMusicState(false);
+		host.Frames(1);
+		Assert.True(music.volume < volume);
 	}
 
 	[Fact]

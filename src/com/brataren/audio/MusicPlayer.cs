@@ -51,7 +51,9 @@ namespace com.brataren.audio {
 								audio.volume = Mathf.Lerp (audio.volume, 1f, Time.deltaTime / CROSSFADE_DURATION);
 								yield return null;
 						} while (audio.volume < 0.995f && !killInProgress);
-						audio.volume = 1f;
+						if (!killInProgress) {
+								audio.volume = 1f;
+						}
 				}
 
 				private IEnumerator FadeOutAndDestroy() {
