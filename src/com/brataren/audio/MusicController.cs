@@ -41,7 +41,9 @@ namespace com.brataren.audio {
 						if (isMusicOn != status) {
 								isMusicOn = status;
 								if (!isMusicOn) {
-										lastPlayer.Kill ();
+										if (lastPlayer != null) {
+												lastPlayer.Kill ();
+										}
 										lastPlayer = null;
 								} else {
 									// forceStart is needed here because currentScene may still
