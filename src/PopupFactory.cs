@@ -66,9 +66,9 @@ public class PopupFactory
     public static void DestroyPopup(PopUpBase popupBase)
     {
         var popupName = popupBase.GetPopupName();
-        var result = DestroyPopup(popupName);
-        // Uncached instances, such as TutorialPopUp, are not in the cache and are destroyed
-        // directly here.
+        var result = cacheDictionary.ContainsKey(popupName) && cacheDictionary[popupName] == popupBase.gameObject && DestroyPopup(popupName);
+        // Uncached instances, such as TutorialPopUp, are not the cached object for their name and
+        // are destroyed directly here.
         if (!result)
         {
             Object.Destroy(popupBase.gameObject);
