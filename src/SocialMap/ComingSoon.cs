@@ -14,6 +14,7 @@ namespace SocialMap {
 			
 			ComingSoon cs = obj.AddComponent<ComingSoon>();
 			cs.height = height;
+			cs.index = index;
 			// Keeps the text in the current language; OnDestroy removes the listener so a
 			// destroyed object is not called.
 			Locator.GetSettings().AddLanguageListener(cs.onLanguageUpdated);

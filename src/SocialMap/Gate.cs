@@ -58,6 +58,7 @@ namespace SocialMap {
 	        g.sRenderer.sortingOrder = (1000 - index) * 10;
 	        g.sRenderer.sortingLayerName = "Map";
 			g.height = height;
+			g.index = index;
 			g.gateId = gateId;
 			g.setProgress();
 	        

@@ -14,7 +14,7 @@ namespace SocialMap {
 		private const float LOADMARGIN = 1f;
 		
 		Map mapBase;
-		int index;
+		protected int index;
 		protected float height;
 		
 		public abstract void OnMove(float amount);

@@ -9,6 +9,7 @@ namespace SocialMap {
 			((SpriteRenderer) obj.transform.Find("Base").GetComponent<SpriteRenderer>()).renderer.sortingOrder = (1000 - index) * 10;
 			MapPart mp = obj.AddComponent<MapPart>();
 			mp.height = height;
+			mp.index = index;
 			mp.drawKnobs();
 			return mp;
 		}
