@@ -150,6 +150,7 @@ public class MapScreenState : UIScreenState
                 { "level", stateMachine.uiBase.targetLevelId },
                 { "isGate", false }
             });
+            stateMachine.uiBase.targetLevelId = -1;
         }
     }
 
