@@ -268,6 +268,7 @@ public class MapScreenState : UIScreenState
                 }
                 else
                 {
+                    stateMachine.uiBase.selectedBoosters = selectedBoosterTypes;
                     PopupController.Instance.OpenStore(OnBoosterShopClose);
                     UICom.NotifyGame(UIEvent.MAP_DISABLE_CONTROLS);
                 }
