@@ -150,6 +150,7 @@ public class MapScreenState : UIScreenState
                 { "level", stateMachine.uiBase.targetLevelId },
                 { "isGate", false }
             });
+            stateMachine.uiBase.targetLevelId = -1;
         }
     }
 
@@ -267,6 +268,7 @@ public class MapScreenState : UIScreenState
                 }
                 else
                 {
+                    stateMachine.uiBase.selectedBoosters = selectedBoosterTypes;
                     PopupController.Instance.OpenStore(OnBoosterShopClose);
                     UICom.NotifyGame(UIEvent.MAP_DISABLE_CONTROLS);
                 }

@@ -67,7 +67,11 @@ public class MapScreensTests : GameTest {
 		Boot();
 		Run("click PlayButton", "wait 4");
 		Assert.Contains("Gate [gate_close]", Screen);
-		Tap(At(Screen.First(l => l.StartsWith("Knob [lock]"))));
+		// A drag away and back that ends on the lock is no tap.
+		Vector2 gate = At(Screen.First(l => l.StartsWith("Knob [lock]")));
+		host.Press(gate.x, gate.y); host.Move(gate.x, 0); host.Move(gate.x, gate.y); host.Release(gate.x, gate.y);
+		Assert.False(Shown("GatePopUp"));
+		Tap(gate);
 		Assert.Contains("headingText \"Gate to Apple Orchard\"", Screen);
 		Assert.Contains("normalText \"30/40\"", Screen);
 		Assert.Contains("normalText \"70\"", Screen);
@@ -78,6 +82,12 @@ public class MapScreensTests : GameTest {
 		Restart();
 		Run("click PlayButton", "wait 4");
 		Assert.Contains("normalText \"30\"", Screen);
+		// Levels scrolled away below are loaded again for a focus on one of them.
+		Run("click noThanksButton");
+		host.Press(0, 3); host.Move(0, 0); host.Move(0, -3); host.Release(0, -3);
+		Assert.DoesNotContain("KnobText(Clone) \"20\"", Screen);
+		host.Find("Map").GetComponent<SocialMap.Map>().FocusLevel(20, false);
+		Assert.InRange(At(KnobLines(20)[0]).y, -0.5f, 0.5f);
 	}
 
 	[Fact]
@@ -184,6 +194,14 @@ public class MapScreensTests : GameTest {
 		Run("click backToMapButton", "wait 4");
 		Assert.DoesNotContain(Screen, l => l.StartsWith("MusicPlayer"));
 		Assert.Contains(effects, Screen);
+		// Music switched off while its track still fades in fades out from there.
+		Locator.GetSettings().SetCurrentMusicState(true);
+		host.Frames(5);
+		AudioSource music = host.Find("MusicPlayer: MAP").GetComponent<AudioSource>();
+		float volume = music.volume;
+		Locator.GetSettings().SetCurrentMusicState(false);
+		host.Frames(1);
+		Assert.True(music.volume < volume);
 	}
 
 	[Fact]
