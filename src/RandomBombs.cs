@@ -69,6 +69,6 @@ class RandomBombs : ISecondWind {
         // Cell count assumes rectangular rows of the first row's length; count / 20 is integer
         // division, so a 10x10 grid gives 100 / 20 + 1 = 6 bombs.
         int count = blocks.Length * blocks[0].Length;
-        return Mathf.FloorToInt((float)(count / 20 + 1));
+        return Mathf.FloorToInt(count / 20 + 1);
     }
 }
