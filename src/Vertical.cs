@@ -24,8 +24,8 @@ class Vertical : Spell {
 	public void Execute() {
 		// Bounds of the column band around x; isValid still filters out columns that fall off the
 		// grid.
-		int ver1 = Util.GetMinForRange(range, x);
-		int ver2 = Util.GetMaxForRange(range, x);
+		int minX = Util.GetMinForRange(range, x);
+		int maxX = Util.GetMaxForRange(range, x);
 		MessageBus bus = grid[y][x].GetGrid().GetBoard().GetMessageBus();
 
 		// These scans find the first and last non-null cells in the column. They run forever past
@@ -41,7 +41,7 @@ class Vertical : Spell {
 		}
 		
 		for (int i = 0; i < grid.Length; ++i) {
-			for (int j = ver1; j <= ver2; ++j) {
+			for (int j = minX; j <= maxX; ++j) {
 				if(isValid(j, i) && grid[i][j].HasBlock()) {
 					GridBlock tempblock = grid[i][j];
 					// Hits are delayed 0.71 s, and each closure keeps its own cell.
