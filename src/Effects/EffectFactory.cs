@@ -56,11 +56,11 @@ namespace Effects
       return effect;
     }
 
-    private static Action GetCompleteAction(EffectRequest request, Action<Impl.Effect> onComplete, Impl.Effect wait)
+    private static Action GetCompleteAction(EffectRequest request, Action<Impl.Effect> onComplete, Impl.Effect effect)
     {
       // The request's own callback runs before the controller removes the effect and kicks the
       // queue again.
-      return () => {if (request.OnComplete != null) request.OnComplete(); onComplete(wait);};
+      return () => {if (request.OnComplete != null) request.OnComplete(); onComplete(effect);};
     }
   }
 }
