@@ -6,7 +6,7 @@ namespace Boosters
 {
 	internal class BoosterController
 	{
-		private List<BoosterType> type;
+		private List<BoosterType> types;
 		private Board board;
 		/// <summary>
 		/// None is removed from the caller's own list, since the same list object is stored; only
@@ -15,7 +15,7 @@ namespace Boosters
 		public BoosterController(Board board, List<BoosterType> types)
 		{
 			this.board = board;
-			this.type = types;
+			this.types = types;
 			
 			if (types.Contains(BoosterType.None))
 			{
@@ -25,13 +25,13 @@ namespace Boosters
 		
 		public bool IsAvailable()
 		{
-            return type.Count > 0;
+            return types.Count > 0;
 		}
 		
 #region Selected State Handler
 		public List<BoosterType> GetBoosterTypes()
 		{
-			return type;
+			return types;
 		}
 		
 		/// <summary>
