@@ -189,7 +189,7 @@ public class LevelScreenState : UIScreenState
 
 	private bool isTutorial ()
 	{
-		return 1001 == stateMachine.uiBase.selectedLevelId;
+		return Configurator.TUTORIAL_LEVEL_ID == stateMachine.uiBase.selectedLevelId;
 	}
 
 	private void OnStepChange (Step step)
