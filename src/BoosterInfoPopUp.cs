@@ -98,7 +98,7 @@ public class BoosterInfoPopUp: PopUpBase, IPopUp
 		rectTransform.SetParent( this.verticalListTransform );
 		// List height is recomputed on every add as item minHeight times child count, e.g. 5 items
 		// of 120 give 600, which assumes all items share one height.
-		this.verticalListTransform.SetHeight( obj.GetComponent<LayoutElement>().minHeight * (float)this.verticalListTransform.childCount );
+		this.verticalListTransform.SetHeight( obj.GetComponent<LayoutElement>().minHeight * this.verticalListTransform.childCount );
 		this.boostItems.Add( rectTransform );
 	}
 

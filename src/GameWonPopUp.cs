@@ -90,7 +90,7 @@ public class GameWonPopUp : PopUpBase, IPopUp
             LeanTween.value(image.gameObject, delegate(float value)
             {
                 image.fillAmount = value;
-            } , 0f, 1f, 0.32f).setDelay( 0.3f + (float)i * 0.05f );
+            } , 0f, 1f, 0.32f).setDelay( 0.3f + i * 0.05f );
         }
         Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_RAINBOW_2);
     }

@@ -458,7 +458,7 @@ public class Grid : MonoBehaviour
             {
                 int diffX = originMedianX - block.GetX();
                 int diffY = originMedianY - block.GetY();
-                float distance = (float)Mathf.Sqrt(diffX * diffX + diffY * diffY);
+                float distance = Mathf.Sqrt(diffX * diffX + diffY * diffY);
                 // The distance is set before Hit so the hit can read how far the cell is from
                 // where the event started.
                 block.SetDistanceToEvent(distance);

@@ -110,7 +110,7 @@ public class InGameScore : MonoBehaviour
 				cumulativeScore = 0f;
                 Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_WIN_COUNTDOWN);
             }
-		}, (float)currentScore, (float)score, 0.8f).setOnComplete(
+		}, currentScore, score, 0.8f).setOnComplete(
 			() => 
 			{
                	this.currentScore = score;
