@@ -92,12 +92,12 @@ public class GameLostPopUp : PopUpBase, IPopUp
         LostLifeTextField.gameObject.SetActive( levelId != 1 );
         // The dictionary must hold "reason" as a boxed int and "goals" as a list of dictionaries,
         // or the casts throw.
-        GameOverReason num = (GameOverReason)((int)dictionary[ "reason" ]);
-        if (num == GameOverReason.NoMovesLeft)
+        GameOverReason reason = (GameOverReason)((int)dictionary[ "reason" ]);
+        if (reason == GameOverReason.NoMovesLeft)
         {
             PopUpHeaderTextField.text = localization.GetString(Dict.UI_LEVEL_LOST_NOMOVESLEFT);
         }
-        else if (num == GameOverReason.NoValidMove)
+        else if (reason == GameOverReason.NoValidMove)
         {
             PopUpHeaderTextField.text = localization.GetString(Dict.UI_LEVEL_LOST_NOVALIDMOVES);
         }
