@@ -42,11 +42,11 @@ public class GameLostGoalView: MonoBehaviour
 		Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_BUTTON_APPEAR);
 
 		// Items pop in one after another, 60 ms apart from 0.1 s: 0.1, 0.16, 0.22 and so on.
-		float num = 0.1f;
+		float delay = 0.1f;
 		foreach( GoalViewItem current in this.items )
 		{
-			current.AnimateIn( num );
-			num += 0.06f;
+			current.AnimateIn( delay );
+			delay += 0.06f;
 		}
 	}
 
