@@ -97,31 +97,31 @@ public class GameWonPopUp : PopUpBase, IPopUp
 
     /// <summary>
     /// All stars open 0.1 s apart, then each is filled or emptied after an extra
-    /// GAMEWON_FULLSTARS_DELAY, so num ends as the total sequence time.
+    /// GAMEWON_FULLSTARS_DELAY, so delay ends as the total sequence time.
     /// </summary>
     private void AnimateStarsIn()
     {
-        float num = 0f;
+        float delay = 0f;
         foreach (GameWonStar current in this.starsList)
         {
-            num += 0.1f;
-            current.Open(num);
+            delay += 0.1f;
+            current.Open(delay);
         }
         foreach (GameWonStar current2 in this.starsList)
         {
-            num += UIConstant.GAMEWON_FULLSTARS_DELAY;
+            delay += UIConstant.GAMEWON_FULLSTARS_DELAY;
             if (current2.isWon)
             {
-                current2.Fill(num);
+                current2.Fill(delay);
             }
             else
             {
-                current2.Empty(num);
+                current2.Empty(delay);
             }
         }
         // Static batching waits until all star tweens are scheduled to finish, so combining does
         // not freeze objects still being animated.
-        LeanTween.delayedCall(num, new System.Action(OnInAnimationEnd));
+        LeanTween.delayedCall(delay, new System.Action(OnInAnimationEnd));
     }
 
     void OnInAnimationEnd()
