@@ -102,21 +102,21 @@ public class GameWonPopUp : PopUpBase, IPopUp
     private void AnimateStarsIn()
     {
         float delay = 0f;
-        foreach (GameWonStar current in this.starsList)
+        foreach (GameWonStar star in this.starsList)
         {
             delay += 0.1f;
-            current.Open(delay);
+            star.Open(delay);
         }
-        foreach (GameWonStar current2 in this.starsList)
+        foreach (GameWonStar star in this.starsList)
         {
             delay += UIConstant.GAMEWON_FULLSTARS_DELAY;
-            if (current2.isWon)
+            if (star.isWon)
             {
-                current2.Fill(delay);
+                star.Fill(delay);
             }
             else
             {
-                current2.Empty(delay);
+                star.Empty(delay);
             }
         }
         // Static batching waits until all star tweens are scheduled to finish, so combining does
