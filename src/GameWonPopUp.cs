@@ -154,10 +154,10 @@ public class GameWonPopUp : PopUpBase, IPopUp
         this.ScoreTextfied.text = score.ToString();
         // Share button is widened to fit the score plus 100 units of padding, but never shrunk.
         float width = this.ScoreTextfied.preferredWidth + 100f;
-        RectTransform currentWidth = shareButton.GetComponent<RectTransform>();
-        if(currentWidth.GetWidth() < width)
+        RectTransform shareButtonTransform = shareButton.GetComponent<RectTransform>();
+        if(shareButtonTransform.GetWidth() < width)
         {
-            currentWidth.SetWidth(width);
+            shareButtonTransform.SetWidth(width);
         }
         // Two stars light indexes 0 and 2, not 0 and 1, so the middle sorted star is the third one
         // earned. Values outside 1 to 3 light none.
