@@ -11,7 +11,7 @@ public class GoalViewHelper
 	/// </summary>
 	public static bool isDone( string goalType, List<Dictionary<string, object>> goalResults )
 	{
-		bool flag = false;
+		bool done = false;
 		switch( goalType )
 		{
 			// Values are stored as objects and are cast to integers here.
@@ -20,31 +20,31 @@ public class GoalViewHelper
 				// Carrots, apples and durables all read from the single CollectItems result, each
 				// with its own key pair.
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentCarrots" ] >= (int)dictionaryForGoalType[ "carrotTarget" ] );
+				done = ( (int)dictionaryForGoalType[ "currentCarrots" ] >= (int)dictionaryForGoalType[ "carrotTarget" ] );
 				break;
 			}
 			case "apple":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentApples" ] >= (int)dictionaryForGoalType[ "appleTarget" ] );
+				done = ( (int)dictionaryForGoalType[ "currentApples" ] >= (int)dictionaryForGoalType[ "appleTarget" ] );
 				break;
 			}
 			case "durable":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.CollectItems, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "currentDurables" ] >= (int)dictionaryForGoalType[ "durableTarget" ] );
+				done = ( (int)dictionaryForGoalType[ "currentDurables" ] >= (int)dictionaryForGoalType[ "durableTarget" ] );
 				break;
 			}
 			case "target":
 			{
 				Dictionary<string, object> dictionaryForGoalType = GetDictionaryForGoalType( GoalType.Score, goalResults );
-				flag = ( (int)dictionaryForGoalType[ "current" ] >= (int)dictionaryForGoalType[ "target" ] );
+				done = ( (int)dictionaryForGoalType[ "current" ] >= (int)dictionaryForGoalType[ "target" ] );
 				break;
 			}
 			default:
 				throw new NotImplementedException( "No Sprite for goal type : " + goalType );
 		}
-        return flag;
+        return done;
     }
 
     /// <summary>
