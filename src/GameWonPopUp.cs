@@ -90,38 +90,38 @@ public class GameWonPopUp : PopUpBase, IPopUp
             LeanTween.value(image.gameObject, delegate(float value)
             {
                 image.fillAmount = value;
-            } , 0f, 1f, 0.32f).setDelay( 0.3f + (float)i * 0.05f );
+            } , 0f, 1f, 0.32f).setDelay( 0.3f + i * 0.05f );
         }
         Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_RAINBOW_2);
     }
 
     /// <summary>
     /// All stars open 0.1 s apart, then each is filled or emptied after an extra
-    /// GAMEWON_FULLSTARS_DELAY, so num ends as the total sequence time.
+    /// GAMEWON_FULLSTARS_DELAY, so delay ends as the total sequence time.
     /// </summary>
     private void AnimateStarsIn()
     {
-        float num = 0f;
-        foreach (GameWonStar current in this.starsList)
+        float delay = 0f;
+        foreach (GameWonStar star in this.starsList)
         {
-            num += 0.1f;
-            current.Open(num);
+            delay += 0.1f;
+            star.Open(delay);
         }
-        foreach (GameWonStar current2 in this.starsList)
+        foreach (GameWonStar star in this.starsList)
         {
-            num += UIConstant.GAMEWON_FULLSTARS_DELAY;
-            if (current2.isWon)
+            delay += UIConstant.GAMEWON_FULLSTARS_DELAY;
+            if (star.isWon)
             {
-                current2.Fill(num);
+                star.Fill(delay);
             }
             else
             {
-                current2.Empty(num);
+                star.Empty(delay);
             }
         }
         // Static batching waits until all star tweens are scheduled to finish, so combining does
         // not freeze objects still being animated.
-        LeanTween.delayedCall(num, new System.Action(OnInAnimationEnd));
+        LeanTween.delayedCall(delay, new System.Action(OnInAnimationEnd));
     }
 
     void OnInAnimationEnd()
@@ -154,10 +154,10 @@ public class GameWonPopUp : PopUpBase, IPopUp
         this.ScoreTextfied.text = score.ToString();
         // Share button is widened to fit the score plus 100 units of padding, but never shrunk.
         float width = this.ScoreTextfied.preferredWidth + 100f;
-        RectTransform currentWidth = shareButton.GetComponent<RectTransform>();
-        if(currentWidth.GetWidth() < width)
+        RectTransform shareButtonTransform = shareButton.GetComponent<RectTransform>();
+        if(shareButtonTransform.GetWidth() < width)
         {
-            currentWidth.SetWidth(width);
+            shareButtonTransform.SetWidth(width);
         }
         // Two stars light indexes 0 and 2, not 0 and 1, so the middle sorted star is the third one
         // earned. Values outside 1 to 3 light none.
