@@ -9,7 +9,7 @@ namespace SocialMap {
 		public static ComingSoon NewComingSoon(int index, float height) {
 			GameObject obj = (GameObject) GameObject.Instantiate(Resources.Load("Prefabs/Map/ComingSoon"), Vector3.zero, Quaternion.identity);
 			
-			((SpriteRenderer) obj.transform.Find("Base").GetComponent<SpriteRenderer>()).renderer.sortingOrder = 1000 - index;
+			((SpriteRenderer) obj.transform.Find("Base").GetComponent<SpriteRenderer>()).renderer.sortingOrder = Map.BASE_SORT - index;
 			((TextMesh) obj.transform.Find("Text").GetComponent<TextMesh>()).text = Locator.GetLocalization().GetString(Dict.MAP_COMINGSOON);
 			
 			ComingSoon cs = obj.AddComponent<ComingSoon>();

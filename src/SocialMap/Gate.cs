@@ -54,8 +54,8 @@ namespace SocialMap {
 
 			Gate g = obj.AddComponent<Gate>();
 	        g.sRenderer = obj.AddComponent<SpriteRenderer>();
-	        // Uses the same (1000 - index) * 10 ordering as MapPart so gates layer with the map.
-	        g.sRenderer.sortingOrder = (1000 - index) * 10;
+	        // Uses the same (BASE_SORT - index) * 10 ordering as MapPart so gates layer with the map.
+	        g.sRenderer.sortingOrder = (Map.BASE_SORT - index) * 10;
 	        g.sRenderer.sortingLayerName = "Map";
 			g.height = height;
 			g.index = index;
