@@ -9,8 +9,8 @@ namespace SocialMap {
 		public static ComingSoon NewComingSoon(int index, float height) {
 			GameObject obj = (GameObject) GameObject.Instantiate(Resources.Load("Prefabs/Map/ComingSoon"), Vector3.zero, Quaternion.identity);
 			
-			((SpriteRenderer) obj.transform.Find("Base").GetComponent<SpriteRenderer>()).renderer.sortingOrder = Map.BASE_SORT - index;
-			((TextMesh) obj.transform.Find("Text").GetComponent<TextMesh>()).text = Locator.GetLocalization().GetString(Dict.MAP_COMINGSOON);
+			obj.transform.Find("Base").GetComponent<SpriteRenderer>().renderer.sortingOrder = Map.BASE_SORT - index;
+			obj.transform.Find("Text").GetComponent<TextMesh>().text = Locator.GetLocalization().GetString(Dict.MAP_COMINGSOON);
 			
 			ComingSoon cs = obj.AddComponent<ComingSoon>();
 			cs.height = height;
@@ -26,7 +26,7 @@ namespace SocialMap {
 		}
 		
 		private void onLanguageUpdated(Language language) {
-			((TextMesh) gameObject.transform.Find("Text").GetComponent<TextMesh>()).text = Locator.GetLocalization().GetString(Dict.MAP_COMINGSOON);
+			gameObject.transform.Find("Text").GetComponent<TextMesh>().text = Locator.GetLocalization().GetString(Dict.MAP_COMINGSOON);
 		}
 		
 		public override void OnMove(float amount) { }

@@ -299,7 +299,7 @@ namespace SocialMap {
             
             // Skips adding a second Controller if one exists.
             if (mapContainer.GetComponent<Controller> () == null) {
-                mapController = mapContainer.AddComponent<Controller> () as Controller;
+                mapController = mapContainer.AddComponent<Controller> ();
                 mapController.AddOnMovement (this.OnMove);
             }
         }

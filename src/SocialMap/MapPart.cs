@@ -6,7 +6,7 @@ namespace SocialMap {
 			// The prefab must exist as Prefabs/Map/Map_<id>; otherwise Instantiate gets null.
 			GameObject obj = (GameObject) GameObject.Instantiate(Resources.Load("Prefabs/Map/Map_" + mapPartId), Vector3.zero, Quaternion.identity);
 			
-			((SpriteRenderer) obj.transform.Find("Base").GetComponent<SpriteRenderer>()).renderer.sortingOrder = (Map.BASE_SORT - index) * 10;
+			obj.transform.Find("Base").GetComponent<SpriteRenderer>().renderer.sortingOrder = (Map.BASE_SORT - index) * 10;
 			MapPart mp = obj.AddComponent<MapPart>();
 			mp.height = height;
 			mp.index = index;
