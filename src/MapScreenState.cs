@@ -123,7 +123,7 @@ public class MapScreenState : UIScreenState
         // The prompt is due only when no Facebook id is stored, the player has reached level 7,
         // and the prompt hasn't been shown before.
         return Locator.GetDB().GetString("fb_me_id", string.Empty) == string.Empty &&
-               Locator.GetLevelProgress().GetCurrentLevel() >= 7 &&
+               Locator.GetLevelProgress().GetCurrentLevel() >= Configurator.FACEBOOKCONNECT_POPUP_BEFORE_LEVEL &&
                !Locator.GetDB().HasKey(UIConstant.USER_SHOWN_FACEBOOKCONNECT);
     }
 
