@@ -37,10 +37,10 @@ public class MapScreenState : UIScreenState
         // branch below returns.
         if (IsGatingLocation(currentLevel))
         {
-            var hasLock = gating.RequestOpenGate(currentLevel, GateUnlockMethod.STARS);
+            var gateOpened = gating.RequestOpenGate(currentLevel, GateUnlockMethod.STARS);
             // Both branches need the player to have no target level or to be targeting the current
             // one; isGate tells the map whether the gate is still locked.
-            if (!hasLock && (PlayerIsOnCurrentLevel() || stateMachine.uiBase.targetLevelId == -1))
+            if (!gateOpened && (PlayerIsOnCurrentLevel() || stateMachine.uiBase.targetLevelId == -1))
             {
                 // Complete first makes this the machine's current state, so any game event raised
                 // in response to the notification reaches OnGameEvent here.
@@ -61,7 +61,7 @@ public class MapScreenState : UIScreenState
                 return;
             }
 
-            if (hasLock && (PlayerIsOnCurrentLevel() || stateMachine.uiBase.targetLevelId == -1))
+            if (gateOpened && (PlayerIsOnCurrentLevel() || stateMachine.uiBase.targetLevelId == -1))
             {
                 Complete();
 
