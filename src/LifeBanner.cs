@@ -14,13 +14,13 @@ public class LifeBanner: MonoBehaviour
 		int maxLives = Locator.GetLife().GetMaxLives();
 		for( int i = 0; i < maxLives; i++ )
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate( Resources.Load( "UI/PopUp/HD/Heart" ), default( Vector3 ), Quaternion.identity ) as GameObject;
-			Transform transform = gameObject.transform.Find("Full");
-			if(transform != null)
+			GameObject heart = UnityEngine.Object.Instantiate( Resources.Load( "UI/PopUp/HD/Heart" ), default( Vector3 ), Quaternion.identity ) as GameObject;
+			Transform full = heart.transform.Find("Full");
+			if(full != null)
 			{
-				transform.gameObject.SetActive(i < currentLives);
+				full.gameObject.SetActive(i < currentLives);
 			}
-			gameObject.transform.SetParent( base.transform );
+			heart.transform.SetParent( base.transform );
 		}
 	}
 }
