@@ -14,8 +14,7 @@ public class CircleImage : Graphic {
 
     protected override void OnFillVBO( List<UIVertex> vbo ) {
 
-        // 0.0174532924 is π/180, which converts degrees to radians.
-        startAngleRadian = 0.0174532924f * startAngle;
+        startAngleRadian = Mathf.Deg2Rad * startAngle;
 
         vbo.Clear();
         // With 40 sides each wedge spans 9°, and the first edge starts at startAngle (45°).
