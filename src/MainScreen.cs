@@ -27,7 +27,7 @@ public class MainScreen : MonoBehaviour, UIScreenBase {
     void Start() {
         // Scales the backdrop from a 1536-wide reference, e.g. a canvas width of 768 gives a scale
         // of 0.5.
-        float scale = UIConstant.CanvasWidth / (float)1536;
+        float scale = UIConstant.CanvasWidth / 1536f;
 
         this.backView.localScale = Vector3.one * scale;
     }
