@@ -11,7 +11,7 @@ public class UIScreenState
     public Action<UIScreenState> onTransitionCompleted;
     public UIStateMachine stateMachine;
     /// <summary>
-    /// Every value used with SetState must be registered in UIStateMachine.InitializeStats, or
+    /// Every value used with SetState must be registered in UIStateMachine.InitializeStates, or
     /// SetState throws.
     /// </summary>
     public enum Type

@@ -22,13 +22,13 @@ public class UIStateMachine
     public void Init(UIRootBase uiBase)
     {
         this.uiBase = uiBase;
-        InitializeStats();
+        InitializeStates();
         // Set after the states exist, so callers going through Instance never see an empty state
         // table.
         Instance = this;
     }
 
-    private void InitializeStats()
+    private void InitializeStates()
     {
         states = new Dictionary<UIScreenState.Type, UIScreenState>();
         states.Add(UIScreenState.Type.Splash, new SplashScreenState(UIScreenState.Type.Splash));
