@@ -17,8 +17,8 @@ public class MainScreenState : UIScreenState
 
 		if (uiBase.mainScreen == null)
 		{
-			GameObject ingameCanvasObject = Object.Instantiate(Resources.Load("UI/Screen/HD/MainScreen"), Vector3.zero, Quaternion.identity) as GameObject;
-			uiBase.mainScreen = ingameCanvasObject.GetComponent<MainScreen>();
+			GameObject mainScreenObject = Object.Instantiate(Resources.Load("UI/Screen/HD/MainScreen"), Vector3.zero, Quaternion.identity) as GameObject;
+			uiBase.mainScreen = mainScreenObject.GetComponent<MainScreen>();
 			uiBase.mainScreen.transform.SetParent(uiBase.mainCanvas.transform, false);
 			// Keeps popups drawn above the newly added main screen.
 			uiBase.PopupController.transform.SetAsLastSibling ();
