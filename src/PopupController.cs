@@ -226,15 +226,15 @@ public class PopupController : MonoBehaviour
     public void OpenStartLevelPopUp(int levelId, LevelData levelData, Action onCompleteClick)
     {
         var popUp = PopupFactory.GetPopUp("StartLevelPopUp");
-        var levelInfoPopup = popUp.GetComponent<StartLevelPopUp>();
-        levelInfoPopup.SetView(levelId, levelData);
-        levelInfoPopup.SetCallbacks(onCompleteClick);
+        var startLevelPopup = popUp.GetComponent<StartLevelPopUp>();
+        startLevelPopup.SetView(levelId, levelData);
+        startLevelPopup.SetCallbacks(onCompleteClick);
         popUp.transform.SetParent(transform, false);
         // Button listeners attach only after the intro animation finishes, so taps during the
         // animation do nothing.
-        levelInfoPopup.AnimateIn(levelInfoPopup.AddListeners);
+        startLevelPopup.AnimateIn(startLevelPopup.AddListeners);
         OpenBackGround();
-        SwitchPopUpHistory(levelInfoPopup);
+        SwitchPopUpHistory(startLevelPopup);
     }
 
     public LevelInfoPopUp OpenLevelInfoPopUp(int levelId, Action<List<Boosters.BoosterType>> playClick, Action cancelClick, Action onFacebookConnect)
@@ -314,11 +314,11 @@ public class PopupController : MonoBehaviour
     public void OpenLifeRequestSent(Action onCloseAction = null)
     {
         var popUp = PopupFactory.GetPopUp("LifeRequestSentSuccess");
-        var errorPopup = popUp.GetComponent<TimedSpeechPopUp>();
-        errorPopup.SetCallBack(onCloseAction);
+        var lifeRequestSentPopup = popUp.GetComponent<TimedSpeechPopUp>();
+        lifeRequestSentPopup.SetCallBack(onCloseAction);
         popUp.transform.SetParent(transform, false);
-        errorPopup.AnimateIn();
-        SwitchPopUpHistory(errorPopup);
+        lifeRequestSentPopup.AnimateIn();
+        SwitchPopUpHistory(lifeRequestSentPopup);
         Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_CHARACTER_POSITIVE);
     }
 
@@ -480,11 +480,11 @@ public class PopupController : MonoBehaviour
     public void OpenPurchaseSuccess(Action onClose)
     {
         GameObject popUp = PopupFactory.GetPopUp("PurchaseSuccess");
-        SingleButtonSpeechPopUp tutorialPopup = popUp.GetComponent<SingleButtonSpeechPopUp>();
+        SingleButtonSpeechPopUp purchaseSuccessPopup = popUp.GetComponent<SingleButtonSpeechPopUp>();
         popUp.transform.SetParent(transform, false);
-        tutorialPopup.SetCallBack(onClose, false);
-        tutorialPopup.AnimateIn();
-        SwitchPopUpHistory(tutorialPopup);
+        purchaseSuccessPopup.SetCallBack(onClose, false);
+        purchaseSuccessPopup.AnimateIn();
+        SwitchPopUpHistory(purchaseSuccessPopup);
         Locator.GetAudio().PlayEffect(com.brataren.audio.Effect.SFX_CHARACTER_POSITIVE);
     }
 
