@@ -16,12 +16,12 @@ class ParseManagerProvider : ParseManager, Provider
     private ParseUtil parseUtil;
 
     /// <summary>
-    /// Versions are read once, when the provider is built, with 16 when nothing is stored; a value
-    /// that Start fetches is seen only by a later instance.
+    /// Versions are read once, when the provider is built, with the application version when
+    /// nothing is stored; a value that Start fetches is seen only by a later instance.
     /// </summary>
-    private int parseAndroidVersion = Locator.GetDB().GetInt(ANDROID_VERSION_KEY, 16);
+    private int parseAndroidVersion = Locator.GetDB().GetInt(ANDROID_VERSION_KEY, Configurator.APPLICATION_VERSION);
 
-    private int parseIOSVersion = Locator.GetDB().GetInt(IOS_VERSION_KEY, 16);
+    private int parseIOSVersion = Locator.GetDB().GetInt(IOS_VERSION_KEY, Configurator.APPLICATION_VERSION);
 
     private List<Action<bool>> loginListeners = new List<Action<bool>>();
 
@@ -59,10 +59,11 @@ class ParseManagerProvider : ParseManager, Provider
     }
 
     /// <summary>
-    /// True when the stored Android version is above 16, the default used when no value is stored.
+    /// True when the stored Android version is above the application version, the default used
+    /// when no value is stored.
     /// </summary>
     public bool IsUpdateAvailable() {
-        return (parseAndroidVersion > 16);
+        return (parseAndroidVersion > Configurator.APPLICATION_VERSION);
     }
 
     /// <summary>
