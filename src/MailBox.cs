@@ -177,9 +177,9 @@ public class MailBox : PopUpBase, IPopUp {
             }
             // Asks for lives and gate requests don't add lives, so they are always processed in
             // full alongside the capped gifts.
-            var sendLifeRequestsRemainder = MailBoxUtils.GetAskLifeRequests(selectedRequests);
+            var askLifeRequests = MailBoxUtils.GetAskLifeRequests(selectedRequests);
             var gateRequests = MailBoxUtils.GetGateRequests(selectedRequests);
-            processedRequests.AddRange(sendLifeRequestsRemainder);
+            processedRequests.AddRange(askLifeRequests);
             processedRequests.AddRange(gateRequests);
         } else {
             processedRequests = selectedRequests;
