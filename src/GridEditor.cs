@@ -45,8 +45,8 @@ public class GridEditor : TabViewBase, ITabView
 
 		// These must match the 40 px cell and 2 px gap used in BuildGridWith and OnCellClick, or
 		// clicks map to the wrong cell.
-		layoutGroup.cellSize = new Vector2(40, 40);
-		layoutGroup.spacing = new Vector2(2, 2);
+		layoutGroup.cellSize = new Vector2(LevelEditorConstants.GridCellSize, LevelEditorConstants.GridCellSize);
+		layoutGroup.spacing = new Vector2(LevelEditorConstants.GridGutter, LevelEditorConstants.GridGutter);
 
 		//Load components and set values included in the editorData.
 
@@ -189,11 +189,11 @@ public class GridEditor : TabViewBase, ITabView
 	{
 		RectTransform viewTransform = this.view.GetComponent<RectTransform>();
 
-		float cellSize = 40;
+		float cellSize = LevelEditorConstants.GridCellSize;
 		// Each cell takes 40 px plus 2 px of spacing. For example, a width of 8 gives 8*40 + 8*2 =
 		// 336 px.
-		float containerWidth = cellSize * gw + (2 * gw);	//2 = spacing between cells in px horizontally.
-		float containerHeight = cellSize * gh + (2 * gh);	//2 = spacing between cells in px vertically
+		float containerWidth = cellSize * gw + (LevelEditorConstants.GridGutter * gw);	//spacing between cells in px horizontally.
+		float containerHeight = cellSize * gh + (LevelEditorConstants.GridGutter * gh);	//spacing between cells in px vertically
 
 		RectTransform gridContainerTransform = gridContainer.GetComponent<RectTransform>();
 		// The pivot is bottom-left and the anchor is top-left, so the negative y below places the
@@ -242,14 +242,14 @@ public class GridEditor : TabViewBase, ITabView
 	/// </summary>
 	private void OnCellClick(Vector2 position, GridCell gridCell)
 	{
-		float cellSize = 40;
-		float containerHeight = cellSize * editorData.levelData.GridHeight + (2 * editorData.levelData.GridHeight);
+		float cellSize = LevelEditorConstants.GridCellSize;
+		float containerHeight = cellSize * editorData.levelData.GridHeight + (LevelEditorConstants.GridGutter * editorData.levelData.GridHeight);
 		RectTransform containerTransform = gridContainer.GetComponent<RectTransform>();
 		Vector3 containerPosition = containerTransform.position;
 
 		Vector2 topLeftPos = new Vector2(containerPosition.x, containerPosition.y + containerHeight);
-		int indexX = Mathf.FloorToInt((position.x - topLeftPos.x) / (cellSize + 2));
-		int indexY = Mathf.FloorToInt((topLeftPos.y - position.y) / (cellSize + 2));
+		int indexX = Mathf.FloorToInt((position.x - topLeftPos.x) / (cellSize + LevelEditorConstants.GridGutter));
+		int indexY = Mathf.FloorToInt((topLeftPos.y - position.y) / (cellSize + LevelEditorConstants.GridGutter));
 
 		this.editorData.selectedTool.Execute(new Vector2(indexX, indexY), this.editorData.levelData.MapGrid, this.editorData.selectedGridType);
 		// Tells every listener, including this tab through OnLevelGridMapUpdate, to repaint from
