@@ -60,13 +60,13 @@ public class GridEditor : TabViewBase, ITabView
 		editorData.onLevelDataChange += this.OnLevelSizeChange;
        
         gridTypeToggles = new List<GridTypeToggle>();
-        this.BuildCharacterToggles(viewTransform.FindChild("GridTypeToggle").FindChild("GridTypeToggleContainer").GetComponent<RectTransform>());
+        this.BuildGridTypeToggles(viewTransform.FindChild("GridTypeToggle").FindChild("GridTypeToggleContainer").GetComponent<RectTransform>());
 
         // Hidden until its tab is selected.
         this.view.SetActive(false);
 	}
 
-    private void BuildCharacterToggles(RectTransform gridTypeContainer)
+    private void BuildGridTypeToggles(RectTransform gridTypeContainer)
     {
         List<GridType> gridTypes = this.editorData.GetGridTypes();
 
