@@ -16,8 +16,7 @@ public class LevelSequencePieceItem : MonoBehaviour
 
     private void Start()
     {
-        // Despite its name, OnCloseClick raises onItemAddClicked.
-        addButton.onClick.AddListener(OnCloseClick);
+        addButton.onClick.AddListener(OnAddClick);
     }
 
     public void SetPieceInfo(LevelMetaData.Pieces.PieceInfo p)
@@ -38,7 +37,7 @@ public class LevelSequencePieceItem : MonoBehaviour
         textField.text = pieceText;
     }
 
-    private void OnCloseClick()
+    private void OnAddClick()
     {
         if (onItemAddClicked != null)
         {
