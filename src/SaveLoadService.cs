@@ -87,13 +87,13 @@ class SaveLoadService
     {
         string output = string.Empty;
 
-        int i1 = 0;
+        int levelNumber = 0;
 
         bool hasLevel = true;
         while (hasLevel)
         {
-            i1++;
-            string path = (Application.dataPath + "/Resources/Levels/Level_" + i1 + ".json");
+            levelNumber++;
+            string path = (Application.dataPath + "/Resources/Levels/Level_" + levelNumber + ".json");
             if (!File.Exists(path))
             {
                 hasLevel = false;
