@@ -143,21 +143,21 @@ public class SamplePieceRenderer : MonoBehaviour {
                                 // right after.
                                 GameObject prefab1 = (GameObject)GameObject.Instantiate(Resources.Load(prefabs[0]), Vector3.zero, Quaternion.identity);
 
-                                var blockBoom = prefab1.GetComponent<Transform>().Find("block");
+                                var blockTransform = prefab1.GetComponent<Transform>().Find("block");
 
-                                if (blockBoom != null)
+                                if (blockTransform != null)
                                 {
-                                    if (blockBoom.GetComponent<SpriteRenderer>() != null)
+                                    if (blockTransform.GetComponent<SpriteRenderer>() != null)
                                     {
-                                        cell.GetComponent<Image>().sprite = blockBoom.GetComponent<SpriteRenderer>().sprite;
+                                        cell.GetComponent<Image>().sprite = blockTransform.GetComponent<SpriteRenderer>().sprite;
                                     }
                                     else
                                     {
                                         // Child sprites are stacked as extra images behind the
                                         // label, each filling the cell.
-                                        for (int c1 = 0; c1 < blockBoom.childCount; c1++)
+                                        for (int c1 = 0; c1 < blockTransform.childCount; c1++)
                                         {
-                                            var sprit = blockBoom.GetChild(c1).GetComponent<SpriteRenderer>();
+                                            var sprit = blockTransform.GetChild(c1).GetComponent<SpriteRenderer>();
 
                                             if (sprit != null)
                                             {
